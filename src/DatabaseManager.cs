@@ -1,0 +1,870 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class DatabaseManager : MonoBehaviour
+{
+    public static bool createRandomKey, dragonDataLoaded, errorLoadingAccount;
+    const string glyphs = "abcdef0123456789"; //possible chracters
+    public static bool updateLastAccountSessionActivity, saveDragonEggInitialData, updateDragonInitialInfo, loadDragonDuelMoves, loadGameVersion;
+    public static bool signOut, updateLastLogin, updateUserInventory;
+    string codedHour = string.Empty;
+    string codedMinute = string.Empty;
+    List<int> inventoryItemID = new List<int>();
+    List<int> inventoryItemAmount = new List<int>();
+    public static bool inventoryItemRequest, inventoryItemRequestResponse;
+    public static string inventoryItemUsed;
+    public static bool errorUsingItem, inventoryRequestIsTree;
+    public static bool inventoryCrystalRequest, inventoryCrystalRequestResponse, errorUsingCrystals, inventoryReloadedFromDatabase, reloadCrystalsData, reloadCystalDataStatus;
+    public static bool saveDragonVitalsData, saveDragonStatsProgress;
+
+    public static bool updateDragonVariables;
+
+    public static bool itemPurchaseOnStoreRequest, itemPurchaseOnStoreSuccess, itemPurchaseOnStoreResponse;
+    public static bool crystalPurchaseOnStoreRequest;
+
+    public static bool cancelLoadDragonsFrorMinigames, loadDragonForDuelMinigame, dragonForDuelsuccessfulyLoaded;
+    string otherPlayerUserID;
+
+    public static bool purchaseWithEmeralds;
+    public static int purchaseWithEmeraldsIdTransaction, purchaseWithEmeraldsSpendAmount;
+    public static bool purchaseWithEmeraldsResponse, purchaseWithEmeraldsSuccess;
+
+    public static bool updateDaileCrateDate;
+    public static bool saveDragonNewSkin;
+
+    public static bool createMarketOffer, createMarketOfferResponse, createMarketOfferSuccess;
+
+    public static bool reloadNotificationIcon;
+    public static bool loadMarketNotificationsIds, loadMarketOffersIds, loadingMarketInfoResponse;
+    int offersOnMarketAmount;
+
+    public static bool purchaseOnGlobalMarketRequest, purchaseOnGlobalMarketResponse, purchaseOnGlobalMarketSuccess;
+
+    public static bool loadOwnMarketOffersIds, loadingOwnMarketInfoResponse;
+    int ownOffersOnMarketAmount;
+
+    public static bool deleteOfferFromMarket, deleteOfferFromMarketResponse, deleteOfferFromMarketSuccess;
+
+    public static bool loadMarketNotificationIds, loadMarketNotificationResponse;
+
+    public static bool claimMarketOffer, claimMarketOfferResponse, claimMarketOfferSuccess;
+
+    public static bool saveDuelReward, abandonDragon;
+
+    public static bool loadMinigamesNotificationsIds, loadMinigamesNotificationsIdsResponse, loadAllMinigamesNotificationsInfo, loadMinigamesNotificationSuccess;
+
+    public static bool collectMinigameNotification, collectMinigameNotificationPrizeResponse, collectMinigameNotificationPrizeSuccess;
+
+    public static bool loadDragonOnGraveyard, loadDragonOnGraveyardResponse;
+    public static int loadDragonOnGraveyardStatus;
+
+    public static bool updateDragonLives, updateDragonValuesFromGraveyard;
+    public static bool saveTutorialProgress, updateSickStatus;
+
+    public static bool saveFeedback;
+
+    public static bool loadDragonHighscore, loadUserHighscores;
+    public static int leaderboardInfoStatus;
+
+    public static bool getActualPlayerUserRankOnLeaderboard, getActualPlayerRankOnLeaderboard;
+    public static string playerRankOnLeaderboard;
+
+    public static bool loadPlayerProfileInfo, incrementUserProfileAmount;
+    public static int profileAmountIDToIncrement;
+    public static bool minigameWasWon;
+
+    public static bool sendRecoveryKeyToAnAccount;
+    public static int sendRecoveryKeyToAccountStatus;
+    public static bool verifyRecoveryKeyCode;
+    public static int verifyRecoveryKeyCodeStatus;
+    public static bool updateNewPassword;
+    public static int updateNewPasswordStatus;
+
+    public static bool updateAdvancedTutorialProgress;
+
+    public static bool updateEmeralds;
+
+    public static bool createNewTree, updateTreeInfo, deleteTreeInfo;
+    public static int deleteTreeID;
+    public static List<int> treeIDsToSave = new List<int>();
+
+    public static int dailyTaskToUpdateID;
+    public static bool updateDailyTaskProgress, updateDailyTaskProgressResponse;
+    public static bool updateDailyTaskStatus, loadDailyTaskInfo;
+
+    public static bool loadAllDragonsInfo, isReloadingData, forceToLoadOpponents;
+    public static bool updateDragonValuesFromGraveyardResponse;
+
+    // Use this for initialization
+    void Start()
+    {
+        for (int i = 1; i < 5; i++)
+        {
+            StartCoroutine(LoadGlobalGamesTimes(i));
+        }
+        CheckPing();
+
+    }
+
+    //called every frame to check if there is something to update the database
+    void Update()
+    {
+        if (updateEmeralds)
+        {
+            StartCoroutine(UpdateUserEmeralds());
+        }
+
+        if (updateAdvancedTutorialProgress)
+        {
+            StartCoroutine(UpdateAdvancedTutorialProgress());
+        }
+      
+        if (loadGameVersion)
+        {
+            StartCoroutine(LoadActualGameVersion());
+        }
+
+        if (loadDailyTaskInfo)
+        {
+            StartCoroutine(LoadDailyTasks());
+        }
+
+        if (loadAllDragonsInfo)
+        {
+            loadAllDragonsInfo = false;
+            if (forceToLoadOpponents)
+            {
+                StartCoroutine(LoadAllDragonsWithSameStageMinigame());
+                return;
+            }
+            else if (DataStorage.dragonsSimilarStageDatabaseID.Count < 5)
+            {
+                StartCoroutine(LoadAllDragonsWithSameStageMinigame());
+            }
+         
+        
+        }
+
+        if (createRandomKey)//create a random key on load
+        {
+           
+            StartCoroutine(CreateRandomKey());
+        }
+
+        if (signOut)
+        {
+            signOut = false;
+            inventoryItemID.Clear();
+            inventoryItemAmount.Clear();
+        }
+
+        if (updateLastAccountSessionActivity)
+        {
+            StartCoroutine(UpdateLastAccountSessionActivity());
+        }
+
+        if (saveDragonEggInitialData)
+        {
+            StartCoroutine(SaveDragonEggInitialData());
+        }
+
+        if (updateDragonInitialInfo)
+        {
+            StartCoroutine(UpdateDragonInitialInfo());
+        }
+
+        if (updateLastLogin)
+        {
+            StartCoroutine(UpdateLastLogin());
+        }
+
+        if (updateUserInventory)
+        {
+            StartCoroutine(UpdateUserInventory());
+        }
+
+        if (inventoryCrystalRequest)
+        {
+            StartCoroutine(InventoryCrystalRequest());
+        }
+
+        if (reloadCrystalsData)
+        {
+            StartCoroutine(ReloadCrystalsData());
+        }
+
+        if (inventoryItemRequest)
+        {
+            StartCoroutine(InventoryItemRequest());
+        }
+
+        if (saveDragonVitalsData)
+        {
+            StartCoroutine(SaveDragonVitalAfterOfflineTimesData());
+        }
+
+        if (saveDragonStatsProgress)
+        {
+            StartCoroutine(SaveDragonStatsProgress());
+        }
+
+        if (updateDragonVariables)
+        {
+            StartCoroutine(UpdateDragonVariables());
+        }
+
+
+
+      
+
+        if (itemPurchaseOnStoreRequest)
+        {
+            StartCoroutine(ItemPurchaseOnStoreRequest());
+        }
+        if (crystalPurchaseOnStoreRequest)
+        {
+            StartCoroutine(CrystalPurchaseOnStoreRequest());
+        }
+
+        if (loadDragonForDuelMinigame)
+        {
+            SetDragonForDuelMinigame();
+        }
+
+        if (cancelLoadDragonsFrorMinigames)
+        {
+            cancelLoadDragonsFrorMinigames = false;
+            CancelInvoke("CheckIfDragonsForMinigamesAreReady");
+        }
+
+        if (purchaseWithEmeralds)
+        {
+            StartCoroutine(PurchaseWithEmeralds());
+        }
+
+        if (updateDaileCrateDate)
+        {
+            StartCoroutine(UpdateDaileCrateDate());
+        }
+
+        if (saveDragonNewSkin)
+        {
+            StartCoroutine(UpdateDragonNewSkin());
+        }
+
+        if (createMarketOffer)
+        {
+            StartCoroutine(CreateMarketOfferForItem());
+        }
+
+        if (loadMarketOffersIds)
+        {
+            StartCoroutine(LoadMarketOffersIds());
+        }
+
+        if (purchaseOnGlobalMarketRequest)
+        {
+            StartCoroutine(PurchaseOnGlobalMarket());
+        }
+        if (loadOwnMarketOffersIds)
+        {
+            StartCoroutine(LoadOwnMarketOffersIds());
+        }
+        if (deleteOfferFromMarket)
+        {
+            StartCoroutine(DeleteOfferFromMarket());
+        }
+
+        if (loadMarketNotificationIds)
+        {
+            StartCoroutine(LoadMarketNotificationIds());
+        }
+
+        if (claimMarketOffer)
+        {
+            StartCoroutine(ClaimMarketOffer());
+        }
+
+        if (abandonDragon)
+        {
+            StartCoroutine(AbandonDragon());
+        }
+
+        if (loadDragonDuelMoves)
+        {
+            StartCoroutine(LoadDragonDuelMoves());
+        }
+        if (saveDuelReward)
+        {
+            StartCoroutine(SaveDuelReward());
+        }
+        
+        if (loadMinigamesNotificationsIds)
+        {
+            StartCoroutine(LoadMinigamesNotificationsIds());
+        }
+
+        if (loadAllMinigamesNotificationsInfo)
+        {
+            StartCoroutine(LoadAllMinigamesNotificationsInfo());
+        }
+
+        if (collectMinigameNotification)
+        {
+            StartCoroutine(CollectMinigameNotification());
+        }
+
+        if (loadMarketNotificationsIds)
+        {
+            StartCoroutine(LoadMarketNotificationsIds());
+        }
+
+        if (updateDragonLives)
+        {
+            StartCoroutine(UpdateDragonLives());
+        }
+
+        if (loadDragonOnGraveyard)
+        {
+            StartCoroutine(LoadDragonOnGraveyard());
+        }
+
+        if (updateDragonValuesFromGraveyard)
+        {
+            StartCoroutine(UpdateDragonValuesFromGraveyard());
+        }
+
+        if (saveTutorialProgress)
+        {
+            StartCoroutine(UpdateTutorialProgress());
+        }
+
+        if (updateSickStatus)
+        {
+            StartCoroutine(UpdateSickStatus());
+        }
+
+        if (saveFeedback)
+        {
+            StartCoroutine(SaveFeedback());
+        }
+
+        if (loadDragonHighscore)
+        {
+            StartCoroutine(LoadDragonHighscore());
+        }
+
+        if (loadUserHighscores)
+        {
+            StartCoroutine(LoadUserHighscores());
+        }
+
+
+        if (getActualPlayerRankOnLeaderboard)
+        {
+            StartCoroutine(GetActualPlayerRankOnLeaderboard());
+        }
+
+        if (getActualPlayerUserRankOnLeaderboard)
+        {
+            StartCoroutine(GetActualPlayerUserRankOnLeaderboard());
+        }
+
+        if (loadPlayerProfileInfo)
+        {
+            StartCoroutine(LoadPlayerProfileInfo());
+        }
+
+        if (incrementUserProfileAmount)
+        {
+            StartCoroutine(IncrementUserProfileAmount());
+        }
+
+        if (sendRecoveryKeyToAnAccount)
+        {
+            StartCoroutine(SendRecoveryKeyToAnAccount());
+        }
+
+        if (verifyRecoveryKeyCode)
+        {
+            StartCoroutine(VerifyRecoveryKeyCode());
+        }
+
+        if (updateNewPassword)
+        {
+            StartCoroutine(UpdateNewPassword());
+        }
+
+        if (createNewTree)
+        {
+            StartCoroutine(CreateNewTree());
+        }
+
+        if (DataStorage.isOnLoginScreen && DataStorage.dataSuccessfullyLoaded[0]&& DataStorage.dataSuccessfullyLoaded[1] && DataStorage.dataSuccessfullyLoaded[2]
+        && DataStorage.dataSuccessfullyLoaded[3]
+        && DataStorage.dataSuccessfullyLoaded[4]
+        && DataStorage.dataSuccessfullyLoaded[5]
+         && DataStorage.dataSuccessfullyLoaded[6])
+        {
+            if(DataStorage.loginDate != "never_logged")
+            {
+                CalculateOfflineTime();
+            }
+            else
+            {
+                DataStorage.isOnLoginScreen = false;
+                DataStorage.minutesFromLastLogin = 0;
+                ScenesLoader.loadEggScene = true;
+            }
+     
+
+        }
+        if (updateTreeInfo)
+        {
+            UpdateTreeInfoOnDatabase();
+        }
+        if (deleteTreeInfo)
+        {
+            StartCoroutine(DeleteTreeInfo());
+        }
+
+        if (updateDailyTaskProgress)
+        {
+            StartCoroutine(UpdateDailyTaskProgress());
+        }
+
+        if (updateDailyTaskStatus)
+        {
+            StartCoroutine(UpdateDailyTaskStatus());
+        }
+    }
+
+
+    public IEnumerator LoadActualGameVersion()
+    {
+        loadGameVersion = false;
+
+        yield return new WaitForEndOfFrame();
+
+    }
+
+
+    //check if there is internet connection
+    public void CheckPing()
+    {
+    }
+
+    IEnumerator StartPing(string ip)
+    {
+        WaitForSeconds wait = new WaitForSeconds (0.05f);
+        Ping p = new Ping(ip);
+		
+        while (!p.isDone) {
+            yield return wait;
+        }
+		
+        PingFinished(p);
+    }
+
+    public void PingFinished(Ping p)
+    {
+    }
+
+    //called from login, loads dragon data and inventory data in the same time
+    void LoadInitialData()
+    {
+        StartCoroutine(LoadDragonData());
+        StartCoroutine(LoadInventoryData());
+        StartCoroutine(LoadCrystalsData());
+        StartCoroutine(LoadUserGamesTimes());
+        StartCoroutine(LoadUserTrees());
+        StartCoroutine(LoadAdvancedTutorialProgress());
+        StartCoroutine(LoadPlayerProfileInfo());
+    }
+
+    //load the first dragon gaged to the email
+    public IEnumerator LoadDragonData()
+    {
+        yield return new WaitForSeconds(0.1f);
+    }
+
+    public IEnumerator LoadUserTrees()
+    {
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadAdvancedTutorialProgress()
+    {
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadDailyTasks()
+    {
+        loadDailyTaskInfo = false;
+
+        yield return new WaitForEndOfFrame();
+    }
+
+    //load stored data from the server, called on login
+    public IEnumerator LoadPlayerProfileInfo()
+    {
+        loadPlayerProfileInfo = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    //read the inventory items from the database
+    public IEnumerator LoadInventoryData()
+    {
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadCrystalsData()
+    {
+        yield return new WaitForEndOfFrame();
+    }
+
+    //load the games cooldown times when last played
+    public IEnumerator LoadUserGamesTimes()
+    {
+        yield return new WaitForEndOfFrame();
+    }
+
+
+    public IEnumerator LoadGlobalGamesTimes(int id)
+    {
+        yield return new WaitForEndOfFrame();
+    }
+
+
+
+
+
+    //load the moves of the dragon for the duel
+  
+    public IEnumerator LoadDragonDuelMoves()
+    {
+        loadDragonDuelMoves = false;
+        int[] intToSend =
+        {
+             0
+        };
+
+        DataStorage.SetDuelMoves(intToSend);
+        CancelInvoke("VerifyServerConnexion");
+        yield return new WaitForEndOfFrame();
+    }
+
+    void UpdateTreeInfoOnDatabase()
+    {
+        updateTreeInfo = false;
+        for (int i = 0; i < treeIDsToSave.Count; i++)
+        {
+            StartCoroutine(UpdateTreeInfo(treeIDsToSave[i]));
+        }
+    }
+
+    public IEnumerator UpdateDragonInitialInfo()
+    {
+        updateDragonInitialInfo = false;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("name", DataStorage.dragonName);
+        newForm.AddField("bornDate", DataStorage.dragonBornDate);
+        WWW w = new WWW(DataStorage.server + "/UpdateDragonInitialInfo.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.error != null)
+        {
+            Debug.LogError(w.error);
+        }
+        string res = w.text.Trim();
+        if (!res.Contains("success"))
+        {
+            updateDragonInitialInfo = true;
+        }
+        Debug.Log(res + " Initial Data Saving");
+    }
+
+    public IEnumerator UpdateAdvancedTutorialProgress()
+    {
+        updateAdvancedTutorialProgress = false;
+        Debug.Log("UPDATe " + DataStorage.tutorialIDToUpdate);
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.tutorialIDToUpdate);
+        WWW w = new WWW(DataStorage.server + "/UpdateAdvancedTutorialProgress.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.error != null)
+        {
+            Debug.LogError(w.error);
+        }
+        string res = w.text.Trim();
+        Debug.Log("RESPONSE " + res);
+    }
+
+    public IEnumerator UpdateTreeInfo(int id)
+    {
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator UpdateLastAccountSessionActivity()
+    {
+        updateLastAccountSessionActivity = false;
+
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/UpdateLastAccountSessionActivity.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+    }
+
+    public IEnumerator UpdateDragonValuesFromGraveyard()
+    {
+        updateDragonValuesFromGraveyard = false;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+
+        WWW w = new WWW(DataStorage.server + "/UpdateDragonValuesFromGraveyard.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.error != null)
+        {
+            Debug.LogError(w.error);
+        }
+        string res = w.text.Trim();
+        Debug.Log(res);
+        if (res.Contains("success"))
+        {
+            updateDragonValuesFromGraveyardResponse = true;
+            Invoke("ReloadMainScene", 1);
+        }
+        else
+        {
+            updateDragonValuesFromGraveyardResponse = false;
+        }
+
+    }
+
+    public IEnumerator UpdateDailyTaskStartInfo()
+    {
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/UpdateDailyTaskStartInfo.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.error != null)
+        {
+            Debug.LogError(w.error);
+        }
+        Debug.Log("UPDATE DAILY TASK INITIAL INFO");
+    }
+
+    public IEnumerator UpdateLastLogin()
+    {
+        updateLastLogin = false;
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/UpdateLastLogin.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res != "success")
+        {
+            updateLastLogin = true;
+        }
+    }
+
+    public IEnumerator UpdateNewPassword()
+    {
+        updateNewPassword = false;
+        updateNewPasswordStatus = -1;
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("sendData_0", DataStorage.userEmail);
+        newForm.AddField("sendData_1", SplashScreen.recoveryKeyCode);
+        newForm.AddField("sendData_2", SplashScreen.newPasswordForUser);
+        WWW w = new WWW(DataStorage.server + "/UpdateNewPassword.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+
+        if (!res.Contains("error") && res != string.Empty)
+        {
+            updateNewPasswordStatus = 1;
+        }
+        else
+        {
+            updateNewPasswordStatus = -2;
+        }
+        Debug.Log(res + " NEW PASSWORD STATUS ");
+    }
+
+    public IEnumerator UpdateTutorialProgress()
+    {
+        saveTutorialProgress = false;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("tutorial_step", DataStorage.tutorialStep);
+        WWW w = new WWW(DataStorage.server + "/SaveTutorialProgress.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+
+        Debug.Log(res + " Saving Progress");
+    }
+
+    public IEnumerator UpdateDragonVariables()
+    {
+        updateDragonVariables = false;
+
+        DataStorage.currentDuelID = 1;
+
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator UpdateDaileCrateDate()
+    {
+
+        Debug.Log("SAVE DATA");
+        DataStorage.getDailyFoodCrate = false;
+        updateDaileCrateDate = false;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/UpdateDaileCrateDate.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.error != null)
+        {
+            Debug.LogError(w.error);
+        }
+
+        string res = w.text.Trim();
+        if (res != "success")
+        {
+            updateDaileCrateDate = true;
+        }
+    }
+
+    public IEnumerator DeleteOfferFromMarket()
+    {
+        deleteOfferFromMarket = false;
+        deleteOfferFromMarketResponse = false;
+        deleteOfferFromMarketSuccess = true;
+        yield return new WaitForEndOfFrame();
+    }
+    public IEnumerator DeleteTreeInfo()
+    {
+        deleteTreeInfo = false;
+        yield return new WaitForEndOfFrame();
+    }
+    public IEnumerator CreateRandomKey()
+    {
+        yield return new WaitForEndOfFrame();
+       
+	}
+
+    public IEnumerator CreateMarketOfferForItem()
+    {
+        createMarketOffer = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+
+
+    public IEnumerator CreateNewTree()
+    {
+        createNewTree = false;
+
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator CreateDragonOnGraveyard()
+    {
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/SaveDragonOnGraveyard.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+
+        Debug.Log("GRAVEYARD RESPONSE " + res);
+    }
+
+    void DisplayErrorOnLoading()
+    {
+        CancelInvoke("DisplayErrorOnLoading");
+        errorLoadingAccount = true;
+        DataStorage.dataSuccessfullyLoaded[0] = false;
+        StartCoroutine(LoadDragonData());
+    }
+
+    public IEnumerator ReloadCrystalsData()
+    {
+        reloadCrystalsData = false;
+        yield return new WaitForEndOfFrame();
+     
+    }
+
+
+    public IEnumerator AbandonDragon()
+    {
+        abandonDragon = false;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/AbandonDragon.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.error != null)
+        {
+            Debug.LogError(w.error);
+        }
+        string res = w.text.Trim();
+        if (res != "error")
+        {
+            ScenesLoader.loadEggScene = true;
+        }
+        else
+        {
+            abandonDragon = true;
+        }
+    }
+
+
+
+
+}
