@@ -315,6 +315,7 @@ public class DataStorage : MonoBehaviour
     public static List<int> dragonAvailableDuelMovesDamage = new List<int>();
 
     public static string dragonAvailableDuelMovesSTR;
+    public static int currentDuelID;
     public static int dragonDuelStage;
 
     //MINIGAME NOTIFICATION
@@ -635,6 +636,23 @@ public class DataStorage : MonoBehaviour
 
         //ADD TOTAL EXP
         totalExp = flyExp + powerExp + runExp + swimExp;
+    }
+
+    /// <summary>
+    /// Set the duel moves learned by the dragon and the damage of each one.
+    /// </summary>
+    /// <param name="moves">IDs of the learned duel moves</param>
+    public static void SetDuelMoves(int[] moves)
+    {
+        dragonAvailableDuelMoves.Clear();
+        dragonAvailableDuelMovesDamage.Clear();
+        dragonAvailableDuelMovesSTR = string.Empty;
+        for (int i = 0; i < moves.Length; i++)
+        {
+            dragonAvailableDuelMoves.Add(moves[i]);
+            dragonAvailableDuelMovesDamage.Add((int)(dragonDuelMoves[moves[i]].BaseDamage + ((float)powerExp / 10.0f)));
+            dragonAvailableDuelMovesSTR += moves[i].ToString() + ",";
+        }
     }
 
     /// <summary>

@@ -18,117 +18,32 @@ public partial class DatabaseManager : MonoBehaviour
     #region ClaimMarketOffer
     public IEnumerator ClaimMarketOffer()
     {
-        ClaimMarketOfferUpdated = false;
-        ClaimMarketOfferResult = string.Empty;
-        CreateRandomKeyBasedOnTime();
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("userID", DataStorage.userDatabaseID);
-        WWW w = new WWW(DataStorage.server + "/ClaimOfferTest.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (res != null)
-        {
-            if (!res.Contains("ERROR") && !res.Contains("Error") && res != "OFFERTRIED")
-            {
-                ClaimMarketOfferUpdated = true;
-                ClaimMarketOfferResult = res;
-            }
-            else
-            {
-                ClaimMarketOfferUpdated = true;
-                ClaimMarketOfferResult = "Error, Try again.";
-            }
-        }
+        claimMarketOffer = false;
+        yield break;
     }
     #endregion
 
     #region CollectMinigameNotification
     public IEnumerator CollectMinigameNotification()
     {
-        saveCollectMinigameNotification = false;
-        CreateRandomKeyBasedOnTime();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("sendData", DataStorage.minigameConnectedIDs[0]);
-
-        WWW w = new WWW(DataStorage.server + "/UpdateMinigameAwardStatus.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (Dragon.dragonMinigameNotifications.Contains(DataStorage.minigameConnectedIDs[0]))
-        {
-            Dragon.dragonMinigameNotifications.Remove(DataStorage.minigameConnectedIDs[0]);
-        }
+        collectMinigameNotification = false;
+        yield break;
     }
     #endregion
 
     #region Save Dragon Egg Initial Data
     public IEnumerator SaveDragonEggInitialData()
     {
-        DataStorage.amountOfDragons++;
-        DataStorage.currentDragonID = DataStorage.amountOfDragons;
-        SaveDataStatus.saveDragonInitialData = false;
-        CreateRandomKeyBasedOnTime();
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("dragonTime", DataStorage.dragonTime);
-        WWW w = new WWW(DataStorage.server + "/CreateNewDragon.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-        if ("DragonCreationSuccessful" == res)
-        {
-            SaveDataStatus.saveDragonInitialData = true;
-        }
+        saveDragonEggInitialData = false;
+        yield break;
     }
     #endregion
 
     #region Save Duel Reward
     public IEnumerator SaveDuelReward()
     {
-        saveAchievements = false;
-        CreateRandomKeyBasedOnTime();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("achievementID", DataStorage.achievementID);
-        newForm.AddField("achievementValue", DataStorage.totalDuelMinigameDuelsWon);
-
-        WWW w = new WWW(DataStorage.server + "/SaveAchievementsProgress.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (res != null)
-        {
-            if (res != "ERRORSQL" && res != "MissingParameters" && res != string.Empty)
-            {
-                DataStorage.userQuests[9] = res;
-
-                ReloadMainScene();
-            }
-            else
-            {
-                saveAchievements = true;
-            }
-        }
+        saveDuelReward = false;
+        yield break;
     }
     #endregion
 
@@ -144,221 +59,14 @@ public partial class DatabaseManager : MonoBehaviour
     #region Inventory Request
     public IEnumerator InventoryCrystalRequest()
     {
-        loadInventory = false;
-        inventoryUpdated = false;
-        InventoryItemIDs.Clear();
-        InventoryItemUnitAmount.Clear();
-        InventoryItemAmounts.Clear();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("sendData", DataStorage.userDatabaseID);
-
-        WWW w = new WWW(DataStorage.server + "/LoadCrystalInventory.php", newForm);
-
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (res != null)
-        {
-            string[] data = res.Split(new string[] { "-item-" }, StringSplitOptions.None);
-            foreach (string data2 in data)
-            {
-                string[] loadedData = data2.Split(new string[] { "," }, StringSplitOptions.None);
-
-                if (loadedData.Length > 4)
-                {
-                    InventoryItemIDs.Add(Convert.ToInt32(loadedData[0]));
-                    InventoryItemUnitAmount.Add(loadedData[1]);
-                    InventoryItemNames.Add(loadedData[2]);
-                    InventoryItemGroupIds.Add(loadedData[3]);
-                    DataStorage.hasActiveMarketOffer = Convert.ToInt32(loadedData[4]);
-                }
-            }
-
-            if (InventoryItemIDs.Count > 0)
-            {
-                DataStorage.inventoryAmountOfItems = (int)InventoryItemIDs[0];
-                DataStorage.inventoryCrystalAmountOfItems = (int)InventoryItemIDs[0];
-                DataStorage.inventoryItemID = InventoryItemIDs;
-                DataStorage.inventoryItemIDAmount = InventoryItemUnitAmount;
-                DataStorage.inventoryItemIDNames = InventoryItemNames;
-                DataStorage.itemGroupId = InventoryItemGroupIds;
-            }
-            InventoryItemIDs.Clear();
-            InventoryItemUnitAmount.Clear();
-            InventoryItemNames.Clear();
-            InventoryItemGroupIds.Clear();
-
-            if (DataStorage.hasActiveMarketOffer == 1)
-            {
-                StartCoroutine(InventoryItemRequest());
-                loadCustomQuests = true;
-            }
-            else
-            {
-                DataStorage.actualMarketOfferStock = 0;
-                DataStorage.actualMarketOfferPrice = 0;
-                DataStorage.actualMarketOfferSupply = 0;
-                DataStorage.actualMarketOfferDemand = 0;
-            }
-        }
+        inventoryCrystalRequest = false;
+        yield break;
     }
     public IEnumerator InventoryItemRequest()
     {
-        loadInventory = false;
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("sendData", DataStorage.userDatabaseID);
-
-        WWW w = new WWW(DataStorage.server + "/LoadItemInventory.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (res != null)
-        {
-            string[] data = res.Split(new string[] { "-item-" }, StringSplitOptions.None);
-            foreach (string data2 in data)
-            {
-                string[] loadedData = data2.Split(new string[] { "," }, StringSplitOptions.None);
-
-                if (loadedData.Length > 1)
-                {
-                    InventoryItemIDs.Add(Convert.ToInt32(loadedData[0]));
-                    InventoryItemUnitAmount.Add(loadedData[1]);
-                    InventoryItemAmounts.Add(loadedData[2]);
-                    InventoryItemNames.Add(loadedData[3]);
-                    InventoryItemGroupIds.Add(loadedData[4]);
-                }
-            }
-
-            DataStorage.inventoryItemID = InventoryItemIDs;
-            DataStorage.inventoryItemIDAmount = InventoryItemUnitAmount;
-            DataStorage.inventoryItemAmount = InventoryItemAmounts;
-            DataStorage.inventoryItemIDNames = InventoryItemNames;
-            DataStorage.itemGroupId = InventoryItemGroupIds;
-
-            yield return new WaitForSeconds(2f);
-            loadInventory = true;
-        }
+        inventoryItemRequest = false;
+        yield break;
     }
-    public IEnumerator ReloadInventory()
-    {
-        loadInventory = false;
-        inventoryUpdated = true;
-
-        InventoryItemIDs.Clear();
-        InventoryItemUnitAmount.Clear();
-        InventoryItemAmounts.Clear();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("sendData", DataStorage.userDatabaseID);
-
-        WWW w = new WWW(DataStorage.server + "/LoadCrystalInventory.php", newForm);
-
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (res != null)
-        {
-            string[] data = res.Split(new string[] { "-item-" }, StringSplitOptions.None);
-            foreach (string data2 in data)
-            {
-                string[] loadedData = data2.Split(new string[] { "," }, StringSplitOptions.None);
-                if (loadedData.Length > 4)
-                {
-                    InventoryItemIDs.Add(Convert.ToInt32(loadedData[0]));
-                    InventoryItemUnitAmount.Add(loadedData[1]);
-                    InventoryItemNames.Add(loadedData[2]);
-                    InventoryItemGroupIds.Add(loadedData[3]);
-                    DataStorage.hasActiveMarketOffer = Convert.ToInt32(loadedData[4]);
-                }
-            }
-
-            if (InventoryItemIDs.Count > 0)
-            {
-                DataStorage.inventoryAmountOfItems = (int)InventoryItemIDs[0];
-                DataStorage.inventoryCrystalAmountOfItems = (int)InventoryItemIDs[0];
-                DataStorage.inventoryItemID = InventoryItemIDs;
-                DataStorage.inventoryItemIDAmount = InventoryItemUnitAmount;
-                DataStorage.inventoryItemIDNames = InventoryItemNames;
-                DataStorage.itemGroupId = InventoryItemGroupIds;
-            }
-
-            InventoryItemIDs.Clear();
-            InventoryItemUnitAmount.Clear();
-            InventoryItemNames.Clear();
-            InventoryItemGroupIds.Clear();
-
-            if (DataStorage.hasActiveMarketOffer == 1)
-            {
-                StartCoroutine(InventoryItemRequest());
-                StartCoroutine(GetUserMarketOffer());
-            }
-            else
-            {
-                DataStorage.actualMarketOfferStock = 0;
-                DataStorage.actualMarketOfferPrice = 0;
-                DataStorage.actualMarketOfferSupply = 0;
-                DataStorage.actualMarketOfferDemand = 0;
-
-
-                yield return new WaitForSeconds(2f);
-                loadInventory = true;
-            }
-        }
-    }
-    #endregion
-
-    #region SaveDragonVitalAfterOfflineTimesData
-    public IEnumerator SaveDragonVitalAfterOfflineTimesData()
-    {
-        SaveDataStatus.saveDragonVitalsData = false;
-        CreateRandomKeyBasedOnTime();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("changeStage", DataStorage.dragonStage.ToString());
-        newForm.AddField("dragonLives", DataStorage.dragonLives);
-        newForm.AddField("dragonIsDead", DataStorage.dragonIsDead.ToString());
-        newForm.AddField("moodPoints", DataStorage.dragonMood);
-        newForm.AddField("hungerPoints", DataStorage.dragonHunger.ToString(CultureInfo.InvariantCulture));
-        newForm.AddField("energyPoints", DataStorage.dragonEnergy);
-        newForm.AddField("treeIDsToSave", treeIDsToSave.Count);
-
-        if (treeIDsToSave.Count > 0)
-        {
-            for (int i = 0; i < treeIDsToSave.Count; i++)
-            {
-                newForm.AddField("treeID" + i, DataStorage.treeId[treeIDsToSave[i]]);
-                newForm.AddField("treeTimeToProduce" + i, DataStorage.plantTimeToProduceFruit[treeIDsToSave[i]]);
-                newForm.AddField("treeAmountOfFruits" + i, DataStorage.plantFruitsReady[treeIDsToSave[i]]);
-            }
-        }
-
-        WWW w = new WWW(DataStorage.server + "/SaveOfflineDragonVitals.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-        if ("SaveSuccessful" == res)
-        {
-            SaveDataStatus.saveDragonVitalsData = true;
-        }
-    }
-
     #endregion
 
     #region Send Recovery Key To An Account
@@ -450,163 +158,6 @@ public partial class DatabaseManager : MonoBehaviour
 
     #endregion
 
-    #region Save Dragon Stats Progress
-    public IEnumerator SaveDragonStatsProgress()
-    {
-        SaveDataStatus.saveDragonStageData = false;
-        CreateRandomKeyBasedOnTime();
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("dragonID", DataStorage.currentDragonID);
-        newForm.AddField("runLevel", DataStorage.dragonStrenght);
-        newForm.AddField("flyLevel", DataStorage.dragonFly);
-        newForm.AddField("swimLevel", DataStorage.dragonSwim);
-        newForm.AddField("stamina", DataStorage.dragonStamina);
-        newForm.AddField("dragonTotalExp", DataStorage.dragonTotalExp);
-
-        WWW w = new WWW(DataStorage.server + "/SaveDragonExperience.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-        if ("SaveSuccessful" == res)
-        {
-            SaveDataStatus.saveDragonStageData = true;
-        }
-    }
-    #endregion
-
-    #region Item Purchase on Store Request
-    public IEnumerator ItemPurchaseOnStoreRequest()
-    {
-        loadPurchase = false;
-        CreateRandomKeyBasedOnTime();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("itemID", Store.purchasedID);
-        newForm.AddField("itemQty", Store.purchasedQtn);
-        newForm.AddField("USERID", DataStorage.userDatabaseID);
-
-        WWW w = new WWW(DataStorage.server + "/StorePurchase.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (res != null && res != "INSUFICIENPOINTS" && res != "INVENTORYFULL" && res != "emptyAll" && res != "")
-        {
-            loadPurchase = true;
-            DataStorage.userMoney = int.Parse(res);
-        }
-        else if (res == "INSUFICIENPOINTS")
-        {
-            storePurchaseIssue = true;
-            loadPurchase = true;
-        }
-        else if (res == "INVENTORYFULL")
-        {
-            Store.storeInventoryIsFull = true;
-            storePurchaseIssue = true;
-            loadPurchase = true;
-        }
-    }
-    #endregion
-
-    #region Crystal Purchase on Store Request
-    public IEnumerator CrystalPurchaseOnStoreRequest()
-    {
-        loadPurchase = false;
-        CreateRandomKeyBasedOnTime();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("itemID", Store.purchasedID);
-        newForm.AddField("itemQty", Store.purchasedQtn);
-        newForm.AddField("USERID", DataStorage.userDatabaseID);
-
-        WWW w = new WWW(DataStorage.server + "/CrystalStorePurchase.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if (!res.Contains("error") && res != "" && res != "INVENTORYFULL")
-        {
-            String[] data = res.Split(new string[] { "," }, StringSplitOptions.None);
-            DataStorage.userMoney = int.Parse(data[0]);
-            DataStorage.userGems = int.Parse(data[1]);
-            loadPurchase = true;
-        }
-        else if (!res.Contains("error") && res == "INVENTORYFULL")
-        {
-            Store.storeInventoryIsFull = true;
-            storePurchaseIssue = true;
-            loadPurchase = true;
-        }
-    }
-    #endregion
-
-    #region Load All Dragons With Same Stage
-    public IEnumerator LoadAllDragonsWithSameStageMinigame()
-    {
-        loadDragonForExplorationMinigame = false;
-
-        ClearAllMinigameOpponentsLists();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("sendData", DataStorage.dragonStage);
-
-        WWW w = new WWW(DataStorage.server + "/LoadDragonWithStage.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-        if (res != null && res != "missingValue" && res != "none" && res != string.Empty && res != "error")
-        {
-            string[] data = res.Split('-');
-
-            foreach(var json in data)
-            {
-                string[] dataValue = json.Split(',');
-                DataStorage.dragonsSimilarStageDatabaseID.Add(int.Parse(dataValue[0]));
-                DataStorage.dragonsSimilarStageNames.Add(dataValue[1]);
-                DataStorage.dragonsSimilarStageLevel.Add(int.Parse(dataValue[2]));
-                DataStorage.dragonsSimilarStageRunLevel.Add(int.Parse(dataValue[3]));
-                DataStorage.dragonsSimilarStageStamina.Add(int.Parse(dataValue[4]));
-                DataStorage.dragonsSimilarStageTotalExp.Add(int.Parse(dataValue[5]));
-                DataStorage.dragonsSimilarStageFlyLevel.Add(int.Parse(dataValue[6]));
-                DataStorage.dragonsSimilarStageSwimLevel.Add(int.Parse(dataValue[7]));
-                DataStorage.dragonsSimilarStageDragonType.Add(int.Parse(dataValue[8]));
-                DataStorage.dragonsSimilarStageFirstMatColor.Add(dataValue[9]);
-
-                DataStorage.dragonsSimilarStageSecondMatColor.Add(dataValue[10]);
-
-                DataStorage.dragonsSimilarStageThirdMatColor.Add(dataValue[11]);
-
-                DataStorage.dragonsSimilarStageFourthMatColor.Add(dataValue[12]);
-
-                DataStorage.dragonsSimilarStageEyesMaterialIndex.Add(int.Parse(dataValue[13]));
-            }
-
-            SetDragonForDuelMinigame();
-        }
-        else
-        {
-            loadDragonForExplorationMinigame = true;
-        }
-    }
-
-    #endregion
-
     #region Clear All Minigame Opponents Lists
 
     void ClearAllMinigameOpponentsLists()
@@ -637,70 +188,11 @@ public partial class DatabaseManager : MonoBehaviour
     }
     #endregion
 
-    #region Load Opponent Health Points For Duel
-    public IEnumerator LoadOpponentHealthPointsForDuel(int id)
-    {
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("sendData", DataStorage.dragonsSimilarStageDatabaseID[id]);
-
-        WWW w = new WWW(DataStorage.server + "/LoadDragonHealth.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-        if (res != null && res != "missingValue" && res != "none" && res != string.Empty && res != "error")
-        {
-            
-            string[] data = res.Split(char.Parse(","));
-            
-                DataStorage.dragonsSimilarStageFirstMatColor[id] = data[0];
-                DataStorage.dragonsSimilarStageSecondMatColor[id] = data[1];
-                DataStorage.dragonsSimilarStageThirdMatColor[id] = data[2];
-                DataStorage.dragonsSimilarStageFourthMatColor[id] = data[3];
-                DataStorage.dragonsSimilarStageEyesMaterialIndex[id] = int.Parse(data[4]);
-           
-            otherPlayerUserID = data[5];
-            StartCoroutine(LoadOtherPlayerNameByUserID());
-        }
-        else
-        {
-            loadDragonForDuelMinigame = true;
-        }
-    }
-    #endregion
-
     #region Purchase With Emeralds
     public IEnumerator PurchaseWithEmeralds()
     {
-        loadPurchase = false;
-        CreateRandomKeyBasedOnTime();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("offerID", MonetizationManager.offerID);
-        newForm.AddField("userID", DataStorage.userDatabaseID);
-
-        WWW w = new WWW(DataStorage.server + "/PaymentProcess.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        string res = w.text.Trim();
-
-        if(res != null)
-        {
-            if (res != "InvalidKey" && res != "Error" && res != "SendError" && res != "OFFERTRIED" && res != "NODRAGON" && res != "HAVESTARMAP")
-            {
-                string[] data = res.Split(char.Parse(","));
-                DataStorage.userMoney = int.Parse(data[0]);
-                DataStorage.userGems = int.Parse(data[1]);
-                DataStorage.userStarMap = true;
-                loadPurchase = true;
-            }
-        }
+        purchaseWithEmeralds = false;
+        yield break;
     }
 
     #endregion
@@ -709,94 +201,8 @@ public partial class DatabaseManager : MonoBehaviour
 
     public IEnumerator PurchaseOnGlobalMarket()
     {
-        DataStorage.userItemMarketPurchaseSuccessful = false;
-        CreateRandomKeyBasedOnTime();
-
-        UpdateMarket();
-
-        WWWForm newForm = new WWWForm();
-        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
-        newForm.AddField("purchasedOfferID", DataStorage.itemToPurchaseOfferID);
-        newForm.AddField("userID", DataStorage.userDatabaseID);
-
-        WWW w = new WWW(DataStorage.server + "/GlobalMarketPurchaseProcess.php", newForm);
-        while (!w.isDone)
-        {
-            yield return new WaitForEndOfFrame();
-        }
-
-        yield return new WaitForSeconds(3f);
-
-        PayAttentionScript.messageType = 1;
-
-        string res = w.text.Trim();
-
-        if (res != null)
-        {
-            if (res != "ERROR" && res != "INVENTORYFULL" && res != "SENDERROR" && res != "NOQTD" && res != "NOTEXISTS"
-                && res != "INSUFICIENTMONEY" && res != "INSUFICIENTGEMSPOINTS" && res != "EMPTYALL" && res != "INVALIDSTOCK"
-                && res != "EMPTY")
-            {
-                string[] data = res.Split(char.Parse(","));
-
-                for (int i = 0; i < data.Length - 2; i++)
-                {
-                    string[] data2 = data[i].Split(char.Parse(":"));
-
-                    if (data2[0] == "MONEY")
-                        DataStorage.userMoney = int.Parse(data2[1]);
-                    else if (data2[0] == "MARKETPOINTS")
-                        DataStorage.userMarketPoints = int.Parse(data2[1]);
-                    else if (data2[0] == "GEMS")
-                        DataStorage.userGems = int.Parse(data2[1]);
-                    else if (data2[0] == "RESTOCK")
-                        DataStorage.userMarketRestockTime = int.Parse(data2[1]);
-                }
-
-                DataStorage.userItemMarketPurchaseSuccessful = true;
-                PayAttentionScript.messageType = 0;
-
-            }
-            else
-            {
-                if (res == "ERROR")
-                {
-                    DataStorage.offerError = 1;
-                }
-                else if (res == "INVENTORYFULL")
-                {
-                    DataStorage.offerError = 2;
-                }
-                else if (res == "SENDERROR")
-                {
-                    DataStorage.offerError = 3;
-                }
-                else if (res == "NOQTD")
-                {
-                    DataStorage.offerError = 4;
-                }
-                else if (res == "NOTEXISTS")
-                {
-                    DataStorage.offerError = 5;
-                }
-                else if (res == "INSUFICIENTMONEY")
-                {
-                    DataStorage.offerError = 6;
-                }
-                else if (res == "INSUFICIENTGEMSPOINTS")
-                {
-                    DataStorage.offerError = 7;
-                }
-                else if (res == "EMPTYALL")
-                {
-                    DataStorage.offerError = 8;
-                }
-                else if (res == "INVALIDSTOCK")
-                {
-                    DataStorage.offerError = 9;
-                }
-            }
-        }
+        purchaseOnGlobalMarketRequest = false;
+        yield break;
     }
 
     #endregion
@@ -804,123 +210,16 @@ public partial class DatabaseManager : MonoBehaviour
     #region Load Dragon Highscore
     public IEnumerator LoadDragonHighscore()
     {
-        loadHighscore = false;
-
-        CreateRandomUserIdCode();
-
-        DataStorage.leaderboardOtherPlayerIsFriend = false;
-        DataStorage.otherPlayerDragonRankedBy = string.Empty;
-        DataStorage.leaderboardIsFavorite = 0;
-        DataStorage.otherPlayerDragonUserId = string.Empty;
-        DataStorage.dragonClass.Clear();
-        DataStorage.dragonClassType.Clear();
-        DataStorage.dragonFirstMatColor.Clear();
-        DataStorage.dragonSecondMatColor.Clear();
-        DataStorage.dragonThirdMatColor.Clear();
-        DataStorage.dragonFourthMatColor.Clear();
-        DataStorage.dragonEyesMaterialIndex.Clear();
-        DataStorage.dragonHighscoreValue.Clear();
-
-        var fullPageLinkOne = DataStorage.server + "/Leaderboard/NewHighscore/GetDragonHighscore.php?sendData=" + DataStorage.leaderboardSearchValue + "&userID=" + DataStorage.userDatabaseID;
-
-        WWW wwwDataFirstPage = new WWW(fullPageLinkOne);
-        while (!wwwDataFirstPage.isDone) yield return null;
-
-        string pageContents = wwwDataFirstPage.text.Trim();
-
-        if (pageContents != null && pageContents != "missingValue" && pageContents != "none" && pageContents != string.Empty &&
-            pageContents != "error")
-        {
-            string[] data = pageContents.Split('-');
-
-            foreach (var json in data)
-            {
-                string[] information = json.Split(',');
-                DataStorage.dragonClass.Add(information[0]);
-                DataStorage.dragonClassType.Add(information[1]);
-                DataStorage.dragonHighscoreValue.Add(information[2]);
-                DataStorage.dragonFirstMatColor.Add(information[3]);
-                DataStorage.dragonSecondMatColor.Add(information[4]);
-                DataStorage.dragonThirdMatColor.Add(information[5]);
-                DataStorage.dragonFourthMatColor.Add(information[6]);
-                DataStorage.dragonEyesMaterialIndex.Add(information[7]);
-            }
-        }
-
-        loadHighscore = true;
-
-        fullPageLinkOne = DataStorage.server + "/Leaderboard/NewHighscore/GetLeaderboardDragonOwnerInformation.php?sendData=" + DataStorage.leaderboardSearchValue;
-
-        wwwDataFirstPage = new WWW(fullPageLinkOne);
-        while (!wwwDataFirstPage.isDone) yield return null;
-
-        pageContents = wwwDataFirstPage.text.Trim();
-
-        if (pageContents != null && pageContents != "missingValue" && pageContents != "none" &&
-            pageContents != string.Empty &&
-            pageContents != "error")
-        {
-            string[] data = pageContents.Split(char.Parse(","));
-
-            DataStorage.otherPlayerDragonRankedBy = data[0];
-            DataStorage.leaderboardIsFavorite = int.Parse(data[1]);
-            DataStorage.otherPlayerDragonUserId = data[2];
-        }
-
-        if (DataStorage.leaderboardKeepPlayerInformation)
-        {
-            StartCoroutine(LoadLeaderboardPlayerCharacterInformation(DataStorage.leaderboardSearchValue));
-        }
-        else
-        {
-            loadHighscore = true;
-        }
+        loadDragonHighscore = false;
+        yield break;
     }
     #endregion
 
     #region Load User Highscores
     public IEnumerator LoadUserHighscores()
     {
-        Debug.Log("Haha");
-        Debug.Log(DataStorage.userDatabaseID);
-        Debug.Log(DataStorage.leaderboardSearchValue);
-
-        loadLeaderboardPlayerHighscoreList = false;
-        loadLeaderboardPlayerHighscoreList2 = false;
-        ClearUserHighscoreLists();
-
-        CreateRandomUserIdCode();
-        var fullPageLinkOne = DataStorage.server + "/Leaderboard/NewHighscore/GetUserHighscores.php?sendData=" + DataStorage.leaderboardSearchValue;
-
-        WWW wwwDataFirstPage = new WWW(fullPageLinkOne);
-        while (!wwwDataFirstPage.isDone) yield return null;
-
-        string pageContents = wwwDataFirstPage.text.Trim();
-
-        if (pageContents != null && pageContents != "missingValue" && pageContents != "none" && pageContents != string.Empty &&
-            pageContents != "error")
-        {
-            string[] data = pageContents.Split('-');
-
-            foreach (var json in data)
-            {
-                string[] information = json.Split(',');
-                DataStorage.otherPlayerHighscoreDragonNames.Add(information[0]);
-                DataStorage.otherPlayerHighscoreDragonFirstMatColor.Add(information[1]);
-                DataStorage.otherPlayerHighscoreDragonSecondMatColor.Add(information[2]);
-                DataStorage.otherPlayerHighscoreDragonThirdMatColor.Add(information[3]);
-                DataStorage.otherPlayerHighscoreDragonFourthMatColor.Add(information[4]);
-                DataStorage.otherPlayerHighscoreDragonEyesMaterialIndex.Add(information[5]);
-                DataStorage.otherPlayerHighscoreDragonAffiliation.Add(information[6]);
-                DataStorage.otherPlayerHighscoreDragonExperience.Add(information[7]);
-            }
-
-            ClearAndConfigureUserHighscore();
-
-            loadLeaderboardPlayerHighscoreList2 = true;
-            loadLeaderboardPlayerHighscoreList = true;
-            PlayerStatsPanelScript.showHighscorePanel = true;
-        }
+        loadUserHighscores = false;
+        yield break;
     }
 
     #endregion

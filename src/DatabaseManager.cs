@@ -87,14 +87,12 @@ public partial class DatabaseManager : MonoBehaviour
 
     public static bool createNewTree, updateTreeInfo, deleteTreeInfo;
     public static int deleteTreeID;
-    public static List<int> treeIDsToSave = new List<int>();
 
     public static int dailyTaskToUpdateID;
     public static bool updateDailyTaskProgress, updateDailyTaskProgressResponse;
     public static bool updateDailyTaskStatus, loadDailyTaskInfo;
 
     public static bool loadAllDragonsInfo, isReloadingData, forceToLoadOpponents;
-    public static bool updateDragonValuesFromGraveyardResponse;
 
     // Use this for initialization
     void Start()
@@ -135,12 +133,12 @@ public partial class DatabaseManager : MonoBehaviour
             loadAllDragonsInfo = false;
             if (forceToLoadOpponents)
             {
-                StartCoroutine(LoadAllDragonsWithSameStageMinigame());
+                StartCoroutine(LoadAllDragonStatsForMinigames());
                 return;
             }
             else if (DataStorage.dragonsSimilarStageDatabaseID.Count < 5)
             {
-                StartCoroutine(LoadAllDragonsWithSameStageMinigame());
+                StartCoroutine(LoadAllDragonStatsForMinigames());
             }
          
         
@@ -864,7 +862,93 @@ public partial class DatabaseManager : MonoBehaviour
         }
     }
 
+    public IEnumerator UpdateUserEmeralds()
+    {
+        updateEmeralds = false;
+        yield return new WaitForEndOfFrame();
+    }
 
+    public IEnumerator UpdateUserInventory()
+    {
+        updateUserInventory = false;
+        yield return new WaitForEndOfFrame();
+    }
 
+    public IEnumerator UpdateDragonNewSkin()
+    {
+        saveDragonNewSkin = false;
+        yield return new WaitForEndOfFrame();
+    }
 
+    public IEnumerator LoadMarketOffersIds()
+    {
+        loadMarketOffersIds = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadOwnMarketOffersIds()
+    {
+        loadOwnMarketOffersIds = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadMarketNotificationIds()
+    {
+        loadMarketNotificationIds = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadMarketNotificationsIds()
+    {
+        loadMarketNotificationsIds = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadMinigamesNotificationsIds()
+    {
+        loadMinigamesNotificationsIds = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadAllMinigamesNotificationsInfo()
+    {
+        loadAllMinigamesNotificationsInfo = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator UpdateDragonLives()
+    {
+        updateDragonLives = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator LoadDragonOnGraveyard()
+    {
+        loadDragonOnGraveyard = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator UpdateSickStatus()
+    {
+        updateSickStatus = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator IncrementUserProfileAmount()
+    {
+        incrementUserProfileAmount = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator UpdateDailyTaskProgress()
+    {
+        updateDailyTaskProgress = false;
+        yield return new WaitForEndOfFrame();
+    }
+
+    public IEnumerator UpdateDailyTaskStatus()
+    {
+        updateDailyTaskStatus = false;
+        yield return new WaitForEndOfFrame();
+    }
 }

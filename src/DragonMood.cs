@@ -286,12 +286,12 @@ public class DragonMood : MonoBehaviour
         }
 
         if (DataStorage.dragonHunger < 30f)
-            DataStorage.dragonMood -= 1f;
+            DataStorage.dragonMood -= 1;
 
         if(dragonIsInjured)
         {
             DataStorage.dragonIsInjured = dragonIsInjured;
-            DataStorage.dragonMood -= 1f;
+            DataStorage.dragonMood -= 1;
             DataStorage.dragonInjuredTimer += 1;
 
             CureInjuriesWithMoodPoints();
@@ -383,7 +383,7 @@ public class DragonMood : MonoBehaviour
         if (!isInitialized)
             return;
 
-        DataStorage.dragonMood -= 1f;
+        DataStorage.dragonMood -= 1;
     }
 
     void ChangeToNewMoodDisplay()
@@ -482,7 +482,7 @@ public class DragonMood : MonoBehaviour
 
         CancelInvoke("ChangeFoodImage");
         CancelInvoke("ChangefatigueImage");
-        DataStorage.dragonMood -= 1f;
+        DataStorage.dragonMood -= 1;
 
         if (animalScript != null && displayPanel != null)
         {

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GenerateDragonColors : MonoBehaviour
+{
+    public void GenerateRandomCombination()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MalbersAnimations
+{
+    public class DragonEgg : MonoBehaviour
+    {
+        public GameObject Dragon;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RandomCrate : MonoBehaviour
+{
+    public static bool getRandomItemFromCrate;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RecoveryKeyEmail : MonoBehaviour
+{
+    public static bool sendRecoveryEmail;
+}

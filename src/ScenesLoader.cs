@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScenesLoader : MonoBehaviour
+{
+    public static bool loadSplashScreen, loadEggScene, loadMainScene, loadRunBeginnerMinigame, loadSwimBeginnerMinigame, loadFlyBeginnerMinigame, loadDuelMinigame;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Settings : MonoBehaviour
+{
+    public static string feedbackContent = string.Empty;
+}

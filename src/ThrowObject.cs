@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ThrowObject : MonoBehaviour
+{
+    public float firingAngle;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TreeInfo : MonoBehaviour
+{
+    public TreePlantedInfo treePlantedParent;
+}

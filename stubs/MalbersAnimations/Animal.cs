@@ -1,0 +1,46 @@
+// Stand-in for the Malbers Animations animal-controller asset (Animal, Speeds): only the members that the game's
+// scripts use, each doing the plain thing that its name says.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace MalbersAnimations
+{
+    [Serializable]
+    public class Speeds
+    {
+        /// <summary>The animation speed of this gait; the stand-in moves the animal this many units a second.</summary>
+        public float animator = 1f;
+        public Speeds() { }
+        public Speeds(float animator) { this.animator = animator; }
+    }
+
+    public class Animal : MonoBehaviour
+    {
+        public Speeds trotSpeed = new Speeds(1f), runSpeed = new Speeds(2f), flySpeed = new Speeds(2f), swimSpeed = new Speeds(1f);
+        public int activeAttack;
+        public bool swim;
+        /// <summary>Actions the animal was asked to play (SetAction ids), in order.</summary>
+        public readonly List<int> actions = new List<int>();
+
+        public bool Fly { get; set; }
+        public bool Swim => swim;
+        public bool Jump { get; set; }
+        public bool Down { get; set; }
+        public bool Up { get; set; }
+        public bool Shift { get; set; }
+        public bool Speed1 { get; set; }
+        public bool Speed2 { get; set; }
+        public bool Speed3 { get; set; }
+        public bool Death { get; set; }
+        public bool Damaged { get; set; }
+        public bool Stun { get; set; }
+        public bool Attack1 { get; set; }
+        public bool Attack2 { get; set; }
+        public int ActionID { set => SetAction(value); }
+
+        public void SetAction(int id) => actions.Add(id);
+        public void SetAttack(int id) { activeAttack = id; Attack1 = true; }
+        public void SetSecondaryAttack() => Attack2 = true;
+    }
+}
