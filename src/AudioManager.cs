@@ -1,6 +1,43 @@
 using UnityEngine;
 
+//plays the game sounds asked for by the other scripts, at the sfx volume
 public class AudioManager : MonoBehaviour
 {
     public static bool skillUpEnableAudio, itemBoughtAudioEnableAudio, itemUsedFromInventoryEnableAudio, dragonLevelUpAudioEnableAudio, dragonEatingEnableAudio, dragonHeartBeatEnableAudio;
+
+    public AudioSource sfxAudioSource;
+    public AudioSource heartBeatAudioSource;
+    public AudioClip skillUpClip, itemBoughtClip, itemUsedFromInventoryClip, dragonLevelUpClip, dragonEatingClip, dragonHeartBeatClip;
+
+    void Update()
+    {
+        PlayIfRaised(ref skillUpEnableAudio, skillUpClip);
+        PlayIfRaised(ref itemBoughtAudioEnableAudio, itemBoughtClip);
+        PlayIfRaised(ref itemUsedFromInventoryEnableAudio, itemUsedFromInventoryClip);
+        PlayIfRaised(ref dragonLevelUpAudioEnableAudio, dragonLevelUpClip);
+        PlayIfRaised(ref dragonEatingEnableAudio, dragonEatingClip);
+
+        //the heart beat sounds while its flag is raised
+        if (dragonHeartBeatEnableAudio && !heartBeatAudioSource.isPlaying)
+        {
+            heartBeatAudioSource.clip = dragonHeartBeatClip;
+            heartBeatAudioSource.loop = true;
+            heartBeatAudioSource.volume = DataStorage.sfxAudioSlider / 100f;
+            heartBeatAudioSource.Play();
+        }
+        else if (!dragonHeartBeatEnableAudio && heartBeatAudioSource.isPlaying)
+        {
+            heartBeatAudioSource.Stop();
+        }
+    }
+
+    //play the clip of a raised flag once and clear it
+    void PlayIfRaised(ref bool flag, AudioClip clip)
+    {
+        if (flag)
+        {
+            flag = false;
+            sfxAudioSource.PlayOneShot(clip, DataStorage.sfxAudioSlider / 100f);
+        }
+    }
 }

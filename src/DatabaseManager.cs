@@ -445,6 +445,22 @@ public partial class DatabaseManager : MonoBehaviour
 
         yield return new WaitForEndOfFrame();
 
+        WWW w = new WWW(DataStorage.server + "/LoadActualGameVersion.php", new WWWForm());
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.error != null)
+        {
+            Debug.LogError(w.error);
+        }
+        string[] res = w.text.Trim().Split(',');
+        if (res.Length > 1)
+        {
+            DataStorage.actualGameVersion = res[0];
+            DataStorage.windowsDownloadLink = res[1];
+        }
+        Debug.Log("GAME VERSION " + DataStorage.actualGameVersion);
     }
 
 

@@ -124,6 +124,7 @@ namespace UnityEngine
         /// type, else a new blank object; null arrays and lists become empty, null elements blank.</summary>
         public static void FillSerializedFields(Component c)
         {
+            if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(Engine).Assembly) return;
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: WWW and WWWForm doing real HTTP (the request is made when the WWW is created,
-// so it is done at once), Ping, and the legacy Network.player address.
+// Stand-in for the Unity engine: WWW and WWWForm doing real HTTP (the request is made when the WWW is created;
+// as in Unity, the game sees it done once the frame that made it has passed), Ping, and the legacy Network.player address.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,8 +25,9 @@ namespace UnityEngine
         public string url { get; }
         public string text { get; } = "";
         public string error { get; }
-        public bool isDone => true;
-        public override bool keepWaiting => false;
+        readonly int frame = Time.frameCount;
+        public bool isDone => Time.frameCount != frame;
+        public override bool keepWaiting => !isDone;
 
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)

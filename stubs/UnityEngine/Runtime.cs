@@ -18,15 +18,19 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
+        static double scaled, unscaled;
+
         internal static void Advance(float step)
         {
             frameCount++;
             unscaledDeltaTime = step;
-            unscaledTime += step;
             deltaTime = step * timeScale;
-            time += deltaTime;
+            unscaled += step;
+            scaled += deltaTime;
+            unscaledTime = (float)unscaled;
+            time = (float)scaled;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { scaled = unscaled = 0; time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
     }
 
     public static class Debug

@@ -1,0 +1,92 @@
+// The start's part of the Unity project: the loader scene and the splash screen (login, sign-up, recovery, settings).
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void RegisterLoaderAndSplashScreen()
+    {
+        Engine.RegisterScene("Loader", () =>
+        {
+            // kept across scenes by DataStorage.Awake
+            GameObject gameManager = Obj("GameManager");
+            gameManager.AddComponent<DataStorage>();
+            gameManager.AddComponent<DatabaseManager>();
+            gameManager.AddComponent<ScenesLoader>();
+            gameManager.AddComponent<AudioManager>();
+
+            Loader loader = Add<Loader>("Loader");
+            loader.actualVersion = GameVersion;
+            loader.noInternetPanel = Obj("NoInternetPanel", loader.transform, false);
+            Wire(loader, "RetryConnectionToInternet", parent: loader.noInternetPanel.transform);
+            loader.upgradePanel = Obj("UpgradePanel", loader.transform, false);
+            loader.newVersion = Add<Text>("NewVersion", loader.upgradePanel.transform);
+            Wire(loader, "ClickOnUpgradeLink", parent: loader.upgradePanel.transform);
+        });
+
+        Engine.RegisterScene("SplashScreen", () =>
+        {
+            Add<EventSystem>("EventSystem");
+            SplashScreen s = Add<SplashScreen>("SplashScreen");
+            Transform t = s.transform;
+            Splashscreen_Trans translations = Add<Splashscreen_Trans>("Translations");
+            s.translations = translations;
+            s.noInternetPanel = Obj("NoInternetPanel", t, false);
+            Wire(s, "RetryConnectionToInternet", parent: s.noInternetPanel.transform);
+            s.splashScreenParchmentAnimator = Add<Animator>("Parchment", t);
+            s.splashScreenParchmentAnimator.enabled = false;
+            s.displayDragons = Objs("DisplayDragon", 3, t, false);
+
+            s.loginPanel = Obj("LoginPanel", t);
+            Transform login = s.loginPanel.transform;
+            s.usernameLoginText = Add<InputField>("UsernameInput", login);
+            s.passwordLoginText = Add<InputField>("PasswordInput", login);
+            s.usernameLoginText.selectOnDown = s.passwordLoginText;
+            s.errorOnLoginText = translations.errorOnLoginText = Add<Text>("ErrorOnLogin", login);
+            s.rememberDataToggle = Add<Toggle>("RememberData", login);
+            Wire(s, "ClickLoginButton", parent: login);
+            Wire(s, "ClickDisplaySignUpPanel", parent: login);
+            Wire(s, "ClickOnForgotPassword", parent: login);
+
+            s.signUpPanel = Obj("SignUpPanel", t, false);
+            Transform signUp = s.signUpPanel.transform;
+            s.usernameSignUpText = Add<InputField>("UsernameInput", signUp);
+            s.passwordSignUpText = Add<InputField>("PasswordInput", signUp);
+            s.emailSignupText = Add<InputField>("EmailInput", signUp);
+            s.usernameSignUpText.selectOnDown = s.passwordSignUpText;
+            s.passwordSignUpText.selectOnDown = s.emailSignupText;
+            s.registerUsernameErrorDisplay = Add<Text>("UsernameError", signUp);
+            s.registerPasswordErrorDisplay = Add<Text>("PasswordError", signUp);
+            s.registerEmailErrorDisplay = Add<Text>("EmailError", signUp);
+            Wire(s, "ClickRegisterButton", parent: signUp);
+            Wire(s, "ClickDisplayLoginPanel", parent: signUp);
+
+            s.resgisterAccountStatusPanel = Obj("RegisterAccountStatusPanel", t, false);
+            s.registerAccountSuccess = Obj("RegisterAccountSuccess", s.resgisterAccountStatusPanel.transform, false);
+            s.errorOnRegisteredOnDatabase = Add<Text>("ErrorOnRegister", s.resgisterAccountStatusPanel.transform);
+            s.errorOnLoginPanel = Obj("ErrorOnLoginPanel", t, false);
+            s.errorOnLoginTextPanel = Add<Text>("ErrorOnLoginText", s.errorOnLoginPanel.transform);
+            s.loadingPanel = Obj("LoadingPanel", t, false);
+
+            s.forgotPasswordPanel = Obj("ForgotPasswordPanel", t);
+            s.forgotPasswordInstructions = Add<Text>("Instructions", s.forgotPasswordPanel.transform);
+            s.emailToSendPasswordInput = Add<InputField>("EmailInput", s.forgotPasswordPanel.transform);
+            Wire(s, "VerifyExistingEmailOnAccount", parent: s.forgotPasswordPanel.transform);
+            Wire(s, "ClickOnCancelForgotPassword", parent: s.forgotPasswordPanel.transform);
+            s.emailCodePanel = Obj("EmailCodePanel", t, false);
+            s.emailCodeInput = Add<Text>("CodeInput", s.emailCodePanel.transform);
+            s.emailCodeErrorTxt = Add<Text>("CodeError", s.emailCodePanel.transform);
+            Wire(s, "ClickOnContinueEmailCode", parent: s.emailCodePanel.transform);
+            s.newPasswordPanel = Obj("NewPasswordPanel", t, false);
+            s.newPasswordInput = Add<Text>("NewPasswordInput", s.newPasswordPanel.transform);
+            s.newPasswordVerifyInput = Add<Text>("NewPasswordVerifyInput", s.newPasswordPanel.transform);
+            s.newPasswordErrorTxt = Add<Text>("NewPasswordError", s.newPasswordPanel.transform);
+            Wire(s, "ClickOnContinueOnNewPassword", parent: s.newPasswordPanel.transform);
+            s.newPasswordSuccessfulPanel = Obj("NewPasswordSuccessfulPanel", t, false);
+            Wire(s, "ClickOnCancelForgotPassword", parent: s.newPasswordSuccessfulPanel.transform);
+
+            Add<Tab>("Tab");
+        });
+    }
+}
