@@ -18,6 +18,10 @@ public static partial class Scenes
     {
         buttons.Clear();
         RegisterLoaderAndSplashScreen();
+        RegisterEggScene();
+        RegisterMainScene();
+        RegisterRaceScenes();
+        RegisterDuelScene();
     }
 
     static GameObject Obj(string name, Transform parent = null, bool active = true)

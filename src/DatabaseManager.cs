@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public partial class DatabaseManager : MonoBehaviour
@@ -97,7 +99,7 @@ public partial class DatabaseManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        for (int i = 1; i < 5; i++)
+        for (int i = 0; i < 4; i++)
         {
             StartCoroutine(LoadGlobalGamesTimes(i));
         }
@@ -501,16 +503,127 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator LoadDragonData()
     {
         yield return new WaitForSeconds(0.1f);
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadDragonData.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        if (res == "none")
+        {
+            DataStorage.dragonStage = -1;
+            DataStorage.dataSuccessfullyLoaded[0] = true;
+        }
+        else if (data.Length > 35)
+        {
+            DataStorage.dragonID = int.Parse(data[0]);
+            DataStorage.dragonName = data[1];
+            DataStorage.dragonStage = int.Parse(data[2]);
+            DataStorage.dragonLives = int.Parse(data[3]);
+            DataStorage.dragonHunger = float.Parse(data[4], CultureInfo.InvariantCulture);
+            DataStorage.dragonEnergy = int.Parse(data[5]);
+            DataStorage.dragonMood = int.Parse(data[6]);
+            DataStorage.dragonIsSick = data[7] == "1";
+            DataStorage.dragonIsInjured = data[8] == "1";
+            DataStorage.nature = int.Parse(data[9]);
+            DataStorage.dragonGender = int.Parse(data[10]);
+            DataStorage.dragonType = int.Parse(data[11]);
+            DataStorage.dragonLevel = int.Parse(data[12]);
+            DataStorage.totalExp = int.Parse(data[13]);
+            DataStorage.dragonStamina = int.Parse(data[14]);
+            DataStorage.dragonHealth = int.Parse(data[15]);
+            DataStorage.powerLevel = int.Parse(data[16]);
+            DataStorage.powerExp = int.Parse(data[17]);
+            DataStorage.flyLevel = int.Parse(data[18]);
+            DataStorage.flyExp = int.Parse(data[19]);
+            DataStorage.swimLevel = int.Parse(data[20]);
+            DataStorage.swimExp = int.Parse(data[21]);
+            DataStorage.runLevel = int.Parse(data[22]);
+            DataStorage.runExp = int.Parse(data[23]);
+            DataStorage.dragonBornDate = data[24];
+            DataStorage.dragonFavoriteFood = int.Parse(data[25]);
+            DataStorage.dragonFavoriteFoodName = DataStorage.InventoryItems[DataStorage.dragonFavoriteFood].Name;
+            DataStorage.eggSelectedIndex = int.Parse(data[26]);
+            DataStorage.firstMatColor = data[27];
+            DataStorage.secondMatColor = data[28];
+            DataStorage.thirdMatColor = data[29];
+            DataStorage.fourthMatColor = data[30];
+            DataStorage.dragonEyeMaterialIndex = int.Parse(data[31]);
+            DataStorage.miniGameStage = int.Parse(data[32]);
+            DataStorage.skillsLevelUpAmount = int.Parse(data[33]);
+            DataStorage.forceSkillsLevelUpAmount = int.Parse(data[34]);
+            DataStorage.speedSkillsLevelUpAmount = int.Parse(data[35]);
+            DataStorage.dragonMaxHungerPoints = 100;
+            DataStorage.dragonIsDead = false;
+            DataStorage.dataSuccessfullyLoaded[0] = true;
+        }
+        else
+        {
+            Invoke("DisplayErrorOnLoading", 1f);
+        }
+        Debug.Log(res + " DRAGON DATA");
     }
 
     public IEnumerator LoadUserTrees()
     {
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadUserTrees.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        if (data.Length < 100)
+        {
+            Invoke("DisplayErrorOnLoading", 1f);
+            yield break;
+        }
+        DataStorage.amountOfTreesPlanted = 0;
+        for (int i = 0; i < 20; i++)
+        {
+            DataStorage.treeTypeID[i] = int.Parse(data[i * 5]);
+            DataStorage.plantTimeToProduceFruit[i] = int.Parse(data[i * 5 + 1]);
+            DataStorage.plantFruitsReady[i] = int.Parse(data[i * 5 + 2]);
+            DataStorage.treeSecondsAlive[i] = int.Parse(data[i * 5 + 3]);
+            DataStorage.treeIsDead[i] = data[i * 5 + 4] == "1";
+            DataStorage.plantPlaceAvailable[i] = DataStorage.treeTypeID[i] == -1;
+            if (!DataStorage.plantPlaceAvailable[i])
+            {
+                DataStorage.amountOfTreesPlanted++;
+            }
+        }
+        DataStorage.dataSuccessfullyLoaded[4] = true;
     }
 
     public IEnumerator LoadAdvancedTutorialProgress()
     {
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadAdvancedTutorialProgress.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        if (data.Length < 2)
+        {
+            Invoke("DisplayErrorOnLoading", 1f);
+            yield break;
+        }
+        DataStorage.minigameTutorialDisplayed = data[0] == "1";
+        DataStorage.storesTutorialDisplayed = data[1] == "1";
+        DataStorage.dataSuccessfullyLoaded[6] = true;
     }
 
     public IEnumerator LoadDailyTasks()
@@ -518,6 +631,29 @@ public partial class DatabaseManager : MonoBehaviour
         loadDailyTaskInfo = false;
 
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadDailyTasks.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        if (data.Length < 30)
+        {
+            loadDailyTaskInfo = true;
+            yield break;
+        }
+        DataStorage.dailyTasksStatus.Clear();
+        DataStorage.dailyTasksProgress.Clear();
+        for (int i = 0; i < 15; i++)
+        {
+            DataStorage.dailyTasksStatus.Add(int.Parse(data[i]));
+            DataStorage.dailyTasksProgress.Add(int.Parse(data[i + 15]));
+        }
+        DataStorage.dataSuccessfullyLoaded[5] = true;
     }
 
     //load stored data from the server, called on login
@@ -525,29 +661,105 @@ public partial class DatabaseManager : MonoBehaviour
     {
         loadPlayerProfileInfo = false;
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadPlayerProfileInfo.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        if (data.Length < 6)
+        {
+            loadPlayerProfileInfo = true;
+            yield break;
+        }
+        DataStorage.minigamesPlayedAmount = int.Parse(data[0]);
+        DataStorage.minigamesWonAmount = int.Parse(data[1]);
+        DataStorage.duelsPlayedAmount = int.Parse(data[2]);
+        DataStorage.duelsWonAmount = int.Parse(data[3]);
+        DataStorage.coinsUsedAmount = int.Parse(data[4]);
+        DataStorage.emeraldsUsedAmount = int.Parse(data[5]);
     }
 
     //read the inventory items from the database
     public IEnumerator LoadInventoryData()
     {
         yield return new WaitForEndOfFrame();
+        yield return StartCoroutine(ReloadInventory());
+        DataStorage.dataSuccessfullyLoaded[1] = true;
     }
 
     public IEnumerator LoadCrystalsData()
     {
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadCrystalsData.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        if (data.Length < 12)
+        {
+            Invoke("DisplayErrorOnLoading", 1f);
+            yield break;
+        }
+        DataStorage.crystalAmount.Clear();
+        for (int i = 0; i < 12; i++)
+        {
+            DataStorage.crystalAmount.Add(int.Parse(data[i]));
+        }
+        DataStorage.dataSuccessfullyLoaded[2] = true;
     }
 
     //load the games cooldown times when last played
     public IEnumerator LoadUserGamesTimes()
     {
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadUserGamesTimes.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        if (data.Length < 4)
+        {
+            Invoke("DisplayErrorOnLoading", 1f);
+            yield break;
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            DataStorage.userMinigamesRecordTimes[i] = data[i];
+        }
+        DataStorage.dataSuccessfullyLoaded[3] = true;
     }
 
 
     public IEnumerator LoadGlobalGamesTimes(int id)
     {
         yield return new WaitForEndOfFrame();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("sendData_0", id);
+        WWW w = new WWW(DataStorage.server + "/LoadGlobalGamesTimes.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res != "error" && res != string.Empty)
+        {
+            DataStorage.globalMinigamesRecordTimes[id] = res;
+        }
     }
 
 
@@ -801,8 +1013,30 @@ public partial class DatabaseManager : MonoBehaviour
     }
     public IEnumerator CreateRandomKey()
     {
-        yield return new WaitForEndOfFrame();
-       
+        createRandomKey = false;
+        DataStorage.randomKey = string.Empty;
+        for (int i = 0; i < 16; i++)
+        {
+            DataStorage.randomKey += glyphs[UnityEngine.Random.Range(0, glyphs.Length)];
+        }
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("sendData_0", DataStorage.userID);
+        newForm.AddField("sendData_1", DataStorage.username);
+        newForm.AddField("sendData_2", DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/CreateRandomKey.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res == "error" || res == string.Empty)
+        {
+            Invoke("DisplayErrorOnLoading", 1f);
+            yield break;
+        }
+        //the time code of the requests is the server's time
+        DataStorage.clientServerDiffMinutes = (int)Math.Round((DateTime.Parse(res) - DateTime.Now).TotalMinutes);
+        LoadInitialData();
 	}
 
     public IEnumerator CreateMarketOfferForItem()

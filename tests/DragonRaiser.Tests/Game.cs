@@ -75,7 +75,7 @@ public sealed class Game : IDisposable
     }
 }
 
-public static class GameSteps
+public static partial class GameSteps
 {
     /// <summary>From the loader to the splash screen.</summary>
     public static Game ToSplashScreen(this Game game)
@@ -102,5 +102,25 @@ public static class GameSteps
         game.Do("SplashScreen.usernameLoginText = " + username);
         game.Do("SplashScreen.passwordLoginText = " + password);
         game.Do("SplashScreen.ClickLoginButton");
+    }
+
+    /// <summary>An account stored on the server stand-in, with a grown dragon unless told otherwise.</summary>
+    public static Account SeedAccount(this Game game, string username, bool withDragon = true)
+    {
+        var a = new Account { id = game.server.accounts.Count + 1, username = username, password = "secret", email = username + "@example.com", crateDate = game.server.Now };
+        if (withDragon)
+            a.dragon = new Dragon { id = game.server.NextId(), name = "Ember", stage = 1, hunger = 80f, energy = 90, mood = 30, level = 3,
+                health = 20, stamina = 10, type = 0, flyLevel = 2, powerLevel = 3, runLevel = 2, swimLevel = 1, miniGameStage = 1,
+                colors = new[] { "3_5", "2_4", "1_1", "6_2" }, eyeIndex = 4, bornDate = "1/12/2026", favoriteFood = 0 };
+        game.server.accounts.Add(a);
+        return a;
+    }
+
+    /// <summary>From the loader to a logged-in account whose data is loaded.</summary>
+    public static void LogInAndLoad(this Game game, string username, string password = "secret")
+    {
+        game.ToSplashScreen();
+        game.LogIn(username, password);
+        game.Wait(2);
     }
 }
