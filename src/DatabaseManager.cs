@@ -771,10 +771,26 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator LoadDragonDuelMoves()
     {
         loadDragonDuelMoves = false;
-        int[] intToSend =
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadDragonDuelMoves.php", newForm);
+        while (!w.isDone)
         {
-             0
-        };
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res == "error" || res == string.Empty)
+        {
+            loadDragonDuelMoves = true;
+            yield break;
+        }
+        string[] moves = res.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+        int[] intToSend = new int[moves.Length];
+        for (int i = 0; i < moves.Length; i++)
+        {
+            intToSend[i] = int.Parse(moves[i]);
+        }
 
         DataStorage.SetDuelMoves(intToSend);
         CancelInvoke("VerifyServerConnexion");
@@ -970,7 +986,19 @@ public partial class DatabaseManager : MonoBehaviour
 
         DataStorage.currentDuelID = 1;
 
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.dragonEnergy);
+        newForm.AddField("sendData_1", DataStorage.dragonHunger.ToString(CultureInfo.InvariantCulture));
+        newForm.AddField("sendData_2", DataStorage.dragonMood);
+        WWW w = new WWW(DataStorage.server + "/UpdateDragonVariables.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        Debug.Log(res + " DRAGON VARIABLES SAVED");
     }
 
     public IEnumerator UpdateDaileCrateDate()
@@ -1184,16 +1212,46 @@ public partial class DatabaseManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
+    //one more minigame (0) or duel (1) played, and won
     public IEnumerator IncrementUserProfileAmount()
     {
         incrementUserProfileAmount = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", profileAmountIDToIncrement);
+        newForm.AddField("sendData_1", minigameWasWon ? 1 : 0);
+        WWW w = new WWW(DataStorage.server + "/IncrementUserProfileAmount.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        Debug.Log(w.text.Trim() + " PROFILE AMOUNT " + profileAmountIDToIncrement);
     }
 
+    //save the progress of a daily task, the server answers its status
     public IEnumerator UpdateDailyTaskProgress()
     {
         updateDailyTaskProgress = false;
-        yield return new WaitForEndOfFrame();
+        int taskID = dailyTaskToUpdateID;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", taskID);
+        newForm.AddField("sendData_1", DataStorage.dailyTasksProgress[taskID]);
+        WWW w = new WWW(DataStorage.server + "/UpdateDailyTaskProgress.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        int status;
+        if (int.TryParse(res, out status))
+        {
+            DataStorage.dailyTasksStatus[taskID] = status;
+            updateDailyTaskProgressResponse = true;
+        }
+        Debug.Log(res + " DAILY TASK " + taskID);
     }
 
     public IEnumerator UpdateDailyTaskStatus()
