@@ -35,7 +35,56 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator SaveDragonEggInitialData()
     {
         saveDragonEggInitialData = false;
-        yield break;
+        string[] dragonStatsClean = new string[13];
+        dragonStatsClean[0] = EncodeSendData(DataStorage.nature.ToString(), DataStorage.dragonGender.ToString());
+        dragonStatsClean[1] = EncodeSendData(DataStorage.dragonType.ToString(), DataStorage.dragonLevel.ToString());
+        dragonStatsClean[2] = EncodeSendData(DataStorage.totalExp.ToString(), DataStorage.dragonStamina.ToString());
+        dragonStatsClean[3] = EncodeSendData(DataStorage.dragonHealth.ToString(), DataStorage.dragonFavoriteFood.ToString());
+        dragonStatsClean[4] = EncodeSendData(DataStorage.flyLevel.ToString(), DataStorage.flyExp.ToString());
+        dragonStatsClean[5] = EncodeSendData(DataStorage.powerLevel.ToString(), DataStorage.powerExp.ToString());
+        dragonStatsClean[6] = EncodeSendData(DataStorage.runLevel.ToString(), DataStorage.runExp.ToString());
+        dragonStatsClean[7] = EncodeSendData(DataStorage.swimLevel.ToString(), DataStorage.swimExp.ToString());
+        dragonStatsClean[8] = EncodeSendData(DataStorage.eggSelectedIndex.ToString(), DataStorage.dragonEyeMaterialIndex.ToString());
+        dragonStatsClean[9] = EncodeSendData(DataStorage.firstMatColor, DataStorage.secondMatColor);
+        dragonStatsClean[10] = EncodeSendData(DataStorage.thirdMatColor, DataStorage.fourthMatColor);
+        dragonStatsClean[11] = EncodeSendData(DataStorage.miniGameStage.ToString(), DataStorage.dragonStage.ToString());
+        dragonStatsClean[12] = EncodeSendData(DataStorage.dragonAvailableDuelMovesSTR);
+
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        for (int i = 0; i < dragonStatsClean.Length; i++)
+        {
+            newForm.AddField("sendData_" + i, dragonStatsClean[i]);
+        }
+        WWW w = new WWW(DataStorage.server + "/SaveDragonEggInitialData.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+        if (res != "success")
+        {
+            saveDragonEggInitialData = true;
+        }
+        Debug.Log(res + " NEW DRAGON SAVED");
+    }
+
+    //the values' lengths, 4 random glyphs, the values, 4 random glyphs
+    string EncodeSendData(params string[] values)
+    {
+        string lengths = string.Empty;
+        string padding = string.Empty;
+        for (int i = 0; i < values.Length; i++)
+        {
+            lengths += values[i].Length.ToString();
+        }
+        for (int i = 0; i < 8; i++)
+        {
+            padding += glyphs[UnityEngine.Random.Range(0, glyphs.Length)];
+        }
+        return lengths + padding.Substring(0, 4) + string.Concat(values) + padding.Substring(4);
     }
     #endregion
 

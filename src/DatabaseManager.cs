@@ -559,6 +559,7 @@ public partial class DatabaseManager : MonoBehaviour
             DataStorage.speedSkillsLevelUpAmount = int.Parse(data[35]);
             DataStorage.dragonMaxHungerPoints = 100;
             DataStorage.dragonIsDead = false;
+            GenerateDragonColors.SetDragonMaterials();
             DataStorage.dataSuccessfullyLoaded[0] = true;
         }
         else

@@ -80,6 +80,7 @@ public class GenerateDragonAttributes : MonoBehaviour {
 		randomID = Random.Range(0, skills2Ids.Count);
 
 		if(skillsValues[skills2Ids[randomID]] == max){
+			randomID = skills2Ids[randomID];
 			skillsValues[randomID] = skillsValues[randomID] + 1;
 
 			if(randomID == 0){
@@ -147,6 +148,7 @@ public class GenerateDragonAttributes : MonoBehaviour {
 			DataStorage.totalExp = DataStorage.flyExp + DataStorage.powerExp + DataStorage.runExp + DataStorage.swimExp;
 
 			DataStorage.dragonFavoriteFood = Random.Range(0,9);
+			DataStorage.dragonFavoriteFoodName = DataStorage.InventoryItems[DataStorage.dragonFavoriteFood].Name;
 
 			DataStorage.dragonHunger = 100;
 			DataStorage.dragonEnergy = 100;
