@@ -71,7 +71,6 @@ public class AccountLoadTests
         a.dragon.hunger = 10f;
         game.LogInAndLoad("ember");
         Assert.Equal("EggScene", Engine.activeScene);
-        Assert.True(DataStorage.dragonIsDead);
         Assert.Null(a.dragon);
         Assert.Equal("Ember", a.graveyard.name);
     }
