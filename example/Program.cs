@@ -6,10 +6,10 @@ using UnityEngine;
 
 public static class Program
 {
-    // dotnet run --project example -- <server url>, for instance http://127.0.0.1:8080/DragonRaiser
+    // dotnet run --project example -- <server url> [mail port], for instance http://127.0.0.1:8080/DragonRaiser 2525
     public static void Main(string[] args)
     {
-        Boot(args.Length > 0 ? args[0] : "http://127.0.0.1:8080/DragonRaiser");
+        Boot(args.Length > 0 ? args[0] : "http://127.0.0.1:8080/DragonRaiser", args.Length > 1 ? int.Parse(args[1]) : 2525);
         var input = new TypedInput();
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -21,11 +21,12 @@ public static class Program
         }
     }
 
-    /// <summary>Points the game at the server, registers the scenes and opens the first one, the loader.</summary>
-    public static void Boot(string server)
+    /// <summary>Points the game at the server (and its mail server, on the same host), registers the scenes and opens the first one, the loader.</summary>
+    public static void Boot(string server, int mailPort)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         DataStorage.server = server;
+        Scenes.mailPort = mailPort;
         Scenes.Register();
         Engine.LoadScene("Loader");
     }

@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+    /// <summary>The port of the mail server on the game server's host (RecoveryKeyEmail's settings).</summary>
+    public static int mailPort;
+
     static void RegisterLoaderAndSplashScreen()
     {
         Engine.RegisterScene("Loader", () =>
@@ -85,6 +88,10 @@ public static partial class Scenes
             Wire(s, "ClickOnContinueOnNewPassword", parent: s.newPasswordPanel.transform);
             s.newPasswordSuccessfulPanel = Obj("NewPasswordSuccessfulPanel", t, false);
             Wire(s, "ClickOnCancelForgotPassword", parent: s.newPasswordSuccessfulPanel.transform);
+            RecoveryKeyEmail mail = Add<RecoveryKeyEmail>("RecoveryKeyEmail");
+            mail.smtpHost = new System.Uri(DataStorage.server).Host;
+            mail.smtpPort = mailPort;
+            mail.senderEmail = "dragonraiser@localhost";
 
             Add<Tab>("Tab");
         });

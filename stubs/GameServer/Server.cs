@@ -41,9 +41,10 @@ public partial class GameServer
     {
         listener.Start();
         new Thread(Serve) { IsBackground = true }.Start();
+        mail.Start();
     }
 
-    public void Stop() => listener.Close();
+    public void Stop() { listener.Close(); mail.Stop(); }
 
     void Serve()
     {

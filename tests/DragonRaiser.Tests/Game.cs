@@ -27,14 +27,14 @@ public sealed class Game : IDisposable
         probe.Stop();
         server = new GameServer(port, serverVersion);
         server.Start();
-        Program.Boot(server.Url);
+        Program.Boot(server.Url, server.mail.port);
     }
 
     /// <summary>Starts the game again (a new run of the player) against the same server.</summary>
     public void Restart()
     {
         ResetStatics();
-        Program.Boot(server.Url);
+        Program.Boot(server.Url, server.mail.port);
     }
 
     /// <summary>One typed line, then one frame, as the start does; what the line showed.</summary>
