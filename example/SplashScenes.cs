@@ -93,6 +93,31 @@ public static partial class Scenes
             mail.smtpPort = mailPort;
             mail.senderEmail = "dragonraiser@localhost";
 
+            SplashScreenSettings settings = Add<SplashScreenSettings>("SplashScreenSettings");
+            Wire(settings, "ClickOnDisplaySettings", parent: t);
+            settings.settingsPanel = Obj("SettingsPanel", settings.transform, false);
+            Transform panels = settings.settingsPanel.transform;
+            Wire(settings, "ClickonHideSettings", parent: panels);
+            settings.mainSettingsPanel = Obj("MainSettingsPanel", panels);
+            Wire(settings, "ClickDisplayAudioPanel", parent: settings.mainSettingsPanel.transform);
+            Wire(settings, "ClickDisplayGraphicsPanel", parent: settings.mainSettingsPanel.transform);
+            Wire(settings, "ClickDisplayControlsPanel", parent: settings.mainSettingsPanel.transform);
+            settings.audioPanel = Obj("AudioPanel", panels, false);
+            settings.graphicsPanel = Obj("GraphicsPanel", panels, false);
+            settings.controlPanel = Obj("ControlPanel", panels, false);
+            foreach (GameObject panel in new[] { settings.audioPanel, settings.graphicsPanel, settings.controlPanel })
+                Wire(settings, "ClickOnDisplaySettings", parent: panel.transform);
+            settings.backgroundAudioSlider = Slider("BackgroundAudioSlider", settings.audioPanel.transform, 100);
+            settings.backgroundAudioSlider.onValueChanged.AddListener(v => settings.backgroundAudioSliderChangeValue());
+            settings.sfxAudioSlider = Slider("SFXAudioSlider", settings.audioPanel.transform, 100);
+            settings.sfxAudioSlider.onValueChanged.AddListener(v => settings.sfxAudioSliderChangeValue());
+            settings.graphicsQualityButton = new Button[4];
+            int[] qualities = { 0, 2, 3, 5 };
+            for (int i = 0; i < 4; i++) settings.graphicsQualityButton[i] = Wire(settings, "ChangeGraphicsQuality", qualities[i], settings.graphicsPanel.transform);
+            settings.backgroundAudioSource = Add<AudioSource>("BackgroundMusic");
+            settings.forestBackgroundAudioSource = Add<AudioSource>("ForestAmbience");
+            settings.sfxRiverAudioSources = Adds<AudioSource>("River", 2, null);
+
             Add<Tab>("Tab");
         });
     }

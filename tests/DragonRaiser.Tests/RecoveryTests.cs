@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class RecoveryTests
@@ -55,6 +56,31 @@ public class RecoveryTests
         Assert.Equal("Passwords doesnt match. Please verify both passwords.", game.Do("SplashScreen.newPasswordErrorTxt"));
         Assert.Equal("secret", game.server.accounts[0].password);
     }
+
+    [Fact]
+    public void SfxVolumeAndGraphicsQualityAreKeptForTheNextStart()
+    {
+        using var game = new Game();
+        game.ToSplashScreen();
+        game.Do("SplashScreenSettings.ClickOnDisplaySettings");
+        game.Do("SplashScreenSettings.ClickDisplayAudioPanel");
+        game.Do("SplashScreenSettings.sfxAudioSlider = 40");
+        Assert.All(RiverVolumes(), v => Assert.Equal(0.03f, v, 4));
+        game.Do("SplashScreenSettings.ClickOnDisplaySettings");
+        game.Do("SplashScreenSettings.ClickDisplayGraphicsPanel");
+        game.Do("SplashScreenSettings.ChangeGraphicsQuality 2");
+        Assert.Equal("[0] True\n[1] False\n[2] True\n[3] True", game.Do("SplashScreenSettings.graphicsQualityButton").Replace("\r", ""));
+
+        QualitySettings.SetQualityLevel(3);
+        game.Restart();
+        game.ToSplashScreen();
+        Assert.Equal("40", game.Do("SplashScreenSettings.sfxAudioSlider"));
+        Assert.All(RiverVolumes(), v => Assert.Equal(0.03f, v, 4));
+        Assert.Equal(2, QualitySettings.GetQualityLevel());
+    }
+
+    static float[] RiverVolumes() =>
+        ((SplashScreenSettings)Engine.AllComponents(typeof(SplashScreenSettings)).Single()).sfxRiverAudioSources.Select(a => a.volume).ToArray();
 }
 
 public static partial class GameSteps
