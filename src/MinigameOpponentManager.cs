@@ -109,7 +109,7 @@ public class MinigameOpponentManager : MonoBehaviour
 	public void GetRandomDragonForDuel()
     {
 		Debug.Log("GET RANDOM DRAGONS");
-		if(DataStorage.dragonsSimilarStageDatabaseID.Count <6)
+		if(DataStorage.dragonsSimilarStageDatabaseID.Count <5)
 		{
 			Debug.LogError("Error, dragons for minigames not ready");
 			DatabaseManager.loadAllDragonsInfo = true;
@@ -215,6 +215,7 @@ public class MinigameOpponentManager : MonoBehaviour
 
 	public void SetPlayerDragonInfoForMinigames()
     {
+	   DataStorage.dragonsForMinigamesDatabaseID[2] = DataStorage.userID;
 	   DataStorage.dragonsForMinigamesNames[2] = DataStorage.dragonName;
 	   DataStorage.dragonsForMinigamesLevel[2] = DataStorage.dragonLevel;
 	   DataStorage.dragonsForMinigamesStamina[2] = DataStorage.dragonStamina;

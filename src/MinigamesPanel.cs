@@ -51,6 +51,7 @@ public class MinigamesPanel : MonoBehaviour
     public void ClickSelectMinigame(int minigameId)
     {
         selectedMinigameID = minigameId;
+        DataStorage.minigameSelectedID = minigameId;
 
         if(selectedMinigameID == -1) //DUEL
         {
