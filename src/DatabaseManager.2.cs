@@ -109,12 +109,85 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator InventoryCrystalRequest()
     {
         inventoryCrystalRequest = false;
-        yield break;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.usedItemFromInventoryID);
+        newForm.AddField("sendData_1", DataStorage.usedItemFromInventoryAmount);
+
+        WWW w = new WWW(DataStorage.server + "/InventoryCrystalRequest.php", newForm);
+
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+
+        if (!res.Contains("error") && res != string.Empty)
+        {
+            string[] data = res.Split(new string[] { "," }, StringSplitOptions.None);
+            for (int i = 0; i < 12; i++)
+            {
+                DataStorage.crystalAmount[i] = Convert.ToInt32(data[i]);
+            }
+            inventoryCrystalRequestResponse = true;
+        }
+        else
+        {
+            errorUsingCrystals = true;
+        }
     }
     public IEnumerator InventoryItemRequest()
     {
         inventoryItemRequest = false;
-        yield break;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.Inventory[DataStorage.usedItemFromInventoryID].ItemID);
+        newForm.AddField("sendData_1", DataStorage.usedItemFromInventoryAmount);
+
+        WWW w = new WWW(DataStorage.server + "/InventoryItemRequest.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+
+        if (!res.Contains("error") && res != string.Empty)
+        {
+            SetInventory(res);
+            inventoryItemRequestResponse = true;
+        }
+        else
+        {
+            errorUsingItem = true;
+        }
+    }
+
+    //the inventory from the 20 item id, amount pairs of a reply
+    void SetInventory(string res)
+    {
+        string[] data = res.Split(new string[] { "," }, StringSplitOptions.None);
+        DataStorage.Inventory.Clear();
+        for (int i = 0; i < 20; i++)
+        {
+            int itemID = Convert.ToInt32(data[i * 2]);
+            int amount = Convert.ToInt32(data[i * 2 + 1]);
+            if (itemID >= 0 && amount != 0)
+            {
+                Item newItem = new Item();
+                newItem.ItemID = itemID;
+                newItem.Name = DataStorage.InventoryItems[itemID].Name;
+                newItem.Value = DataStorage.InventoryItems[itemID].Value;
+                newItem.CostToBuy = DataStorage.InventoryItems[itemID].CostToBuy;
+                newItem.Description = DataStorage.InventoryItems[itemID].Description;
+                newItem.Category = DataStorage.InventoryItems[itemID].Category;
+                newItem.Amount = amount;
+                DataStorage.Inventory.Add(newItem);
+            }
+        }
     }
     #endregion
 

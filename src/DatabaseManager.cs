@@ -1111,7 +1111,8 @@ public partial class DatabaseManager : MonoBehaviour
     {
         reloadCrystalsData = false;
         yield return new WaitForEndOfFrame();
-     
+        yield return StartCoroutine(LoadCrystalsData());
+        reloadCystalDataStatus = true;
     }
 
 
@@ -1141,16 +1142,52 @@ public partial class DatabaseManager : MonoBehaviour
         }
     }
 
+    //reload the emeralds of the player
     public IEnumerator UpdateUserEmeralds()
     {
         updateEmeralds = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/UpdateUserEmeralds.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        int emeralds;
+        if (int.TryParse(res, out emeralds))
+        {
+            DataStorage.userEmeralds = emeralds;
+        }
     }
 
+    //save the inventory as 20 item id, amount pairs
     public IEnumerator UpdateUserInventory()
     {
         updateUserInventory = false;
-        yield return new WaitForEndOfFrame();
+        string inventory = string.Empty;
+        for (int i = 0; i < 20; i++)
+        {
+            if (i < DataStorage.Inventory.Count)
+            {
+                inventory += DataStorage.Inventory[i].ItemID + "," + DataStorage.Inventory[i].Amount + ",";
+            }
+            else
+            {
+                inventory += "-1,0,";
+            }
+        }
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", inventory);
+        WWW w = new WWW(DataStorage.server + "/UpdateUserInventory.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        Debug.Log(w.text.Trim() + " INVENTORY SAVED");
     }
 
     public IEnumerator UpdateDragonNewSkin()

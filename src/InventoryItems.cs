@@ -290,7 +290,7 @@ public class InventoryItems : MonoBehaviour
 
 								DataStorage.dragonIsInjured = false;
 								DataStorage.dragonInjuredTimer = 0;
-								DragonMood.dragonIsInjured = true;
+								DragonMood.dragonIsInjured = false;
 							}
 
 							if (selectedItemName == "Ausshroom")
