@@ -43,7 +43,28 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator SaveDuelReward()
     {
         saveDuelReward = false;
-        yield break;
+        CreateRandomKeyBasedOnTime();
+
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.wonIdFromDuel);
+        newForm.AddField("sendData_1", DataStorage.coinsWonOnDuelReward);
+        newForm.AddField("sendData_2", DataStorage.crystalWonOnDuelRewardType);
+        newForm.AddField("sendData_3", DataStorage.crystalsWonOnDuelRewardAmount);
+
+        WWW w = new WWW(DataStorage.server + "/SaveDuelReward.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+
+        if (res == "error" || res == string.Empty)
+        {
+            saveDuelReward = true;
+        }
+        Debug.Log(res + " DUEL REWARD SAVED FOR " + DataStorage.wonIdFromDuel);
     }
     #endregion
 

@@ -2215,13 +2215,6 @@ public class MinigameDuelScript : MonoBehaviour
                 }
             }
         }
-
-        if (availableDuelMovesForOpponent.Count == 0)
-        {
-            Debug.Log("DUEL FINISHED BECAUSE NO MOVES LEFT ");
-            playerWonDuel = true;
-            DuelFinished();
-        }
     }
 
     //TRY TO USE MOVES WITH THUNDER
@@ -2403,6 +2396,7 @@ public class MinigameDuelScript : MonoBehaviour
             playerDragonController.Death = true;
             Invoke("CancelDragonDeath", 0.02f);
             actionPanel.SetActive(false);
+            duelStarted = false;
         }
         else if(damageToTake > 1000 && playerCurrentHP > 1000)
         {
@@ -2467,6 +2461,7 @@ public class MinigameDuelScript : MonoBehaviour
             opponentDragonController.Death = true;
             Invoke("CancelDragonDeath", 0.04f);
             actionPanel.SetActive(false);
+            duelStarted = false;
         }
         else if (damageToTake > 1000 && opponentCurrentHP > 1000)
         {
@@ -2712,6 +2707,8 @@ public class MinigameDuelScript : MonoBehaviour
             DataStorage.Inventory[powerPointsItemID].Amount--;
             selectedItemName = "Starkshroom";
         }
+        //SAVE INVENTORY WITH ONE ITEM LESS
+        DatabaseManager.updateUserInventory = true;
 
         ThrowDuelItemToDragon();
     }
@@ -2986,7 +2983,7 @@ public class MinigameDuelScript : MonoBehaviour
 
             DataStorage.userCoins += DataStorage.coinsWonOnDuelReward;
             
-            DataStorage.wonIdFromDuel = DataStorage.dragonID; 
+            DataStorage.wonIdFromDuel = DataStorage.userID; 
             Debug.Log("SAVING PLAYER ");
         }
         else//OPPONENT WON

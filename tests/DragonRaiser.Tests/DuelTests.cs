@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public static partial class GameSteps
+{
+    /// <summary>From a loaded account into a duel against another account's dragon, as the minigames panel leaves
+    /// things: the opponent chosen and loaded, the player's moves loaded, the duel confirmed.</summary>
+    public static void ToDuel(this Game game, Account opponent)
+    {
+        // MinigameOpponentManager.GetRandomDragonForDuel: the opponent (by its owner's user id) in slot 0, the player in 2
+        Dragon d = opponent.dragon;
+        DataStorage.dragonsForMinigamesDatabaseID[0] = opponent.id;
+        DataStorage.dragonsForMinigamesNames[0] = d.name;
+        DataStorage.dragonsForMinigamesLevel[0] = d.level;
+        DataStorage.dragonsForMinigamesStamina[0] = d.stamina;
+        DataStorage.dragonsForMinigamesRunLevel[0] = d.runLevel;
+        DataStorage.dragonsForMinigamesFlyLevel[0] = d.flyLevel;
+        DataStorage.dragonsForMinigamesSwimLevel[0] = d.swimLevel;
+        DataStorage.firstsMatColorForMinigames[0] = d.colors[0];
+        DataStorage.secondsMatColorForMinigames[0] = d.colors[1];
+        DataStorage.thirdsMatColorForMinigames[0] = d.colors[2];
+        DataStorage.fourthsMatColorForMinigames[0] = d.colors[3];
+        DataStorage.eyesMaterialIndexForMinigames[0] = d.eyeIndex;
+        DataStorage.dragonsForMinigamesDragonType[0] = d.type;
+        DataStorage.dragonsForMinigamesTotalExp[0] = d.totalExp;
+        DataStorage.dragonsForMinigamesDatabaseID[2] = DataStorage.userID;
+        new MinigameOpponentManager().SetPlayerDragonInfoForMinigames();
+        // its health, power, run and moves (LoadOpponentHealthPointsForDuel); the player's moves (InstantiateDragon)
+        DatabaseManager.loadDragonForDuelMinigame = true;
+        DatabaseManager.loadDragonDuelMoves = true;
+        game.Wait(0.2f);
+        DatabaseManager.dragonForDuelsuccessfulyLoaded = false;
+        // MinigamesPanel.ClickConfirmMinigame
+        ScenesLoader.loadDuelMinigame = true;
+        DragonMood.isMinigame = true;
+        DataStorage.dragonEnergy -= 5;
+        DatabaseManager.updateDragonVariables = true;
+        game.Wait(0.1f);
+    }
+}
+
+public class DuelTests
+{
+    // Ember (the player: level 12, Fireball and Thunder) against Spark, a slower dragon with Fireball only
+    static Game Seed(out Account me, out Account rival)
+    {
+        var game = new Game();
+        me = game.SeedAccount("ember");
+        rival = game.SeedAccount("rival");
+        me.dragon.level = 12; me.dragon.health = 300; me.dragon.stamina = 500; me.dragon.powerExp = 100; me.dragon.runExp = 50;
+        me.dragon.duelMoves = "0,8,";
+        Dragon d = rival.dragon;
+        d.name = "Spark"; d.type = 2; d.level = 12; d.health = 250; d.stamina = 600; d.powerExp = 80; d.runExp = 40; d.duelMoves = "0,";
+        return game;
+    }
+
+    static void Enter(Game game, Account rival)
+    {
+        game.LogInAndLoad("ember");
+        game.ToDuel(rival);
+    }
+
+    static void UntilPlayersTurn(Game game)
+    {
+        for (int i = 0; i < 1000 && game.Do("MinigameDuelScript.actionPanel") != "True"; i++) { }
+    }
+
+    [Fact]
+    public void AWonDuelShowsItsRewardPaysItOnceAndContinueReturnsToTheMainScene()
+    {
+        using Game game = Seed(out Account me, out Account rival);
+        Enter(game, rival);
+        game.Wait(1);
+        Assert.Equal("3", game.Do("MinigameDuelScript.gameStageDisplay"));
+        game.Wait(3);
+        Assert.Equal("<color=#ffff00ff>DUEL</color>", game.Do("MinigameDuelScript.gameStageDisplay"));
+        Assert.Equal("Waiting for your move.", game.Do("MinigameDuelScript.duelInstructionsText"));
+        UntilPlayersTurn(game);
+        Assert.Contains("[1] <color=#DA7817FF>Dmg : 360</color>", game.Do("MinigameDuelScript.duelMovePowerText"));
+        game.Do("MinigameDuelScript.ClickOnDuelMoveItem 1");
+        game.Wait(10);
+
+        Assert.Equal("Your dragon Won the duel.", game.Do("MinigameDuelScript.wonPanelStatusText"));
+        Assert.Equal(" Your Opponent had fainted.", game.Do("MinigameDuelScript.wonPanelCauseDesc"));
+        Assert.Equal("x 200", game.Do("MinigameDuelScript.wonPanelCoinsRewardAmountTxt"));
+        Assert.Equal("x 40", game.Do("MinigameDuelScript.wonPanelCrystalRewardAmountTxt"));
+        Assert.Equal(700, me.coins);
+        Assert.Equal(40, me.crystals[DataStorage.crystalWonOnDuelRewardType * 3]);
+        Assert.Equal(40, me.crystals.Sum());
+        Assert.Equal(new[] { 0, 0, 1, 1, 0, 0 }, me.profile);
+        Assert.Equal(1, me.dailyTasksProgress[7]);
+        Assert.Equal((1, 1, 700), (DataStorage.duelsPlayedAmount, DataStorage.duelsWonAmount, DataStorage.userCoins));
+        Assert.Empty(game.server.minigameNotifications);
+
+        game.Do("MinigameDuelScript.ClickOnFinishedPanelContinueButton");
+        Assert.Equal("MainScene_1", Engine.activeScene);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void AHeilenshroomHealsForOneMushroomAndTheTurnAndALostDuelLeavesTheRewardToTheOpponentsOwner()
+    {
+        using Game game = Seed(out Account me, out Account rival);
+        me.inventoryIds[0] = 33; me.inventoryAmounts[0] = 2;
+        rival.dragon.runExp = 50; rival.dragon.stamina = 1000; rival.dragon.duelMoves = "8,";
+        Enter(game, rival);
+        game.Wait(4);
+        Assert.Equal("Waiting for Spark's move.", game.Do("MinigameDuelScript.duelInstructionsText"));
+        UntilPlayersTurn(game);
+        Assert.Equal("12 / 300", game.Do("MinigameDuelScript.playerDragonHealthDisplay"));
+
+        game.Do("MinigameDuelScript.ChangeActionPanel 2");
+        Assert.Contains("[1] <color=#79B436FF>Amount : 2</color>", game.Do("MinigameDuelScript.duelItemsAmountTxt"));
+        Assert.Equal("(the UseDuelItem button can't be clicked: disabled)", game.Do("MinigameDuelScript.UseDuelItem 0"));
+        game.Do("MinigameDuelScript.UseDuelItem 1");
+        Assert.Equal(1, DataStorage.Inventory[0].Amount);
+        game.Wait(0.6f);
+        Transform shroom = Engine.AllComponents(typeof(ThrowObject)).Single().transform;
+        Assert.Equal("Heilenshroom(Clone)", shroom.name);
+        Assert.InRange(Vector3.Distance(shroom.position, GameObject.Find("ItemTarget").transform.position), 0f, 0.3f);
+        game.Wait(2.4f);
+        Assert.Equal("112 / 300", game.Do("MinigameDuelScript.playerDragonHealthDisplay"));
+        Assert.Equal("Your dragon recovers 100 health points.", game.Do("MinigameDuelScript.duelInstructionsText"));
+        game.Wait(2);
+        Assert.Equal("True", game.Do("MinigameDuelScript.opponentTimerPanel"));
+
+        game.Wait(10);
+        Assert.Equal("Spark Won the duel.", game.Do("MinigameDuelScript.wonPanelStatusText"));
+        Assert.Equal(" Your Dragon fainted.", game.Do("MinigameDuelScript.wonPanelCauseDesc"));
+        MinigameNotification n = Assert.Single(game.server.minigameNotifications);
+        Assert.Equal((rival.id, 200, 40, "Spark won a duel against Ember."), (n.userId, n.coins, n.crystalAmount, n.description));
+        Assert.Equal(new[] { 2, 3, 0, 1 }[DataStorage.crystalWonOnDuelRewardType], n.crystalId);
+        Assert.Equal((500, 500), (me.coins, rival.coins));
+        Assert.Equal(new[] { 0, 0, 1, 0, 0, 0 }, me.profile);
+    }
+
+    static int Health(Game game) => int.Parse(game.Do("MinigameDuelScript.playerDragonHealthDisplay").Split(' ')[0]);
+
+    // the next accuracy roll of a move (Random.Range(0, 101)) within these bounds
+    static void NextRoll(int min, int max)
+    {
+        for (int seed = 0; ; seed++)
+        {
+            Random.InitState(seed);
+            int roll = Random.Range(0, 101);
+            Random.InitState(seed);
+            if (roll >= min && roll <= max) return;
+        }
+    }
+
+    [Fact]
+    public void AMoveHitsWhenItsAccuracyReachesTheRollAndTheOpponentsHealthFallsByItsDamage()
+    {
+        using Game game = Seed(out Account me, out Account rival);
+        me.dragon.duelMoves = "0,1,";
+        Enter(game, rival);
+        UntilPlayersTurn(game);
+        Assert.Contains("[1] <color=#DA7817FF>Dmg : 80</color>", game.Do("MinigameDuelScript.duelMovePowerText"));
+        Assert.Contains("[1] <color=#DA7817FF>Acc : 80</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
+        // Fire Breath with a roll in these bounds: what the move says, then the opponent's health
+        string FireBreath(int min, int max)
+        {
+            UntilPlayersTurn(game);
+            NextRoll(min, max);
+            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 1");
+            string said = game.Do("MinigameDuelScript.duelInstructionsText");
+            game.Wait(3.4f);
+            return said + " | " + game.Do("MinigameDuelScript.opponentDragonHealthDisplay");
+        }
+        Assert.Equal("Your move \nFire Breath\n<color=#FF0000FF>Attack Failed.</color> | 250 / 250", FireBreath(81, 100));
+        Assert.Equal("480 / 500", game.Do("MinigameDuelScript.playerDragonStaminaDisplay"));
+        Assert.Equal("Your move \nFire Breath | 170 / 250", FireBreath(0, 80));
+        Assert.Equal("68", game.Do("MinigameDuelScript.opponentDragonHealthSlider"));
+    }
+
+    [Fact]
+    public void TheOpponentsSandStormHurtsThePlayerOnEachOfItsThreeTurnsAndLowersItsAccuracy()
+    {
+        using Game game = Seed(out Account me, out Account rival);
+        Dragon d = rival.dragon;
+        d.runExp = 50; d.powerExp = 5; d.duelMoves = "0,7,";
+        Enter(game, rival);
+        var shown = new List<string>();
+        for (int turn = 0; turn < 4; turn++)
+        {
+            UntilPlayersTurn(game);
+            if (turn == 0) Assert.Contains("[0] <color=#FF0000FF>Acc : 65</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
+            string effect = game.Do("MinigameDuelScript.ambientEffectDuration");
+            int before = Health(game);
+            game.Wait(3.2f);
+            shown.Add(effect + (before > Health(game) ? " hurt" : ""));
+            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
+        }
+        Assert.Equal(new[] { "Sand Storm\n3 Turns Left hurt", "Sand Storm\n2 Turns Left hurt", "Sand Storm\n1 Turns Left hurt", "(empty)" }, shown);
+        Assert.Contains("[0] <color=#DA7817FF>Acc : 85</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
+    }
+}
