@@ -190,10 +190,11 @@ public class DuelTests
             string effect = game.Do("MinigameDuelScript.ambientEffectDuration");
             int before = Health(game);
             game.Wait(3.2f);
-            shown.Add(effect + (before > Health(game) ? " hurt" : ""));
+            shown.Add(effect + " " + (before - Health(game)));
             game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
         }
-        Assert.Equal(new[] { "Sand Storm\n3 Turns Left hurt", "Sand Storm\n2 Turns Left hurt", "Sand Storm\n1 Turns Left hurt", "(empty)" }, shown);
+        int hurt = (int)(DataStorage.opponentDragonPowerPoints / 10f * DataStorage.dragonDuelMoves[7].BaseDamage);
+        Assert.Equal(new[] { "Sand Storm\n3 Turns Left " + hurt, "Sand Storm\n2 Turns Left " + hurt, "Sand Storm\n1 Turns Left " + hurt, "(empty) 0" }, shown);
         Assert.Contains("[0] <color=#DA7817FF>Acc : 85</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
     }
 }

@@ -948,27 +948,27 @@ public class MinigameDuelScript : MonoBehaviour
                 {
                     if (isRainStormEnabled)
                     {
-                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[11].Accuracy);
+                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[11].BaseDamage);
                     }
                     else if (isSandStormEnabled)
                     {
-                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[7].Accuracy);
+                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[7].BaseDamage);
                     }
                     else if (isSnowStormEnabled)
                     {
-                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[14].Accuracy);
+                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[14].BaseDamage);
                     }
                     else if (isAcidRainEnabled)
                     {
-                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[16].Accuracy);
+                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[16].BaseDamage);
                     }
                     else if (isPoisonMistEnabled)
                     {
-                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[15].Accuracy);
+                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[15].BaseDamage);
                     }
                     else if (isHailstormEnabled)
                     {
-                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[18].Accuracy);
+                        damageToTake = (int)((DataStorage.opponentDragonPowerPoints / 10f) * DataStorage.dragonDuelMoves[18].BaseDamage);
                     }
 
 
