@@ -117,6 +117,7 @@ public class DuelTests
         game.Do("MinigameDuelScript.UseDuelItem 1");
         Assert.Equal(1, DataStorage.Inventory[0].Amount);
         game.Wait(0.6f);
+        Assert.Equal(1, me.inventoryAmounts[0]);
         Transform shroom = Engine.AllComponents(typeof(ThrowObject)).Single().transform;
         Assert.Equal("Heilenshroom(Clone)", shroom.name);
         Assert.InRange(Vector3.Distance(shroom.position, GameObject.Find("ItemTarget").transform.position), 0f, 0.3f);
