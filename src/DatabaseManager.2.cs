@@ -354,7 +354,8 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator LoadDragonHighscore()
     {
         loadDragonHighscore = false;
-        yield break;
+        leaderboardInfoStatus = 0;
+        yield return StartCoroutine(LoadLeaderboard("/LoadDragonHighscore.php"));
     }
     #endregion
 
@@ -362,7 +363,56 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator LoadUserHighscores()
     {
         loadUserHighscores = false;
-        yield break;
+        leaderboardInfoStatus = 0;
+        yield return StartCoroutine(LoadLeaderboard("/LoadUserHighscores.php"));
+    }
+
+    //the top ten of the leaderboard searched: dragon name, username, skill level and points of each (the user leaderboards give username and amount)
+    IEnumerator LoadLeaderboard(string php)
+    {
+        CreateRandomKeyBasedOnTime();
+
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData", DataStorage.leaderboardSearchValue);
+
+        WWW w = new WWW(DataStorage.server + php, newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string pageContents = w.text.Trim();
+
+        if (pageContents == "error" || pageContents == string.Empty)
+        {
+            leaderboardInfoStatus = -1;
+            yield break;
+        }
+
+        DataStorage.leaderboardDragonName.Clear();
+        DataStorage.leaderboardDragonLevelUsername.Clear();
+        DataStorage.leaderboardDragonSkillLevel.Clear();
+        DataStorage.leaderboardDragonPointsLevel.Clear();
+
+        string[] data = pageContents.Split('\'');
+        for (int i = 0; i < 10; i++)
+        {
+            string[] information = i < data.Length - 1 ? data[i].Split(',') : new string[0];
+            if (information.Length == 2)
+            {
+                information = new string[] { string.Empty, information[0], string.Empty, information[1] };
+            }
+            else if (information.Length < 4)
+            {
+                information = new string[] { string.Empty, string.Empty, string.Empty, string.Empty };
+            }
+            DataStorage.leaderboardDragonName.Add(information[0]);
+            DataStorage.leaderboardDragonLevelUsername.Add(information[1]);
+            DataStorage.leaderboardDragonSkillLevel.Add(information[2]);
+            DataStorage.leaderboardDragonPointsLevel.Add(information[3]);
+        }
+        leaderboardInfoStatus = 1;
     }
 
     #endregion

@@ -9,10 +9,9 @@ public partial class GameServer
     {
         Dragon own = r.account?.dragon;
         if (own == null) return "error";
-        string dragons = string.Concat(accounts.Where(a => a != r.account && a.dragon != null && a.dragon.miniGameStage == own.miniGameStage)
+        return Records(accounts.Where(a => a != r.account && a.dragon != null && a.dragon.miniGameStage == own.miniGameStage)
             .Select(a => Join(new object[] { a.id, a.dragon.name, a.dragon.level, a.dragon.runLevel, a.dragon.stamina, a.dragon.totalExp,
                 a.dragon.flyLevel, a.dragon.swimLevel, a.dragon.type, a.dragon.colors[0], a.dragon.colors[1], a.dragon.colors[2],
-                a.dragon.colors[3], a.dragon.eyeIndex }) + "'"));
-        return dragons.Length > 0 ? dragons : "none";
+                a.dragon.colors[3], a.dragon.eyeIndex })));
     }
 }
