@@ -1238,10 +1238,59 @@ public partial class DatabaseManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
+    //load the dead dragon of the account, kept on the graveyard
     public IEnumerator LoadDragonOnGraveyard()
     {
         loadDragonOnGraveyard = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadDragonOnGraveyard.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] dragonAndMoves = res.Split('/');
+        string[] data = dragonAndMoves[0].Split(',');
+        if (res == "none")
+        {
+            loadDragonOnGraveyardStatus = 0;
+        }
+        else if (dragonAndMoves.Length == 2 && data.Length > 24)
+        {
+            DataStorage.graveyardName = data[0];
+            DataStorage.graveyardBornDate = data[1];
+            DataStorage.graveyardGender = int.Parse(data[2]);
+            DataStorage.graveyardLevel = int.Parse(data[3]);
+            DataStorage.graveyardEggIndex = int.Parse(data[4]);
+            DataStorage.graveyardFavoriteFood = int.Parse(data[5]);
+            DataStorage.graveyardExp = int.Parse(data[6]);
+            DataStorage.graveyardStamina = int.Parse(data[7]);
+            DataStorage.graveyardHealth = int.Parse(data[8]);
+            DataStorage.graveyardPowerLevel = int.Parse(data[9]);
+            DataStorage.graveyardPowerPoints = int.Parse(data[10]);
+            DataStorage.graveyardFlyLevel = int.Parse(data[11]);
+            DataStorage.graveyardFlyPoints = int.Parse(data[12]);
+            DataStorage.graveyardSwimLevel = int.Parse(data[13]);
+            DataStorage.graveyardSwimPoints = int.Parse(data[14]);
+            DataStorage.graveyardRunLevel = int.Parse(data[15]);
+            DataStorage.graveyardRunPoints = int.Parse(data[16]);
+            DataStorage.graveyardFirstMatColor = data[17];
+            DataStorage.graveyardSecondMatColor = data[18];
+            DataStorage.graveyardThirdMatColor = data[19];
+            DataStorage.graveyardFourthMatColor = data[20];
+            DataStorage.graveyardEyeMaterialIndex = int.Parse(data[21]);
+            DataStorage.graveyardDragonType = int.Parse(data[22]);
+            DataStorage.graveyardDragonMinigameStage = int.Parse(data[23]);
+            DataStorage.graveyardDuelMoves = dragonAndMoves[1];
+            loadDragonOnGraveyardStatus = 1;
+        }
+        else
+        {
+            loadDragonOnGraveyardStatus = -1;
+        }
+        loadDragonOnGraveyardResponse = true;
     }
 
     public IEnumerator UpdateSickStatus()
