@@ -1190,10 +1190,29 @@ public partial class DatabaseManager : MonoBehaviour
         Debug.Log(w.text.Trim() + " INVENTORY SAVED");
     }
 
+    //save the colours and eyes of the re-skinned dragon
     public IEnumerator UpdateDragonNewSkin()
     {
         saveDragonNewSkin = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.firstMatColor);
+        newForm.AddField("sendData_1", DataStorage.secondMatColor);
+        newForm.AddField("sendData_2", DataStorage.thirdMatColor);
+        newForm.AddField("sendData_3", DataStorage.fourthMatColor);
+        newForm.AddField("sendData_4", DataStorage.dragonEyeMaterialIndex);
+        WWW w = new WWW(DataStorage.server + "/UpdateDragonNewSkin.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res != "success")
+        {
+            saveDragonNewSkin = true;
+        }
+        Debug.Log(res + " NEW SKIN SAVED");
     }
 
     public IEnumerator LoadMarketOffersIds()
