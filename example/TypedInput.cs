@@ -3,6 +3,7 @@
 //   Component.field = text     types into an InputField (or a Text that shows typed text), sets a Toggle or a Slider
 //   Component.field            prints what the field shows
 //   key Tab                    presses a key
+//   hold W / release W         holds a key down until it is released
 //   wait SECONDS               runs that much game time
 //   quit
 using System;
@@ -36,6 +37,11 @@ public class TypedInput
         if (words[0] == "key" && words.Length > 1)
         {
             Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+            return "";
+        }
+        if ((words[0] == "hold" || words[0] == "release") && words.Length > 1)
+        {
+            Input.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words[0] == "hold");
             return "";
         }
         Match m = Line.Match(line);

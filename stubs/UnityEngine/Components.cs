@@ -86,8 +86,8 @@ namespace UnityEngine
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
     }
 
-    public class Collider : Component { public bool enabled = true; }
-    public class BoxCollider : Collider { }
+    public class Collider : Component { public bool enabled = true, isTrigger; }
+    public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
     public class Rigidbody : Component { public Vector3 velocity; public bool isKinematic, useGravity = true; }
     public class ParticleSystem : Component
     {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: the host's side of the engine (scenes, prefabs and animation
 // events that Unity would read from the project's assets), the frame loop with simulated time, the
-// MonoBehaviour messages, coroutines, Invoke, Destroy and scene loading.
+// MonoBehaviour messages, coroutines, Invoke, box triggers, Destroy and scene loading.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +31,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static string pendingScene;
 
-        class Invocation { public MonoBehaviour owner; public string method; public float next, rate; public bool cancelled; }
+        // next is counted on the clock's double, so that a short repeat rate (0.01 s) keeps true game time
+        class Invocation { public MonoBehaviour owner; public string method; public double next; public float rate; public bool cancelled; }
 
         // ---- what the host registers (Unity reads these from the project's scenes and assets) ----
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
@@ -44,7 +45,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); scheduled.Clear(); pendingDestroy.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); scheduled.Clear(); pendingDestroy.Clear(); touching.Clear();
             scenes.Clear(); prefabs.Clear(); assets.Clear(); animationEvents.Clear(); errors.Clear();
             pendingScene = null; activeScene = "";
             Time.Reset(); Input.Reset();
@@ -62,6 +63,7 @@ namespace UnityEngine
                     object r = Send(mb, "Start");
                     if (r is IEnumerator e) StartCoroutine(mb, e);
                 }
+            Triggers();
             foreach (MonoBehaviour mb in behaviours.ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "Update");
             foreach (Coroutine c in coroutines.ToList())
@@ -257,6 +259,8 @@ namespace UnityEngine
             return go;
         }
 
+        static readonly MethodInfo MemberwiseCopy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
         static void Remap(Component c, Dictionary<Object, Object> map)
         {
             for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
@@ -278,6 +282,8 @@ namespace UnityEngine
                         foreach (object e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out Object me) ? me : e);
                         f.SetValue(c, copy);
                     }
+                    else if (v != null && !(v is Object) && v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly != typeof(object).Assembly)
+                        f.SetValue(c, MemberwiseCopy.Invoke(v, null));   // a serializable class (such as Speeds) is the copy's own
                 }
         }
 
@@ -299,6 +305,9 @@ namespace UnityEngine
             {
                 if (t.gameObject != go && !t.gameObject.activeSelf) continue;
                 if (t.gameObject.activeInHierarchy != nowActive) continue;
+                if (nowActive)
+                    foreach (Animator a in t.gameObject.GetComponents<Animator>())
+                        if (!string.IsNullOrEmpty(a.defaultState)) a.Play(a.defaultState);
                 foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
                 {
                     if (nowActive)
@@ -412,7 +421,7 @@ namespace UnityEngine
 
         // ---- Invoke ----
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
-            invokes.Add(new Invocation { owner = owner, method = method, next = Time.time + time, rate = rate });
+            invokes.Add(new Invocation { owner = owner, method = method, next = Time.timeAsDouble + time, rate = rate });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
@@ -428,7 +437,7 @@ namespace UnityEngine
         {
             foreach (Invocation i in invokes.OrderBy(i => i.next).ToList())
             {
-                while (!i.cancelled && !i.owner.destroyed && i.next <= Time.time)
+                while (!i.cancelled && !i.owner.destroyed && i.next <= Time.timeAsDouble)
                 {
                     if (i.rate <= 0f) i.cancelled = true; else i.next += i.rate;
                     Call(i.owner, i.method);
@@ -437,12 +446,52 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.cancelled || i.owner.destroyed);
         }
 
+        // ---- triggers: as Unity's physics step, OnTriggerEnter(Collider) to both objects when a box starts to overlap
+        // another box, one of them a trigger and one with a Rigidbody (boxes along the world axes) ----
+        static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
+
+        static void Triggers()
+        {
+            List<BoxCollider> boxes = objects.Where(g => !g.destroyed && g.activeInHierarchy)
+                .SelectMany(g => g.components.OfType<BoxCollider>()).Where(b => b.enabled && !b.destroyed).ToList();
+            List<bool> bodies = boxes.Select(b => b.GetComponent<Rigidbody>() != null).ToList();
+            var now = new HashSet<(BoxCollider, BoxCollider)>();
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    BoxCollider a = boxes[i], b = boxes[j];
+                    if (!(a.isTrigger || b.isTrigger) || !(bodies[i] || bodies[j]) || !Overlap(a, b)) continue;
+                    now.Add((a, b));
+                    if (touching.Contains((a, b))) continue;
+                    SendTrigger(a, b);
+                    SendTrigger(b, a);
+                }
+            touching = now;
+        }
+
+        static bool Overlap(BoxCollider a, BoxCollider b)
+        {
+            Vector3 d = a.transform.position + a.center - b.transform.position - b.center, s = (a.size + b.size) * 0.5f;
+            return Mathf.Abs(d.x) <= s.x && Mathf.Abs(d.y) <= s.y && Mathf.Abs(d.z) <= s.z;
+        }
+
+        static void SendTrigger(Collider to, Collider other)
+        {
+            foreach (MonoBehaviour mb in to.gameObject.components.OfType<MonoBehaviour>().ToList())
+            {
+                MethodInfo m = mb.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(Collider) }, null);
+                try { m?.Invoke(mb, new object[] { other }); }
+                catch (Exception e) { Report(e); }
+            }
+        }
+
         // ---- animation events ----
         internal static void AnimationStarted(Animator animator, string state)
         {
             foreach (var e in animationEvents.Where(e => e.state == state))
                 scheduled.Add((Time.time + e.seconds, () =>
                 {
+                    if (!animator.isActiveAndEnabled) return;
                     string[] parts = e.method.Split('.');
                     Component target = animator.gameObject.components.FirstOrDefault(c => c.GetType().Name == parts[0])
                         ?? behaviours.FirstOrDefault(b => b.GetType().Name == parts[0] && b.gameObject.activeInHierarchy && !b.destroyed);

@@ -19,6 +19,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
 
         static double scaled, unscaled;
+        public static double timeAsDouble => scaled;
 
         internal static void Advance(float step)
         {
@@ -116,7 +117,9 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
-        public static float GetAxis(string axis) => axes.TryGetValue(axis, out float v) ? v : 0f;
+        /// <summary>An axis the host set, else the keys of the default input settings (Vertical: W ahead, S back).</summary>
+        public static float GetAxis(string axis) => axes.TryGetValue(axis, out float v) ? v
+            : axis == "Vertical" ? (GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.S) ? 1f : 0f) : 0f;
 
         internal static void BeginFrame()
         {
