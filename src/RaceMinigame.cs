@@ -554,6 +554,7 @@ public class RaceMinigame : MonoBehaviour
         }
 
         dragonsDistanceToGoal.Sort();
+        bool[] placeTaken = new bool[6];
 
         for (int x = 0; x < 6; x++)
         {
@@ -634,9 +635,11 @@ public class RaceMinigame : MonoBehaviour
             //FIND TIME WINNERS POSITIONS
             for (int y = 0; y < 6; y++)
             {
-                if (dragonGoalsGO[x].transform.position.z - minigameInstantiatedDragons[x].transform.position.z == dragonsDistanceToGoal[y])
+                if (!placeTaken[y] && dragonGoalsGO[x].transform.position.z - minigameInstantiatedDragons[x].transform.position.z == dragonsDistanceToGoal[y])
                 {
                     dragonsOnRaceOrdered[y] = minigameInstantiatedDragons[x];
+                    placeTaken[y] = true;
+                    break;
                 }
             }
         }

@@ -42,5 +42,25 @@ namespace MalbersAnimations
         public void SetAction(int id) => actions.Add(id);
         public void SetAttack(int id) { activeAttack = id; Attack1 = true; }
         public void SetSecondaryAttack() => Attack2 = true;
+
+        // ---- movement: the animal moves on at its gait's speed times its mode's animator speed ----
+        /// <summary>Metres a second of the walk, trot and run (Speed1, Speed2, Speed3 or Shift) at animator speed 1.</summary>
+        public static readonly float[] gaitSpeeds = { 2f, 4f, 6f };
+        /// <summary>Metres a second that Jump and Down climb and sink while flying.</summary>
+        public const float climbSpeed = 2f;
+        /// <summary>The input that moves the animal (z: ahead), given by MalbersInput.</summary>
+        public Vector3 MovementAxis;
+
+        public void StopMoving() => MovementAxis = Vector3.zero;
+
+        void Update()
+        {
+            int gait = Shift || Speed3 ? 2 : Speed2 ? 1 : 0;
+            Speeds mode = Fly ? flySpeed : swim ? swimSpeed : gait == 2 ? runSpeed : gait == 1 ? trotSpeed : null;
+            Vector3 ahead = transform.forward;
+            ahead.y = 0f;
+            transform.position += ahead.normalized * (gaitSpeeds[gait] * (mode?.animator ?? 1f) * MovementAxis.z * Time.deltaTime);
+            if (Fly && Jump != Down) transform.position += Vector3.up * ((Jump ? climbSpeed : -climbSpeed) * Time.deltaTime);
+        }
     }
 }
