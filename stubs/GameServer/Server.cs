@@ -56,7 +56,7 @@ public partial class GameServer
             try { reply = Handle(ctx.Request); }
             catch (Exception e) { Console.Error.WriteLine(e); reply = "error"; }
             byte[] body = Encoding.UTF8.GetBytes(reply);
-            try { ctx.Response.OutputStream.Write(body, 0, body.Length); ctx.Response.Close(); }
+            try { ctx.Response.ContentLength64 = body.Length; ctx.Response.OutputStream.Write(body, 0, body.Length); ctx.Response.Close(); }
             catch (Exception) { }
         }
     }
