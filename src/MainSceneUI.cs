@@ -1729,6 +1729,7 @@ public class MainSceneUI : MonoBehaviour
         ScenesLoader.loadMainScene = false;
         CancelInvoke("TimerToLogOut");
         DataStorage.isLogged = false;
+        DataStorage.randomKey = string.Empty;
         DatabaseManager.signOut = true;
         DataStorage.Inventory.Clear();
         DataStorage.crystalAmount.Clear();

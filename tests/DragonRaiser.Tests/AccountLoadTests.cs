@@ -62,7 +62,7 @@ public class AccountLoadTests
         a.lastActivity = game.server.Now.AddMinutes(-300);
         game.LogInAndLoad("ember");
         Assert.Equal(1, DataStorage.dragonLives);
-        Assert.True(DataStorage.displayDragonLoseHeart);
+        Assert.Equal("True", game.Do("MainSceneUI.dragonLoseHeartPanel"));
         Assert.Equal(1, a.dragon.lives);
         Assert.Equal("MainScene_1", Engine.activeScene);
 

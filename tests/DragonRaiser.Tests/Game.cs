@@ -109,9 +109,12 @@ public static partial class GameSteps
     {
         var a = new Account { id = game.server.accounts.Count + 1, username = username, password = "secret", email = username + "@example.com", crateDate = game.server.Now };
         if (withDragon)
+        {
+            a.tutorialStep = 17; // past the first-time walkthrough
             a.dragon = new Dragon { id = game.server.NextId(), name = "Ember", stage = 1, hunger = 80f, energy = 90, mood = 30, level = 3,
                 health = 20, stamina = 10, type = 0, flyLevel = 2, powerLevel = 3, runLevel = 2, swimLevel = 1, miniGameStage = 1,
                 colors = new[] { "3_5", "2_4", "1_1", "6_2" }, eyeIndex = 4, bornDate = "1/12/2026", favoriteFood = 0 };
+        }
         game.server.accounts.Add(a);
         return a;
     }
