@@ -474,6 +474,7 @@ public class DataStorage : MonoBehaviour
         PopulatePlantedTreesInfo();
         CheckInternetConnection();
         InvokeRepeating("VerifyInternetStatusIsActive", 0.0f, 15.0f);
+        InvokeRepeating("ReduceEnergyTimer", 1.0f, 1.0f);
 
         mobileVersion = isMobile;
 
@@ -1627,6 +1628,34 @@ public class DataStorage : MonoBehaviour
         {
             CancelAllSpecialBoosts();
         }
+    }
+
+    //ONE ENERGY POINT EVERY FIVE MINUTES WHILE THE DRAGON'S ENERGY IS NOT FULL
+    private void ReduceEnergyTimer()
+    {
+        if (!isLogged)
+        {
+            return;
+        }
+
+        if (dragonEnergy >= 100)
+        {
+            energyFiveMinutesTimer = 300;
+            return;
+        }
+
+        energyFiveMinutesTimer--;
+
+        if (energyFiveMinutesTimer <= 0)
+        {
+            dragonEnergy++;
+            energyFiveMinutesTimer = 300;
+            DatabaseManager.updateDragonVariables = true;
+        }
+
+        energyMinutesTimer = energyFiveMinutesTimer / 60;
+        energySecondsTimer = energyFiveMinutesTimer % 60;
+        energyTimer = energyMinutesTimer + ":" + energySecondsTimer.ToString("00");
     }
 
     private void CancelAllSpecialBoosts()

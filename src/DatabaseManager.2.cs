@@ -189,10 +189,27 @@ public partial class DatabaseManager : MonoBehaviour
     #endregion
 
     #region Purchase With Emeralds
+    //spend emeralds on coins, energy, hunger or happiness, the server answers if the player had them
     public IEnumerator PurchaseWithEmeralds()
     {
         purchaseWithEmeralds = false;
-        yield break;
+        CreateRandomKeyBasedOnTime();
+
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", purchaseWithEmeraldsIdTransaction);
+        newForm.AddField("sendData_1", purchaseWithEmeraldsSpendAmount);
+
+        WWW w = new WWW(DataStorage.server + "/PurchaseWithEmeralds.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+        purchaseWithEmeraldsSuccess = res == "success";
+        purchaseWithEmeraldsResponse = true;
+        Debug.Log(res + " PURCHASE WITH EMERALDS " + purchaseWithEmeraldsIdTransaction);
     }
 
     #endregion

@@ -1194,10 +1194,20 @@ public partial class DatabaseManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
+    //save the dragon's hearts, the server keeps the dragon for the graveyard when the last one is gone
     public IEnumerator UpdateDragonLives()
     {
         updateDragonLives = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.dragonLives);
+        WWW w = new WWW(DataStorage.server + "/UpdateDragonLives.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        Debug.Log(w.text.Trim() + " DRAGON LIVES " + DataStorage.dragonLives);
     }
 
     public IEnumerator LoadDragonOnGraveyard()
@@ -1206,10 +1216,21 @@ public partial class DatabaseManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
+    //save if the dragon is sick and if it is injured
     public IEnumerator UpdateSickStatus()
     {
         updateSickStatus = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.dragonIsSick ? 1 : 0);
+        newForm.AddField("sendData_1", DataStorage.dragonIsInjured ? 1 : 0);
+        WWW w = new WWW(DataStorage.server + "/UpdateSickStatus.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        Debug.Log(w.text.Trim() + " SICK STATUS " + DataStorage.dragonIsSick + " INJURED " + DataStorage.dragonIsInjured);
     }
 
     //one more minigame (0) or duel (1) played, and won

@@ -57,6 +57,9 @@ public class DragonMood : MonoBehaviour
 
         moodPointsLowerCheck = true;
 
+        dragonIsSick = DataStorage.dragonIsSick;
+        dragonIsInjured = DataStorage.dragonIsInjured;
+
         if ((DataStorage.dragonMood) >= 60)
         {
             actualMood = 4;
@@ -217,6 +220,7 @@ public class DragonMood : MonoBehaviour
 
             dragonIsInjured = true;
             DataStorage.dragonIsInjured = dragonIsInjured;
+            DatabaseManager.updateSickStatus = true;
             InvokeRepeating(nameof(DisplayInjuredImage), 45f, 45f);
         }
 
@@ -456,6 +460,7 @@ public class DragonMood : MonoBehaviour
             sickTimer = 0;
             DataStorage.dragonIsSick = false;
             moodPointsLowerCheck = true;
+            DatabaseManager.updateSickStatus = true;
         }
     }
 
@@ -499,6 +504,7 @@ public class DragonMood : MonoBehaviour
         {
             dragonIsSick = false;
             DataStorage.dragonIsSick = false;
+            DatabaseManager.updateSickStatus = true;
            
             moodPointsLowerCheck = true;
         }

@@ -22,6 +22,8 @@ namespace MalbersAnimations
         public bool swim;
         /// <summary>Actions the animal was asked to play (SetAction ids), in order.</summary>
         public readonly List<int> actions = new List<int>();
+        /// <summary>The movement that the input asks for this frame: x to the sides, z forward (-1..1 each).</summary>
+        public Vector3 MovementAxis;
 
         public bool Fly { get; set; }
         public bool Swim => swim;

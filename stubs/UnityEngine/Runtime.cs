@@ -100,7 +100,7 @@ namespace UnityEngine
         public static void Save() { }
     }
 
-    public enum KeyCode { None, Tab, Return, Escape, Space, LeftShift, W, A, S, D, Mouse0 }
+    public enum KeyCode { None, Tab, Return, Escape, Space, LeftShift, W, A, S, D, Mouse0, Q, C, Mouse1 }
 
     public static class Input
     {
