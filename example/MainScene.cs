@@ -21,7 +21,7 @@ public static partial class Scenes
             Transform canvas = Obj("MainCanvas").transform;
 
             // before InstantiateDragon, whose freezing until the tutorial is over has the last word
-            MobileDragonControllers mobile = MobileControls(canvas);
+            MobileDragonControllers mobile = MobileControls();
             InstantiateDragon spawn = Add<InstantiateDragon>("InstantiateDragon");
             spawn.instantiatePlace = Obj("DragonInstantiatePlace");
             Add<DragonAnimations>("DragonAnimations");
@@ -36,8 +36,8 @@ public static partial class Scenes
             Inventory(ui, canvas);
             Store(ui, canvas);
             NotificationsPanel(ui, canvas);
-            Minigames(ui);
-            Trees(ui);
+            Minigames(ui, canvas);
+            Trees(ui, canvas);
             Graveyard(canvas);
             Leaderboard(ui, canvas);
             Reskin(canvas, mainCamera);
@@ -72,9 +72,10 @@ public static partial class Scenes
         return o;
     }
 
-    static MobileDragonControllers MobileControls(Transform canvas)
+    static MobileDragonControllers MobileControls()
     {
-        // the on-screen buttons (shown in the mobile version only); the direction pad is the mobile joystick
+        // the on-screen buttons: the script hides its own object but in the mobile version (the direction pad is the
+        // mobile joystick)
         MobileDragonControllers m = Add<MobileDragonControllers>("MobileController");
         Transform t = m.transform;
         m.dragonCanFly = m.dragonCanSwimUnderwater = m.dragonCanJump = true;
@@ -426,23 +427,23 @@ public static partial class Scenes
         Wire(n, "ClickOnOkCollectMinigameNotificationPrize", parent: n.receivedItemFromNotificationPanel.transform);
     }
 
-    static void Minigames(MainSceneUI ui)
+    static void Minigames(MainSceneUI ui, Transform canvas)
     {
         MinigamesPanel m = Add<MinigamesPanel>("MinigamesPanel");
         Transform icons = ui.minigamesPanel.transform;
         Wire(m, "ClickSelectMinigame", -1, icons); // the duel
         Wires(m, "ClickSelectMinigame", 3, icons); // run, swim, fly
-        m.selectedMinigamePanel = Panel("SelectedMinigamePanel", icons.parent);
+        m.selectedMinigamePanel = Panel("SelectedMinigamePanel", canvas);
         Transform race = m.selectedMinigamePanel.transform;
         m.playMinigameButton = Wire(m, "ClickConfirmMinigame", parent: race);
         Wire(m, "CancelLoadingDragonsForMinigames", parent: race);
         Wire(m, "ClickCloseButton", parent: race);
         m.errorLoadingOpponentsPanel = Panel("ErrorLoadingOpponents", race);
         Wire(m, "ClickOnReloadMinigameOpponents", parent: m.errorLoadingOpponentsPanel.transform);
-        m.duelMinigameSelectedPanel = Panel("DuelSelectedPanel", icons.parent);
+        m.duelMinigameSelectedPanel = Panel("DuelSelectedPanel", canvas);
         Wire(m, "ClickContinueToDuelInfoPanel", parent: m.duelMinigameSelectedPanel.transform);
         Wire(m, "ClickCloseButton", parent: m.duelMinigameSelectedPanel.transform);
-        m.duelMinigameInfoPanel = Panel("DuelInfoPanel", icons.parent);
+        m.duelMinigameInfoPanel = Panel("DuelInfoPanel", canvas);
         Transform duel = m.duelMinigameInfoPanel.transform;
         m.playDuelButton = Wire(m, "ClickConfirmMinigame", parent: duel);
         Wire(m, "ClickCloseButton", parent: duel);
@@ -463,7 +464,7 @@ public static partial class Scenes
         }
     }
 
-    static void Trees(MainSceneUI ui)
+    static void Trees(MainSceneUI ui, Transform canvas)
     {
         // the twenty places where a tree can grow, shown when a tree grows there or the player walks to one
         PlantATree p = Add<PlantATree>("PlantATree");
@@ -476,7 +477,7 @@ public static partial class Scenes
             p.plantPlaces[i].AddComponent<TreePlantedInfo>().plantPlaceIndex = i;
         }
 
-        ui.treeSelectedPanel = Panel("TreeSelectedPanel", ui.mainUIPanel.transform.parent);
+        ui.treeSelectedPanel = Panel("TreeSelectedPanel", canvas);
         Transform tree = ui.treeSelectedPanel.transform;
         ui.treeSelectedHealthBar = Slider("HealthBar", tree, 100);
         ui.treeSelectedTimeLeftToFruitBar = Slider("TimeLeftToFruitBar", tree, 100);
