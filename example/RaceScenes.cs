@@ -9,7 +9,6 @@ public static partial class Scenes
 {
     /// <summary>The metres from each lane's start to its goal.</summary>
     public const float RaceLength = 100f;
-    static readonly string[] DragonTypes = { "Tiger", "Sea", "Mouse" };
 
     static void RegisterRaceScenes()
     {

@@ -48,7 +48,7 @@ namespace MalbersAnimations
         public static readonly float[] gaitSpeeds = { 2f, 4f, 6f };
         /// <summary>Metres a second that Jump and Down climb and sink while flying.</summary>
         public const float climbSpeed = 2f;
-        /// <summary>The input that moves the animal (z: ahead), given by MalbersInput.</summary>
+        /// <summary>The movement that the input asks for this frame: x to the sides, z forward (-1..1 each).</summary>
         public Vector3 MovementAxis;
 
         public void StopMoving() => MovementAxis = Vector3.zero;
