@@ -1,6 +1,6 @@
 // The start's part of the Unity project: the duel scene (the arena and the panels that MinigameDuelScript finds by
-// name, children before the panels that it hides, and their buttons) and the duel's prefabs: the three duel dragons
-// and the mushrooms thrown to the player's dragon. The move and weather particles are blank placeholders.
+// name, children before the panels that it hides, and their buttons) and the three duel dragons (the mushrooms thrown
+// to the player's dragon are the food props of Prefabs.cs). The move and weather particles are blank placeholders.
 using MalbersAnimations;
 using MalbersAnimations.Utilities;
 using UnityEngine;
@@ -10,14 +10,8 @@ public static partial class Scenes
 {
     static void RegisterDuelScene()
     {
-        foreach (string type in new[] { "Tiger", "Sea", "Mouse" })
+        foreach (string type in DragonTypes)
             Engine.RegisterPrefab("Prefabs/Dragons/Duels/" + type, go => DuelDragon(go, type == "Mouse"));
-        foreach (string shroom in new[] { "Ausshroom", "Heilenshroom", "Starkshroom" })
-            Engine.RegisterPrefab("Prefabs/Props/Food/" + shroom, go =>
-            {
-                go.AddComponent<ThrowObject>();
-                go.AddComponent<DestroyFoodTimer>().enabled = false;
-            });
 
         Engine.RegisterScene("DuelMinigame", () =>
         {
