@@ -20,7 +20,6 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
-        static readonly DateTime started = DateTime.Now;
 
         public string url { get; }
         public string text { get; } = "";
@@ -39,7 +38,7 @@ namespace UnityEngine
                 if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
                 // The engine's game time runs ahead of the wall clock when the host runs frames faster than real time:
                 // the game's server stand-in keeps its clock with the game's.
-                double ahead = Time.unscaledTime - (DateTime.Now - started).TotalSeconds;
+                double ahead = Time.unscaledTime - (DateTime.Now - Time.started).TotalSeconds;
                 request.Headers.Add("X-Game-Clock-Ahead", Math.Max(0, ahead).ToString("F0", CultureInfo.InvariantCulture));
                 using HttpResponseMessage response = client.Send(request);
                 text = response.Content.ReadAsStringAsync().Result;

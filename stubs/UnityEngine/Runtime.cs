@@ -19,6 +19,8 @@ namespace UnityEngine
         public static float timeScale = 1f;
 
         static double scaled, unscaled;
+        /// <summary>The wall clock when the game's clock started.</summary>
+        internal static DateTime started = DateTime.Now;
         public static double timeAsDouble => scaled;
 
         internal static void Advance(float step)
@@ -31,7 +33,7 @@ namespace UnityEngine
             unscaledTime = (float)unscaled;
             time = (float)scaled;
         }
-        internal static void Reset() { scaled = unscaled = 0; time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { started = DateTime.Now; scaled = unscaled = 0; time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
     }
 
     public static class Debug
