@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,13 +21,35 @@ public class NewDragonTests
         game.Wait(3);
         Assert.Equal("MainScene_1", Engine.activeScene);
 
+        game.Do("MainSceneTutorial.ClickContinueOnEggPanel");
+        game.Wait(1);
+        Assert.Equal("True", game.Do("MainSceneUI.dragonNamePanel"));
+        game.Do("MainSceneUI.dragonNameInput = shit");
+        game.Do("MainSceneUI.ClickContinueDragonNamePanel");
+        game.Wait(0.5f);
+        Assert.Equal("True", game.Do("MainSceneUI.dragonNameErrorDescription"));
+        game.Do("MainSceneUI.dragonNameInput = Ember");
+        game.Do("MainSceneUI.ClickContinueDragonNamePanel");
+        game.Wait(0.5f);
+        Assert.Equal("False", game.Do("MainSceneUI.dragonNamePanel"));
+        Assert.Equal("True", game.Do("MainSceneUI.mainUIPanel"));
+
         Dragon saved = game.server.accounts[0].dragon;
+        Assert.Equal(("Ember", 1), (saved.name, saved.stage));
         Assert.Equal(7, saved.eggIndex);
         Assert.Equal(DataStorage.dragonType, saved.type);
         Assert.Equal(DataStorage.runLevel, saved.runLevel);
         Assert.Equal(new[] { DataStorage.firstMatColor, DataStorage.secondMatColor, DataStorage.thirdMatColor, DataStorage.fourthMatColor }, saved.colors);
         Assert.Equal(DataStorage.dragonAvailableDuelMovesSTR, saved.duelMoves);
         Assert.All(DataStorage.selectedDragonMaterial, m => Assert.NotNull(m));
+
+        int type = DataStorage.dragonType, run = DataStorage.runLevel;
+        string body = DataStorage.firstMatColor;
+        game.Restart();
+        game.server.Advance(TimeSpan.FromMinutes(2));
+        game.LogInAndLoad("ember");
+        Assert.Equal("MainScene_1", Engine.activeScene);
+        Assert.Equal(("Ember", 7, type, run, body), (DataStorage.dragonName, DataStorage.eggSelectedIndex, DataStorage.dragonType, DataStorage.runLevel, DataStorage.firstMatColor));
     }
 
     [Fact]
@@ -37,7 +60,7 @@ public class NewDragonTests
         Engine.Frame();
         for (int seed = 0; seed < 200; seed++)
         {
-            Random.InitState(seed);
+            UnityEngine.Random.InitState(seed);
             GameObject go = new GameObject("Generator");
             GenerateDragonAttributes generator = go.AddComponent<GenerateDragonAttributes>();
             generator.dragonColorGenerator = go.AddComponent<GenerateDragonColors>();
