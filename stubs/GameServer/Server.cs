@@ -21,6 +21,8 @@ public partial class GameServer
     readonly HttpListener listener = new HttpListener();
     readonly object gate = new object();
     double clockAhead;
+    // how far each run of the game has run ahead of the wall clock, as last told
+    readonly Dictionary<string, double> runsAhead = new Dictionary<string, double>();
 
     public GameServer(int port, string version = "1.0")
     {
@@ -75,8 +77,14 @@ public partial class GameServer
             }
         lock (gate)
         {
-            if (double.TryParse(request.Headers["X-Game-Clock-Ahead"], NumberStyles.Float, CultureInfo.InvariantCulture, out double ahead))
-                clockAhead = Math.Max(clockAhead, ahead);
+            // the clock moves on by as much as a run of the game has moved ahead since it last said
+            string run = request.Headers["X-Game-Run"] ?? "";
+            if (double.TryParse(request.Headers["X-Game-Clock-Ahead"], NumberStyles.Float, CultureInfo.InvariantCulture, out double ahead)
+                && ahead > (runsAhead.TryGetValue(run, out double seen) ? seen : 0))
+            {
+                clockAhead += ahead - seen;
+                runsAhead[run] = ahead;
+            }
             MethodInfo handler = name.EndsWith(".php") ? GetType().GetMethod(name.Substring(0, name.Length - 4), BindingFlags.Instance | BindingFlags.NonPublic) : null;
             if (handler == null) return "error";
             var req = new Request { form = form, account = AccountByKey(form) };

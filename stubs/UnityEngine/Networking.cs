@@ -40,6 +40,7 @@ namespace UnityEngine
                 // the game's server stand-in keeps its clock with the game's.
                 double ahead = Time.unscaledTime - (DateTime.Now - Time.started).TotalSeconds;
                 request.Headers.Add("X-Game-Clock-Ahead", Math.Max(0, ahead).ToString("F0", CultureInfo.InvariantCulture));
+                request.Headers.Add("X-Game-Run", Time.started.Ticks.ToString(CultureInfo.InvariantCulture));
                 using HttpResponseMessage response = client.Send(request);
                 text = response.Content.ReadAsStringAsync().Result;
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
