@@ -24,10 +24,32 @@ public partial class DatabaseManager : MonoBehaviour
     #endregion
 
     #region CollectMinigameNotification
+    //collect the prize of the minigame notification selected: the server answers the coins and the 12 crystals the player has then
     public IEnumerator CollectMinigameNotification()
     {
         collectMinigameNotification = false;
-        yield break;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData", DataStorage.minigameNotificationID[DataStorage.selectedMinigameNotificationId]);
+        WWW w = new WWW(DataStorage.server + "/CollectMinigameNotification.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        string[] data = res.Split(',');
+        collectMinigameNotificationPrizeSuccess = data.Length == 13;
+        if (collectMinigameNotificationPrizeSuccess)
+        {
+            DataStorage.userCoins = int.Parse(data[0]);
+            for (int i = 0; i < 12; i++)
+            {
+                DataStorage.crystalAmount[i] = int.Parse(data[i + 1]);
+            }
+        }
+        collectMinigameNotificationPrizeResponse = true;
+        Debug.Log(res + " MINIGAME NOTIFICATION COLLECTED");
     }
     #endregion
 
@@ -514,6 +536,7 @@ public partial class DatabaseManager : MonoBehaviour
     {
         Debug.Log("CALCULATE OFFLINE TIME");
         DataStorage.isOnLoginScreen = false;
+        DataStorage.offlineNotificationDescription.Clear();
 
         DateTime loginDate = DateTime.Parse(DataStorage.loginDate);
         DateTime lastSavedDate = DateTime.Parse(DataStorage.lastSavedDate);

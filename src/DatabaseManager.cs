@@ -1239,16 +1239,72 @@ public partial class DatabaseManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
+    //the ids of the player's minigame rewards not collected yet, for the notification icon
     public IEnumerator LoadMinigamesNotificationsIds()
     {
         loadMinigamesNotificationsIds = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadMinigamesNotificationsIds.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res == "error" || res == string.Empty)
+        {
+            loadMinigamesNotificationsIds = true;
+            yield break;
+        }
+        DataStorage.minigameNotificationIDTemp.Clear();
+        if (res != "none")
+        {
+            string[] data = res.Split(',');
+            for (int i = 0; i < data.Length; i++)
+            {
+                DataStorage.minigameNotificationIDTemp.Add(int.Parse(data[i]));
+            }
+        }
+        loadMinigamesNotificationsIdsResponse = true;
     }
 
+    //the player's minigame rewards not collected yet: id, coins, crystals amount, crystal id and description of each
     public IEnumerator LoadAllMinigamesNotificationsInfo()
     {
         loadAllMinigamesNotificationsInfo = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadAllMinigamesNotificationsInfo.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res == "error" || res == string.Empty)
+        {
+            loadAllMinigamesNotificationsInfo = true;
+            yield break;
+        }
+        DataStorage.minigameNotificationIDTemp.Clear();
+        DataStorage.minigameNotificationID.Clear();
+        DataStorage.minigameNotificationCoinsAmount.Clear();
+        DataStorage.minigameNotificationCrystalAmout.Clear();
+        DataStorage.minigameNotificationCrystalID.Clear();
+        DataStorage.minigameNotificationDescription.Clear();
+        string[] data = res.Split('\'');
+        for (int i = 0; i < data.Length - 1; i++)
+        {
+            string[] information = data[i].Split(new[] { ',' }, 5);
+            DataStorage.minigameNotificationIDTemp.Add(int.Parse(information[0]));
+            DataStorage.minigameNotificationID.Add(int.Parse(information[0]));
+            DataStorage.minigameNotificationCoinsAmount.Add(int.Parse(information[1]));
+            DataStorage.minigameNotificationCrystalAmout.Add(int.Parse(information[2]));
+            DataStorage.minigameNotificationCrystalID.Add(int.Parse(information[3]));
+            DataStorage.minigameNotificationDescription.Add(information[4]);
+        }
+        loadMinigamesNotificationSuccess = true;
     }
 
     //save the dragon's hearts, the server keeps the dragon for the graveyard when the last one is gone
@@ -1381,9 +1437,27 @@ public partial class DatabaseManager : MonoBehaviour
         Debug.Log(res + " DAILY TASK " + taskID);
     }
 
+    //save the status of the 15 daily tasks (0 going, 1 complete, 2 taken)
     public IEnumerator UpdateDailyTaskStatus()
     {
         updateDailyTaskStatus = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        for (int i = 0; i < 15; i++)
+        {
+            newForm.AddField("sendData_" + i, DataStorage.dailyTasksStatus[i]);
+        }
+        WWW w = new WWW(DataStorage.server + "/UpdateDailyTaskStatus.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        if (res != "success")
+        {
+            updateDailyTaskStatus = true;
+        }
+        Debug.Log(res + " DAILY TASKS STATUS");
     }
 }

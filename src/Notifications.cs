@@ -76,6 +76,8 @@ public class Notifications : MonoBehaviour
 					tempString = "Swim Crystal";
 				}else if (DataStorage.minigameNotificationCrystalID [DataStorage.selectedMinigameNotificationId] == 2) {
 					tempString = "Fly Crystal";
+				}else if (DataStorage.minigameNotificationCrystalID [DataStorage.selectedMinigameNotificationId] == 3) {
+					tempString = "Power Crystal";
 				}
 
 				receivedItemFromNotificationCrystalImage.sprite = Resources.Load<Sprite> (DataStorage.crystalsImagePath + tempString);
@@ -154,6 +156,8 @@ public class Notifications : MonoBehaviour
 					minigameNotificationCrystalIcon [i].sprite = Resources.Load<Sprite> (DataStorage.crystalsImagePath + "Swim Crystal");
 				}else if (DataStorage.minigameNotificationCrystalID [i] == 2) {
 					minigameNotificationCrystalIcon [i].sprite = Resources.Load<Sprite> (DataStorage.crystalsImagePath + "Fly Crystal");
+				}else if (DataStorage.minigameNotificationCrystalID [i] == 3) {
+					minigameNotificationCrystalIcon [i].sprite = Resources.Load<Sprite> (DataStorage.crystalsImagePath + "Power Crystal");
 				}
 
 			}
@@ -173,7 +177,7 @@ public class Notifications : MonoBehaviour
 	{
 		DatabaseManager.reloadNotificationIcon = false;
 
-		if (DataStorage.getDailyFoodCrate || UserProfile.completeTasksAmount > 1 || DataStorage.minigameNotificationIDTemp.Count > 0
+		if (DataStorage.getDailyFoodCrate || UserProfile.completeTasksAmount > 0 || DataStorage.minigameNotificationIDTemp.Count > 0
 		    || DataStorage.marketNotificationsTempAmount > 0) {
 			
 			mainNotificationIcon.SetActive (true);
