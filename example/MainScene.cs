@@ -354,13 +354,15 @@ public static partial class Scenes
         s.globalOffersItemsButton = Wires(s, "ClickOnGlobalOfferItem", 47, s.itemListOnGlobalMarket.transform);
         s.globalOffersItemImage = Adds<Image>("ItemImage", 47, s.itemListOnGlobalMarket.transform);
         s.globalOffersItemName = Adds<Text>("ItemName", 47, s.itemListOnGlobalMarket.transform);
+        // the offers of the item chosen stay beside the list and beside the offer selected
+        s.itemSelectedOfferGO = Objects(Wires(s, "ClickToSelectOfferOnMarket", 10, category[6]));
+        s.itemSelectedOfferInfoDisplay = System.Array.ConvertAll(s.itemSelectedOfferGO, row => Add<Text>("OfferInfo", row.transform));
         s.selectedItemOnGlobalOfferPanel = Panel("SelectedItem", category[6]);
         Transform offer = s.selectedItemOnGlobalOfferPanel.transform;
-        s.itemSelectedOfferGO = Objects(Wires(s, "ClickToSelectOfferOnMarket", 10, offer));
-        s.itemSelectedOfferInfoDisplay = Adds<Text>("OfferInfo", 10, offer);
         s.decreaseItemAmountOnGlobalOffers = Wire(s, "ChangeAmountToBuyOnGlobalMarket", -1, offer);
         s.increaseItemAmountOnGlobalOffers = Wire(s, "ChangeAmountToBuyOnGlobalMarket", 1, offer);
         s.itemAmountOnGlobalOffersSlider = Slider("AmountSlider", offer, 1);
+        s.itemAmountOnGlobalOffersSlider.onValueChanged.AddListener(v => s.ChangeAmountToBuyOnGlobalMarketFromSlider());
         s.buyGlobalOfferOnMarketButton = Wire(s, "ClickOnBuyitemFromGlobalMarket", parent: offer);
         Wire(s, "CloseSelectedOfferOnGlobalMarketPanel", parent: offer);
         // an offer made from the inventory (7)
@@ -373,16 +375,18 @@ public static partial class Scenes
         s.objectSelectedToCreateOfferPanel = Panel("ObjectSelected", category[7]);
         Transform create = s.objectSelectedToCreateOfferPanel.transform;
         s.selectedItemToCreateMarketOfferPrice = Add<InputField>("Price", create);
+        s.selectedItemToCreateMarketOfferPrice.onValueChanged.AddListener(text => s.ChangePricePerUnitOnCreateMarketOffer());
         s.selectedItemToCreateMarketOfferDecreaseButton = Wire(s, "ChangeAmountOfItemToCreateMarketOffer", -1, create);
         s.selectedItemToCreateMarketOfferIncreaseButton = Wire(s, "ChangeAmountOfItemToCreateMarketOffer", 1, create);
         s.selectedItemToCreateMarketOfferSlider = Slider("AmountSlider", create, 1);
+        s.selectedItemToCreateMarketOfferSlider.onValueChanged.AddListener(v => s.ChangeAmountToCreateMarketOfferPriceFomSlider());
         s.selectedItemToCreateMarketOfferBuyButton = Wire(s, "CreateMarketOffer", parent: create);
         Wire(s, "ClickOnCancelCreateOfferFromInventory", parent: create);
         s.processingOfferOnMarketCreationPanel = Panel("ProcessingOffer", s.mainStorePanel.transform);
         s.processingOfferOnMarketCreationCloseButton = Wire(s, "ChangeStoreCategoryPanel", 7, s.processingOfferOnMarketCreationPanel.transform).gameObject;
         // the player's own offers (8)
         s.yourOffersButtonGo = Objects(Wires(s, "SelectYourOfferItem", 25, category[8]));
-        s.yourOffersItemDescription = Adds<Text>("OfferDescription", 25, category[8]);
+        s.yourOffersItemDescription = System.Array.ConvertAll(s.yourOffersButtonGo, row => Add<Text>("OfferDescription", row.transform));
         s.deleteYourOfferButton = Wire(s, "DeleteOwnOfferOnMarket", parent: category[8]);
         s.noOffersOnMarketPanel = Panel("NoOffers", category[8]);
         s.confirmDeleteOfferFromMarketPanel = Panel("ConfirmDeleteOffer", s.mainStorePanel.transform);

@@ -19,7 +19,27 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator ClaimMarketOffer()
     {
         claimMarketOffer = false;
-        yield break;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.selectedMarketNotificationId);
+        WWW w = new WWW(DataStorage.server + "/ClaimMarketOffer.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+
+        //the server answers the coins of the sale, paid once
+        claimMarketOfferSuccess = int.TryParse(res, out DataStorage.selectedMarketNotificationCoinsAmount);
+        if (claimMarketOfferSuccess)
+        {
+            DataStorage.userCoins += DataStorage.selectedMarketNotificationCoinsAmount;
+            loadMarketNotificationsIds = true;
+        }
+        claimMarketOfferResponse = true;
+        Debug.Log(res + " MARKET OFFER CLAIMED " + DataStorage.selectedMarketNotificationId);
     }
     #endregion
 
@@ -362,7 +382,28 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator PurchaseOnGlobalMarket()
     {
         purchaseOnGlobalMarketRequest = false;
-        yield break;
+        CreateRandomKeyBasedOnTime();
+
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", EncodeSendData(DataStorage.idOfMarketPurchase.ToString(), DataStorage.itemSelectedOnMarketAmount.ToString()));
+
+        WWW w = new WWW(DataStorage.server + "/PurchaseOnGlobalMarket.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        string res = w.text.Trim();
+
+        //the coins go to the seller's sale, the goods to the inventory or the crystals
+        purchaseOnGlobalMarketSuccess = res == "success";
+        if (purchaseOnGlobalMarketSuccess)
+        {
+            yield return StartCoroutine(ReloadMarketGoods());
+        }
+        purchaseOnGlobalMarketResponse = true;
+        Debug.Log(res + " MARKET PURCHASE " + DataStorage.idOfMarketPurchase);
     }
 
     #endregion

@@ -1028,12 +1028,29 @@ public partial class DatabaseManager : MonoBehaviour
         }
     }
 
+    //withdraw the player's offer, the server gives back what is not sold
     public IEnumerator DeleteOfferFromMarket()
     {
         deleteOfferFromMarket = false;
         deleteOfferFromMarketResponse = false;
-        deleteOfferFromMarketSuccess = true;
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", DataStorage.ownMarketOfferID);
+        WWW w = new WWW(DataStorage.server + "/DeleteOfferFromMarket.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        deleteOfferFromMarketSuccess = res == "success";
+        if (deleteOfferFromMarketSuccess)
+        {
+            yield return StartCoroutine(ReloadMarketGoods());
+        }
+        deleteOfferFromMarketResponse = true;
+        Debug.Log(res + " MARKET OFFER DELETED " + DataStorage.ownMarketOfferID);
     }
     public IEnumerator DeleteTreeInfo()
     {
@@ -1068,10 +1085,42 @@ public partial class DatabaseManager : MonoBehaviour
         LoadInitialData();
 	}
 
+    //offer an amount of an item (or of a crystal) at a price per unit, the server takes it out of the inventory
     public IEnumerator CreateMarketOfferForItem()
     {
         createMarketOffer = false;
         yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", EncodeSendData(DataStorage.offerOnMarketIsItem ? "1" : "0", DataStorage.offerOnMarketItemID.ToString()));
+        newForm.AddField("sendData_1", EncodeSendData(DataStorage.offerOnMarketItemAmount.ToString(), DataStorage.offerOnMarketItemPricePerUnit.ToString()));
+        WWW w = new WWW(DataStorage.server + "/CreateMarketOfferForItem.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        createMarketOfferSuccess = res == "success";
+        if (createMarketOfferSuccess)
+        {
+            yield return StartCoroutine(ReloadMarketGoods());
+        }
+        createMarketOfferResponse = true;
+        Debug.Log(res + " MARKET OFFER CREATED");
+    }
+
+    //the inventory, or the crystals, as the server has them after goods went to or came from the market
+    IEnumerator ReloadMarketGoods()
+    {
+        if (DataStorage.offerOnMarketIsItem)
+        {
+            yield return StartCoroutine(ReloadInventory());
+        }
+        else
+        {
+            yield return StartCoroutine(LoadCrystalsData());
+        }
     }
 
 
@@ -1215,28 +1264,120 @@ public partial class DatabaseManager : MonoBehaviour
         Debug.Log(res + " NEW SKIN SAVED");
     }
 
+    //the open offers of all players, and how many offers there are of each item (35 + index for the crystals)
     public IEnumerator LoadMarketOffersIds()
     {
         loadMarketOffersIds = false;
-        yield return new WaitForEndOfFrame();
+        string[][] offers = null;
+        yield return StartCoroutine(LoadMarketRecords("/LoadMarketOffersIds.php", records => offers = records));
+        DataStorage.marketOffersIds.Clear();
+        DataStorage.marketOffersUserId.Clear();
+        DataStorage.marketOffersItemId.Clear();
+        DataStorage.marketOffersIsItem.Clear();
+        DataStorage.marketOffersItemAmount.Clear();
+        DataStorage.marketOffersPricePerUnit.Clear();
+        Array.Clear(DataStorage.marketOffersAmountsPerItem, 0, DataStorage.marketOffersAmountsPerItem.Length);
+        foreach (string[] offer in offers)
+        {
+            DataStorage.marketOffersIds.Add(int.Parse(offer[0]));
+            DataStorage.marketOffersUserId.Add(int.Parse(offer[1]));
+            DataStorage.marketOffersItemId.Add(int.Parse(offer[2]));
+            DataStorage.marketOffersIsItem.Add(int.Parse(offer[3]));
+            DataStorage.marketOffersItemAmount.Add(int.Parse(offer[4]));
+            DataStorage.marketOffersPricePerUnit.Add(int.Parse(offer[5]));
+            DataStorage.marketOffersAmountsPerItem[offer[3] == "1" ? int.Parse(offer[2]) : 35 + int.Parse(offer[2])]++;
+        }
+        loadingMarketInfoResponse = true;
     }
 
+    //the player's open offers
     public IEnumerator LoadOwnMarketOffersIds()
     {
         loadOwnMarketOffersIds = false;
-        yield return new WaitForEndOfFrame();
+        string[][] offers = null;
+        yield return StartCoroutine(LoadMarketRecords("/LoadOwnMarketOffersIds.php", records => offers = records));
+        DataStorage.ownMarketOffersIds.Clear();
+        DataStorage.ownMarketOffersItemId.Clear();
+        DataStorage.ownMarketOffersItemAmount.Clear();
+        DataStorage.ownMarketOffersPricePerUnit.Clear();
+        DataStorage.ownMarketOffersType.Clear();
+        foreach (string[] offer in offers)
+        {
+            DataStorage.ownMarketOffersIds.Add(int.Parse(offer[0]));
+            DataStorage.ownMarketOffersItemId.Add(int.Parse(offer[1]));
+            DataStorage.ownMarketOffersItemAmount.Add(int.Parse(offer[2]));
+            DataStorage.ownMarketOffersPricePerUnit.Add(int.Parse(offer[3]));
+            DataStorage.ownMarketOffersType.Add(int.Parse(offer[4]));
+        }
+        DataStorage.userOffersAmount = offers.Length;
+        loadingOwnMarketInfoResponse = true;
     }
 
+    //the sales of the player's offers, claimed or not
     public IEnumerator LoadMarketNotificationIds()
     {
         loadMarketNotificationIds = false;
-        yield return new WaitForEndOfFrame();
+        string[][] sales = null;
+        yield return StartCoroutine(LoadMarketRecords("/LoadMarketNotificationIds.php", records => sales = records));
+        DataStorage.marketNotificationId.Clear();
+        DataStorage.marketNotificationItemId.Clear();
+        DataStorage.marketNotificationItemAmount.Clear();
+        DataStorage.marketNotificationCoinsAmount.Clear();
+        DataStorage.marketNotificationStatus.Clear();
+        DataStorage.marketNotificationIsItem.Clear();
+        DataStorage.marketNotificationDate.Clear();
+        foreach (string[] sale in sales)
+        {
+            DataStorage.marketNotificationId.Add(int.Parse(sale[0]));
+            DataStorage.marketNotificationItemId.Add(int.Parse(sale[1]));
+            DataStorage.marketNotificationItemAmount.Add(int.Parse(sale[2]));
+            DataStorage.marketNotificationCoinsAmount.Add(int.Parse(sale[3]));
+            DataStorage.marketNotificationStatus.Add(int.Parse(sale[4]));
+            DataStorage.marketNotificationIsItem.Add(int.Parse(sale[5]));
+            DataStorage.marketNotificationDate.Add(sale[6]);
+        }
+        DataStorage.marketNotificationsAmount = sales.Length;
+        loadMarketNotificationResponse = true;
     }
 
+    //the records of a market list, each one ended by ' and its values joined by commas
+    IEnumerator LoadMarketRecords(string php, Action<string[][]> loaded)
+    {
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + php, newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        Debug.Log(res + " " + php);
+        string[] records = res.Split('\'');
+        string[][] values = new string[records.Length - 1][];
+        for (int i = 0; i < values.Length; i++)
+        {
+            values[i] = records[i].Split(',');
+        }
+        loaded(values);
+    }
+
+    //the number of the player's sales not claimed yet, for the notifications icon
     public IEnumerator LoadMarketNotificationsIds()
     {
         loadMarketNotificationsIds = false;
-        yield return new WaitForEndOfFrame();
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        WWW w = new WWW(DataStorage.server + "/LoadMarketNotificationsIds.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        string res = w.text.Trim();
+        int.TryParse(res, out DataStorage.marketNotificationsTempAmount);
+        reloadNotificationIcon = true;
+        Debug.Log(res + " MARKET NOTIFICATIONS");
     }
 
     public IEnumerator LoadMinigamesNotificationsIds()
