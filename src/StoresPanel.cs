@@ -907,7 +907,7 @@ public class StoresPanel : MonoBehaviour {
 			receivedItemName = DataStorage.InventoryItems [(itemSelectedOnMarketOfferID)].Name;
 
 			for (int i = 0; i < DataStorage.marketOffersItemId.Count; i++) {
-				if (DataStorage.marketOffersItemId [i] == itemSelectedOnMarketOfferID) {
+				if (DataStorage.marketOffersItemId [i] == itemSelectedOnMarketOfferID && DataStorage.marketOffersIsItem [i] == 1) {
 					marketOffersItemAmount.Add (DataStorage.marketOffersItemAmount [i]);
 					marketOffersPricePerUnit.Add (DataStorage.marketOffersPricePerUnit [i]);
 					marketOffersID.Add (DataStorage.marketOffersIds [i]);
@@ -937,7 +937,7 @@ public class StoresPanel : MonoBehaviour {
 
 			for (int i = 0; i < DataStorage.marketOffersItemId.Count; i++) {
 				Debug.Log (DataStorage.marketOffersItemId [i] + " / " + itemSelectedOnMarketOfferID);
-				if (DataStorage.marketOffersItemId [i] == itemSelectedOnMarketOfferID) {
+				if (DataStorage.marketOffersItemId [i] == itemSelectedOnMarketOfferID && DataStorage.marketOffersIsItem [i] == 0) {
 					Debug.Log ("ADDING " + DataStorage.marketOffersPricePerUnit [i] + " " + DataStorage.marketOffersIds [i]);
 					marketOffersItemAmount.Add (DataStorage.marketOffersItemAmount [i]);
 					marketOffersPricePerUnit.Add (DataStorage.marketOffersPricePerUnit [i]);

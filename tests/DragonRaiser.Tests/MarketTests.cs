@@ -55,6 +55,48 @@ public class MarketTests
         Assert.Equal("True", game.Do("StoresPanel.noOffersOnMarketPanel"));
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void ABuyerWhoCannotPayOrAsksTooManyPaysNothingAndASaleIsPaidOnce()
+    {
+        using var game = new Game();
+        Account seller = game.SeedAccount("alice"), b = game.SeedAccount("bobby");
+        // a Fly Crystal (index 0, as the Apple's item id) offered before the apples
+        game.server.offers.Add(new MarketOffer { id = game.server.NextId(), sellerId = seller.id, itemId = 0, amount = 1, pricePerUnit = 40 });
+        var apples = new MarketOffer { id = game.server.NextId(), sellerId = seller.id, itemId = 0, isItem = true, amount = 2, pricePerUnit = 15 };
+        game.server.offers.Add(apples);
+        game.server.sales.Add(new MarketSale { id = game.server.NextId(), sellerId = b.id, itemId = 3, isItem = true, amount = 1, coins = 20, date = "2026-01-01 10:00:00" });
+        game.LogInAndLoad("bobby");
+        game.OpenMarket(6);
+        game.Do("StoresPanel.ClickOnGlobalOfferItem 0");
+        Assert.StartsWith("[0] 2 available | 15", game.Do("StoresPanel.itemSelectedOfferInfoDisplay"));
+
+        game.SelectOffer(0, 2);
+        apples.amount = 1; // another player bought one meanwhile
+        game.Do("StoresPanel.ConfirmBuyOnMarket");
+        game.Wait(1);
+        Assert.Contains("An error occurred during the purchase", game.Do("StoresPanel.processingPurchaseOnShopDescription"));
+        game.Do("StoresPanel.ClickCloseProcessingPurchasePanel");
+        game.Wait(1);
+        game.SelectOffer(0, 1);
+        b.coins = 10; // spent meanwhile
+        game.Do("StoresPanel.ConfirmBuyOnMarket");
+        game.Wait(1);
+        Assert.Contains("An error occurred during the purchase", game.Do("StoresPanel.processingPurchaseOnShopDescription"));
+        Assert.Equal((10, 1, 0), (b.coins, apples.amount, DataStorage.Inventory.Count));
+
+        game.Do("StoresPanel.ClickCloseProcessingPurchasePanel");
+        game.Do("StoresPanel.ChangeStoreCategoryPanel 5");
+        game.Wait(1);
+        game.Do("StoresPanel.ClickOnClaimNotificationItem 0");
+        game.Wait(1);
+        Assert.Equal(30, b.coins);
+        DatabaseManager.claimMarketOffer = true; // the same sale claimed again
+        game.Wait(1);
+        Assert.Contains("An error occurred claiming your offer", game.Do("StoresPanel.processingPurchaseOnShopDescription"));
+        Assert.Equal(30, b.coins);
+        Assert.Empty(Engine.errors);
+    }
 }
 
 public static partial class GameSteps
