@@ -497,6 +497,11 @@ public partial class DatabaseManager : MonoBehaviour
         StartCoroutine(LoadUserTrees());
         StartCoroutine(LoadAdvancedTutorialProgress());
         StartCoroutine(LoadPlayerProfileInfo());
+        //a new day: its daily tasks start from zero
+        if (DataStorage.getDailyFoodCrate)
+        {
+            StartCoroutine(UpdateDailyTaskStartInfo());
+        }
     }
 
     //load the first dragon gaged to the email

@@ -5,6 +5,16 @@ public partial class GameServer
     // planted, fruit eaten, meat eaten, coins and emeralds spent, the four crystal kinds used, a market purchase
     public static readonly int[] DailyTaskGoals = { 0, 0, 0, 0, 1, 1, 1, 1, 1, 5, 1, 500, 10, 1111, 1 };
 
+    // a new day of daily tasks: they start from zero, and the logins of this day load them back
+    string UpdateDailyTaskStartInfo(Request r)
+    {
+        if (r.account == null) return "error";
+        r.account.dailyTasksStatus = new int[15];
+        r.account.dailyTasksProgress = new int[15];
+        r.account.crateDate = Now;
+        return "success";
+    }
+
     // one more minigame (0) or duel (1) played, and won
     string IncrementUserProfileAmount(Request r)
     {

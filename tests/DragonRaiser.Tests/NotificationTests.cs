@@ -95,4 +95,24 @@ public class NotificationTests
         Assert.Equal("3 Minutes has passed since your last login", panel.offlineNotificationDescription[0].text);
         Assert.False(panel.offlineNotificationItemGO[1].activeSelf);
     }
+
+    [Fact]
+    public void ANewDayStartsTheDailyTasksFromZeroAndTheNextLoginOfThatDayLoadsThemBack()
+    {
+        using var game = new Game();
+        Account a = game.SeedAccount("ember");
+        a.crateDate = game.server.Now.AddDays(-2);
+        a.dailyTasksStatus[8] = 1;
+        game.LogInAndLoad("ember");
+        Assert.True(DataStorage.getDailyFoodCrate);
+        Assert.Equal(new int[15], a.dailyTasksStatus);
+
+        a.dailyTasksProgress[9] = 3;
+        game.Restart();
+        game.server.Advance(TimeSpan.FromMinutes(2));
+        game.LogInAndLoad("ember");
+        Assert.False(DataStorage.getDailyFoodCrate);
+        Assert.Equal(3, DataStorage.dailyTasksProgress[9]);
+        Assert.Equal(15, DataStorage.dailyTasksStatus.Count);
+    }
 }
