@@ -479,6 +479,10 @@ public static partial class Scenes
 
         ui.treeSelectedPanel = Panel("TreeSelectedPanel", canvas);
         Transform tree = ui.treeSelectedPanel.transform;
+        ui.treeSelectedName = Add<Text>("Name", tree);
+        ui.treeSelectedFruitImage = Add<Image>("FruitImage", tree);
+        ui.treeSelectedTimeLeftToFruitDisplay = Add<Text>("TimeLeftToFruit", tree);
+        ui.treeSelectedFruitsIndex = Add<Text>("FruitsReady", tree);
         ui.treeSelectedHealthBar = Slider("HealthBar", tree, 100);
         ui.treeSelectedTimeLeftToFruitBar = Slider("TimeLeftToFruitBar", tree, 100);
         ui.treeSelectedCollectFruitButton = Wire(ui, "ClickOnCollectFruitsFromTrees", parent: tree);

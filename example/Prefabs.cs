@@ -22,7 +22,12 @@ public static partial class Scenes
         // thrown at the dragon, gone a while after the dragon eats it (InventoryItems enables the timer)
         foreach (string food in Foods) Engine.RegisterPrefab("Prefabs/Props/Food/" + food, Prop);
         foreach (string crystal in Crystals) Engine.RegisterPrefab("Prefabs/Props/Crystal/" + crystal, Prop);
-        foreach (string fruit in Fruits) Engine.RegisterPrefab("Prefabs/Trees, Plants/" + fruit + " Tree", go => go.AddComponent<TreeInfo>());
+        // a grown tree with places for its fruits (20, the most a tree bears) and the sapling planted from the inventory
+        foreach (string fruit in Fruits)
+        {
+            Engine.RegisterPrefab("Prefabs/Trees, Plants/" + fruit + " Tree", go => { go.AddComponent<TreeInfo>(); Objs("Fruit", 20, go.transform, false); });
+            Engine.RegisterPrefab("Prefabs/Trees, Plants/" + fruit + " Tree Branch", go => go.AddComponent<TreeInfo>());
+        }
     }
 
     static void Prop(GameObject go)

@@ -855,7 +855,25 @@ public partial class DatabaseManager : MonoBehaviour
 
     public IEnumerator UpdateTreeInfo(int id)
     {
-        yield return new WaitForEndOfFrame();
+        WWW w = new WWW(DataStorage.server + "/UpdateTreeInfo.php", TreeForm(id));
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        Debug.Log(w.text.Trim() + " TREE SAVED " + id);
+    }
+
+    //a plant place's tree: the place, the seconds to its next fruit, its fruits ready and its seconds alive
+    WWWForm TreeForm(int id)
+    {
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", id);
+        newForm.AddField("sendData_1", DataStorage.plantTimeToProduceFruit[id]);
+        newForm.AddField("sendData_2", DataStorage.plantFruitsReady[id]);
+        newForm.AddField("sendData_3", DataStorage.treeSecondsAlive[id]);
+        return newForm;
     }
 
     public IEnumerator UpdateLastAccountSessionActivity()
@@ -1038,7 +1056,17 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator DeleteTreeInfo()
     {
         deleteTreeInfo = false;
-        yield return new WaitForEndOfFrame();
+        int id = deleteTreeID;
+        CreateRandomKeyBasedOnTime();
+        WWWForm newForm = new WWWForm();
+        newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
+        newForm.AddField("sendData_0", id);
+        WWW w = new WWW(DataStorage.server + "/DeleteTreeInfo.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        Debug.Log(w.text.Trim() + " TREE DELETED " + id);
     }
     public IEnumerator CreateRandomKey()
     {
@@ -1079,8 +1107,17 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator CreateNewTree()
     {
         createNewTree = false;
-
-        yield return new WaitForEndOfFrame();
+        int id = DataStorage.treePlantedPlaceIndex;
+        //the place keeps its tree's type, as LoadUserTrees gives it
+        DataStorage.treeTypeID[id] = DataStorage.treePlantedID;
+        WWWForm newForm = TreeForm(id);
+        newForm.AddField("sendData_4", DataStorage.treePlantedID);
+        WWW w = new WWW(DataStorage.server + "/CreateNewTree.php", newForm);
+        while (!w.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        Debug.Log(w.text.Trim() + " NEW TREE " + id);
     }
 
     public IEnumerator CreateDragonOnGraveyard()

@@ -3,4 +3,9 @@ using UnityEngine;
 public class TreeInfo : MonoBehaviour
 {
     public TreePlantedInfo treePlantedParent;
+
+    void OnMouseDown()
+    {
+        TreePlantManager.SelectTree(treePlantedParent);
+    }
 }

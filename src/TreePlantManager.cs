@@ -8,4 +8,18 @@ public class TreePlantManager : MonoBehaviour
     public static string treeSelectedName;
     public static Transform treeSelectedTransform;
     public static bool treeIsSelected;
+
+    //the clicked tree's values for its panel
+    public static void SelectTree(TreePlantedInfo tree)
+    {
+        treeSelectedIndex = tree.plantPlaceIndex;
+        treeSelectedName = tree.treeName;
+        treeSelectedMaxSecondsToProduceFruit = tree.secondsToProduceFruit;
+        treeSelectedFruitsReadyToPick = DataStorage.plantFruitsReady[tree.plantPlaceIndex];
+        treeSelectedMaxFruitsCapacity = tree.fruitCapacity;
+        secondsTimerForTreeToDIe = tree.secondsTimerForTreeToDie;
+        treeSelectedTransform = tree.instantiatedTree.transform;
+        treeIsSelected = true;
+        MainSceneUI.displayTreeSelectedPanel = true;
+    }
 }
