@@ -582,6 +582,7 @@ public partial class DatabaseManager : MonoBehaviour
 
         if (DataStorage.amountOfTreesPlanted > 0)
         {
+            treeIDsToSave.Clear();
             for (int i = 0; i < DataStorage.treeTypeID.Count; i++)
             {
                 if (DataStorage.treeIsDead[i])
@@ -600,6 +601,7 @@ public partial class DatabaseManager : MonoBehaviour
                 else
                 {
                     DataStorage.treeSecondsAlive[i] += offlineSeconds;
+                    treeIDsToSave.Add(i);
 
                     if (DataStorage.plantTimeToProduceFruit[i] == 0)
                     {
@@ -633,6 +635,7 @@ public partial class DatabaseManager : MonoBehaviour
                     }
                 }
             }
+            updateTreeInfo = true;
         }
 
         Debug.Log("SET LOAD SCENE");

@@ -87,6 +87,29 @@ public class TreeTests
         Assert.Equal("[5] False", game.Do("PlantATree.plantPlaces").Split('\n')[5].Trim());
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void TheOfflineCatchUpCountsAsTheSameTimeOnline()
+    {
+        using var game = new Game();
+        Account a = game.SeedAccount("grove");
+        // a blueberry tree: a fruit every 1500 s
+        a.trees[0] = new TreeSlot { type = 4, secondsToFruit = 700, fruits = 3, secondsAlive = 5000, dead = false };
+        game.LogInAndLoad("grove");
+        int ticked = DataStorage.treeSecondsAlive[0];
+        while (DataStorage.treeSecondsAlive[0] == ticked) game.Wait(0.02f);
+        game.Wait(0.5f);   // half-way between two seconds of the tree
+        var start = (DataStorage.plantTimeToProduceFruit[0], DataStorage.plantFruitsReady[0], DataStorage.treeSecondsAlive[0]);
+        game.RunClock(3600);
+        var online = (DataStorage.plantTimeToProduceFruit[0], DataStorage.plantFruitsReady[0], DataStorage.treeSecondsAlive[0]);
+        Assert.Equal(start.Item3 + 3600, online.Item3);
+
+        game.Restart();
+        (a.trees[0].secondsToFruit, a.trees[0].fruits, a.trees[0].secondsAlive) = start;
+        game.server.Advance(TimeSpan.FromMinutes(60));
+        game.LogInAndLoad("grove");
+        Assert.Equal(online, (a.trees[0].secondsToFruit, a.trees[0].fruits, a.trees[0].secondsAlive));
+    }
 }
 
 public static partial class GameSteps
