@@ -646,6 +646,7 @@ public partial class DatabaseManager : MonoBehaviour
 
         if (DataStorage.amountOfTreesPlanted > 0)
         {
+            treeIDsToSave.Clear();
             for (int i = 0; i < DataStorage.treeTypeID.Count; i++)
             {
                 if (DataStorage.treeIsDead[i])
@@ -664,6 +665,7 @@ public partial class DatabaseManager : MonoBehaviour
                 else
                 {
                     DataStorage.treeSecondsAlive[i] += offlineSeconds;
+                    treeIDsToSave.Add(i);
 
                     if (DataStorage.plantTimeToProduceFruit[i] == 0)
                     {
@@ -697,6 +699,7 @@ public partial class DatabaseManager : MonoBehaviour
                     }
                 }
             }
+            updateTreeInfo = true;
         }
 
         Debug.Log("SET LOAD SCENE");
