@@ -584,7 +584,9 @@ public static partial class Scenes
         tut.dragonPanelTutorial = Step("DragonPanelTutorial", "ClickContinueOnDragonPanel");
         tut.foodTutorial_2 = Step("FoodTutorial_2", "ClickOnDisplayFoodInventory");
         tut.foodTutorial_3 = Step("FoodTutorial_3", "ClickSelectItemFromInventory");
+        // the use button of the food step also gives the dragon the tutorial's apple
         tut.foodTutorial_4 = Step("FoodTutorial_4", "ClickOnUseFoodItem");
+        Wire(Object.FindObjectOfType<InventoryItems>(), "GiveFoodFromTutorial", button: tut.foodTutorial_4.GetComponentInChildren<Button>(true));
         tut.foodTutorial_5 = Step("FoodTutorial_5", "ClickFinishFoodTutorial");
         tut.crystalTutorial_1 = Step("CrystalTutorial_1", "ClickOnShowCrystalsInfoPanel");
         tut.crystalTutorial_2 = Step("CrystalTutorial_2", "ClickOnDisplayInventory");
