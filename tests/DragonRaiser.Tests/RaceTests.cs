@@ -13,9 +13,9 @@ public class RaceTests
         Account me = game.SeedAccount("ember");
         me.dragon.stamina = 60;
         me.dragon.runLevel = 10;
-        Account[] rivals = game.SeedRivals(3, 4, 5, 6, 7);
+        game.SeedRivals(3, 4, 5, 6, 7);
         game.LogInAndLoad("ember");
-        game.EnterRace(0, rivals);
+        game.EnterRace(0);
         RaceMinigame race = UnityEngine.Object.FindObjectOfType<RaceMinigame>();
         int laneCoins = Enumerable.Range(0, 11).Count(c => GameObject.Find("Path (2)/Coin (" + c + ")") != null);
         var countdown = new List<string>();
@@ -59,12 +59,12 @@ public class RaceTests
         Account[] rivals = game.SeedRivals(3, 4, 5, 6, 7);
         UnityEngine.Random.InitState(2);   // the coins left on the path
         game.LogInAndLoad("ember");
-        game.EnterRace(2, rivals);
+        game.EnterRace(2);
         RaceMinigame race = UnityEngine.Object.FindObjectOfType<RaceMinigame>();
         race.timeLeftSecondsAmount = 10;   // a race too short for any dragon to finish; the player's stays at the start
         game.Wait(25);
 
-        Assert.Equal(new[] { 5, 4, 6, 3, 2, 1 }, race.dragonWonPlace);
+        Assert.Equal(DataStorage.dragonsForMinigamesDatabaseID.Select(id => id == me.id ? 6 : 8 - rivals.Single(r => r.id == id).dragon.flyLevel), race.dragonWonPlace);
         Assert.Equal("NICE TRY", game.Do("RaceMinigame.racePositionReached"));
         Assert.Equal("False", game.Do("RaceMinigame.newPersonalRecordPanel"));
         Assert.Equal("False", game.Do("RaceMinigame.newGlobalRecordPanel"));
@@ -96,43 +96,13 @@ public static partial class GameSteps
         return a;
     }).ToArray();
 
-    /// <summary>Enters a race (0 run, 1 swim, 2 fly) as the minigames panel leaves things: the rivals' dragons as the
-    /// opponents' loader lists them, drawn into lanes 0, 1, 3, 4 and 5 and the player's into lane 2
-    /// (MinigameOpponentManager.VerifyDragonsInfoForMinigames), then what MinigamesPanel.ClickConfirmMinigame does.</summary>
-    public static void EnterRace(this Game game, int minigameId, Account[] rivals)
+    /// <summary>Enters a race (0 run, 1 swim, 2 fly) through the minigames panel: its opponents loaded, Play.</summary>
+    public static void EnterRace(this Game game, int minigameId)
     {
-        int[] lanes = { 0, 1, 3, 4, 5 };
-        for (int i = 0; i < 5; i++)
-        {
-            Dragon d = rivals[i].dragon;
-            DataStorage.dragonsSimilarStageDatabaseID.Add(rivals[i].id);
-            DataStorage.dragonsSimilarStageNames.Add(d.name);
-            DataStorage.dragonsSimilarStageLevel.Add(d.level);
-            DataStorage.dragonsSimilarStageStamina.Add(d.stamina);
-            DataStorage.dragonsSimilarStageRunLevel.Add(d.runLevel);
-            DataStorage.dragonsSimilarStageFlyLevel.Add(d.flyLevel);
-            DataStorage.dragonsSimilarStageSwimLevel.Add(d.swimLevel);
-            DataStorage.dragonsSimilarStageFirstMatColor.Add(d.colors[0]);
-            DataStorage.dragonsSimilarStageSecondMatColor.Add(d.colors[1]);
-            DataStorage.dragonsSimilarStageThirdMatColor.Add(d.colors[2]);
-            DataStorage.dragonsSimilarStageFourthMatColor.Add(d.colors[3]);
-            DataStorage.dragonsSimilarStageEyesMaterialIndex.Add(d.eyeIndex);
-            DataStorage.dragonsSimilarStageDragonType.Add(d.type);
-            DataStorage.dragonsSimilarStageTotalExp.Add(d.totalExp);
-            DataStorage.dragonsForMinigamesDatabaseID[lanes[i]] = rivals[i].id;
-        }
-        DataStorage.dragonsForMinigamesDatabaseID[2] = DataStorage.userID;
-        var opponents = new GameObject("MinigameOpponentManager").AddComponent<MinigameOpponentManager>();
-        opponents.SetDragonsInfo();
-        UnityEngine.Object.DestroyImmediate(opponents.gameObject);
-
-        DataStorage.minigameSelectedID = minigameId;
-        ScenesLoader.loadRunBeginnerMinigame = minigameId == 0;
-        ScenesLoader.loadSwimBeginnerMinigame = minigameId == 1;
-        ScenesLoader.loadFlyBeginnerMinigame = minigameId == 2;
-        DragonMood.isMinigame = true;
-        DataStorage.dragonEnergy -= 5;
-        DatabaseManager.updateDragonVariables = true;
+        game.Do("MainSceneUI.ClickMinigamesPanelButton");
+        game.Do("MinigamesPanel.ClickSelectMinigame " + minigameId);
+        game.Wait(1.1f);
+        game.Do("MinigamesPanel.ClickConfirmMinigame");
         game.Wait(0.1f);
     }
 }
