@@ -12,7 +12,7 @@ public class NotificationTests
         game.SeedAccount("ember");
         Account[] rivals = game.SeedRivals(3, 4, 5, 6, 7);
         game.LogInAndLoad("ember");
-        game.EnterRace(0, rivals);
+        game.EnterRace(0);
         UnityEngine.Object.FindObjectOfType<RaceMinigame>().timeLeftSecondsAmount = 10;
         game.Wait(25);
         int lane = Array.IndexOf(UnityEngine.Object.FindObjectOfType<RaceMinigame>().dragonWonPlace, 2);
