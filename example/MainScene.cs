@@ -285,7 +285,9 @@ public static partial class Scenes
         Transform use = inv.useCrystalInfoPanel.transform;
         inv.useCrystalDecreaseAmountButton = Wire(inv, "ChangeAmountOfCrystalsToUse", -1, use);
         inv.useCrystalIncreaseAmountButton = Wire(inv, "ChangeAmountOfCrystalsToUse", 1, use);
-        inv.useCrystalAmountSlider = Slider("AmountSlider", use, 1);
+        inv.useCrystalAmountSlider = Range("AmountSlider", use, 1, 1);
+        inv.useCrystalAmountSlider.wholeNumbers = true;
+        inv.useCrystalAmountSlider.onValueChanged.AddListener(v => inv.UpdateValuesOnCrystalAmountFromSlider());
         Wire(inv, "ClickConfirmUseCrystalAmountPanel", parent: use);
         Wire(inv, "ClickCancelUseCrystalAmountPanel", parent: use);
         inv.deleteInventoryItemPanel = Panel("DeleteItemPanel", main);
@@ -333,6 +335,8 @@ public static partial class Scenes
         s.decreaseAmountButton = Wire(s, "ChangeStoreAmountButton", -1, s.storesPanel.transform);
         s.increaseAmountButton = Wire(s, "ChangeStoreAmountButton", 1, s.storesPanel.transform);
         s.storeItemAmountSlider = Slider("AmountSlider", s.storesPanel.transform, 1);
+        s.storeItemAmountSlider.wholeNumbers = true;
+        s.storeItemAmountSlider.onValueChanged.AddListener(v => s.ChangeStoreAmountSliderValue());
         s.storeItemBuyButton = Wire(s, "ClickOnBuySelectedItem", parent: s.storesPanel.transform);
 
         // the market's notifications of sales (5)
