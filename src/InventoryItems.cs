@@ -291,6 +291,7 @@ public class InventoryItems : MonoBehaviour
 								DataStorage.dragonIsInjured = false;
 								DataStorage.dragonInjuredTimer = 0;
 								DragonMood.dragonIsInjured = false;
+								DatabaseManager.updateSickStatus = true;
 							}
 
 							if (selectedItemName == "Ausshroom")
@@ -359,6 +360,8 @@ public class InventoryItems : MonoBehaviour
 						AudioManager.itemUsedFromInventoryEnableAudio = true;
 						DragonAnimations.startDragonPetAnimation = true;
 						DragonMood.dragonIsInjured = false;
+						DataStorage.dragonIsInjured = false;
+						DatabaseManager.updateSickStatus = true;
 						DataStorage.dragonMood += 5;
 					}
 

@@ -1492,6 +1492,11 @@ public class MainSceneUI : MonoBehaviour
             dragonLevelUpHealthPointsIncremented.text = "Health Points <color=#FF0000FF>+" + dragonLevelUpHealthPointsIncrementAmount + "</color>";
             dragonLevelUpStaminaPointsIncremented.text = "Stamina Points <color=#FF0000FF>+" + dragonLevelUpStaminaPointsIncrementAmount + "</color>";
         }
+        else
+        {
+            dragonLevelUpHealthPointsIncremented.text = "Health Points +" + dragonLevelUpHealthPointsIncrementAmount;
+            dragonLevelUpStaminaPointsIncremented.text = "Stamina Points +" + dragonLevelUpStaminaPointsIncrementAmount;
+        }
         dragonLevelUpActualHealth.text = "Health : " + dragonLevelUpTempHealth + " -> " + (DataStorage.dragonHealth + dragonLevelUpHealthPointsIncrementAmount);
         dragonLevelUpActualStamina.text = "Stamina : " + dragonLevelUpTempStamina + " ->" + (DataStorage.dragonStamina + dragonLevelUpStaminaPointsIncrementAmount);
         dragonLevelUpForceBonusPointsTitle.text = "STRENGHT BONUS (x" + DataStorage.forceSkillsLevelUpAmount + ")";
