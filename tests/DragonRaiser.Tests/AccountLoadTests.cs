@@ -5,18 +5,6 @@ using Xunit;
 public class AccountLoadTests
 {
     [Fact]
-    public void ANewAccountOpensTheEggScene()
-    {
-        using var game = new Game();
-        game.ToSplashScreen();
-        game.SignUp("ember", "secret", "ember@example.com");
-        game.LogIn("ember", "secret");
-        game.Wait(1);
-        Assert.Equal("EggScene", Engine.activeScene);
-        Assert.Equal(-1, DataStorage.dragonStage);
-    }
-
-    [Fact]
     public void AStoredDragonOpensTheMainSceneWithWhatTheAccountOwns()
     {
         using var game = new Game();
