@@ -1280,13 +1280,12 @@ public partial class DatabaseManager : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
         string res = w.text.Trim();
-        string[] dragonAndMoves = res.Split('/');
-        string[] data = dragonAndMoves[0].Split(',');
+        string[] data = res.Split(',');
         if (res == "none")
         {
             loadDragonOnGraveyardStatus = 0;
         }
-        else if (dragonAndMoves.Length == 2 && data.Length > 24)
+        else if (data.Length > 24)
         {
             DataStorage.graveyardName = data[0];
             DataStorage.graveyardBornDate = data[1];
@@ -1312,7 +1311,7 @@ public partial class DatabaseManager : MonoBehaviour
             DataStorage.graveyardEyeMaterialIndex = int.Parse(data[21]);
             DataStorage.graveyardDragonType = int.Parse(data[22]);
             DataStorage.graveyardDragonMinigameStage = int.Parse(data[23]);
-            DataStorage.graveyardDuelMoves = dragonAndMoves[1];
+            DataStorage.graveyardDuelMoves = string.Join(",", data, 24, data.Length - 24);
             loadDragonOnGraveyardStatus = 1;
         }
         else

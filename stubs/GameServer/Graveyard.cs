@@ -2,7 +2,7 @@
 public partial class GameServer
 {
     // name, born date, gender, level, egg, favourite food, exp, stamina, health, power/fly/swim/run level and points,
-    // 4 colours, eyes, type, minigame stage, then '/' and the duel moves; "none" without a dead dragon
+    // 4 colours, eyes, type, minigame stage, then the duel moves; "none" without a dead dragon
     string LoadDragonOnGraveyard(Request r)
     {
         if (r.account == null) return "error";
@@ -10,7 +10,7 @@ public partial class GameServer
         if (d == null) return "none";
         return Join(new object[] { d.name, d.bornDate, d.gender, d.level, d.eggIndex, d.favoriteFood, d.totalExp, d.stamina, d.health,
             d.powerLevel, d.powerExp, d.flyLevel, d.flyExp, d.swimLevel, d.swimExp, d.runLevel, d.runExp,
-            d.colors[0], d.colors[1], d.colors[2], d.colors[3], d.eyeIndex, d.type, d.miniGameStage }) + "/" + d.duelMoves;
+            d.colors[0], d.colors[1], d.colors[2], d.colors[3], d.eyeIndex, d.type, d.miniGameStage, d.duelMoves });
     }
 
     // the dead dragon lives again as the account's dragon, with its hearts back
