@@ -542,9 +542,10 @@ public static partial class Scenes
         r.reskinCategoriesNames = Adds<Text>("CategoryName", 3, t);
         r.reskinCategoriesButtons = Wires(r, "ChangeReskinCategory", 5, t); // body, three colour parts, eyes
         r.backgroundPanel = Obj("Background", t);
+        // the colour picker: a colour picked on its wheel is ColorIndicator.PickColor("#RRGGBB"); black has a button of its own
         r.colorPickerGO = Obj("ColorPicker", t);
-        r.colorPickerGO.AddComponent<ColorIndicator>();
-        r.blackButton = Obj("BlackButton", t);
+        ColorIndicator picker = r.colorPickerGO.AddComponent<ColorIndicator>();
+        r.blackButton = Wire(picker, "PickColor", "#000000", t).gameObject;
         r.bodyColorPanel = Obj("BodyColors", t);
         // the body colour "family_shade" (families 0 and 8 have one shade)
         r.bodyColorsPanels = Objs("BodyColorFamily", 12, r.bodyColorPanel.transform);

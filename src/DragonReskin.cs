@@ -155,7 +155,7 @@ public class DragonReskin : MonoBehaviour {
 		playerDragon = GameObject.Find("PlayerDragonSkinnedMesh").GetComponent<SkinnedMeshRenderer>();
 		playerDragonEyes = GameObject.Find("DragonEyes").GetComponent<MeshRenderer>();
 
-		selectedMaterials = DataStorage.selectedDragonMaterial;
+		selectedMaterials = (Material[])DataStorage.selectedDragonMaterial.Clone();
 		colorSelectedOnBody = DataStorage.firstMatColor;
 		colorSelectedOnEyes = DataStorage.dragonEyeMaterialIndex;
 
@@ -329,6 +329,7 @@ public class DragonReskin : MonoBehaviour {
 		mainCamera.SetActive(true);
 
 		playerDragon.materials = selectedMaterials;
+		DataStorage.selectedDragonMaterial = selectedMaterials;
 		playerDragonEyes.material = (Material)Resources.Load("Materials/DragonEyes/DragonEyes_" + DataStorage.dragonEyeMaterialIndex, typeof(Material));
 
 		Debug.Log("2 " + DataStorage.secondMatColor + " / 3 " + DataStorage.thirdMatColor + " / 4 " + DataStorage.fourthMatColor);
