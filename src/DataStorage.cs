@@ -92,7 +92,13 @@ public class DataStorage : MonoBehaviour
     public static float dragonHunger;
 
     public static int dragonFavoriteFood;
-    public static string dragonFavoriteFoodName;
+    public static string dragonFavoriteFoodName
+    {
+        get
+        {
+            return InventoryItems[dragonFavoriteFood].Name;
+        }
+    }
 
     public static int dragonID;
 

@@ -551,7 +551,6 @@ public partial class DatabaseManager : MonoBehaviour
             DataStorage.runExp = int.Parse(data[23]);
             DataStorage.dragonBornDate = data[24];
             DataStorage.dragonFavoriteFood = int.Parse(data[25]);
-            DataStorage.dragonFavoriteFoodName = DataStorage.InventoryItems[DataStorage.dragonFavoriteFood].Name;
             DataStorage.eggSelectedIndex = int.Parse(data[26]);
             DataStorage.firstMatColor = data[27];
             DataStorage.secondMatColor = data[28];

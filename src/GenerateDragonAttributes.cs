@@ -148,7 +148,6 @@ public class GenerateDragonAttributes : MonoBehaviour {
 			DataStorage.totalExp = DataStorage.flyExp + DataStorage.powerExp + DataStorage.runExp + DataStorage.swimExp;
 
 			DataStorage.dragonFavoriteFood = Random.Range(0,9);
-			DataStorage.dragonFavoriteFoodName = DataStorage.InventoryItems[DataStorage.dragonFavoriteFood].Name;
 
 			DataStorage.dragonHunger = 100;
 			DataStorage.dragonEnergy = 100;

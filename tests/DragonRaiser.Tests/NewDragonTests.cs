@@ -74,7 +74,6 @@ public class NewDragonTests
             Assert.Equal(nature[top], DataStorage.nature);
             if (top > 0) Assert.Equal(new[] { 0, 0, 2, 1 }[top], DataStorage.dragonType);
             Assert.Equal(DataStorage.nature == 0 ? 20 : 10, DataStorage.dragonHealth);
-            Assert.Equal(DataStorage.InventoryItems[DataStorage.dragonFavoriteFood].Name, DataStorage.dragonFavoriteFoodName);
         }
     }
 }
