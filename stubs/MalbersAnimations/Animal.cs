@@ -11,7 +11,6 @@ namespace MalbersAnimations
     {
         /// <summary>The animation speed of this gait; the stand-in moves the animal this many units a second.</summary>
         public float animator = 1f;
-        public Speeds() { }
         public Speeds(float animator) { this.animator = animator; }
     }
 

@@ -13,19 +13,15 @@ namespace UnityEngine
 
     public class Sprite : Object { }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class RenderTexture : Texture { }
     public class AudioClip : Object { }
-    public class Mesh : Object { }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         Material[] materialList = { new Material { name = "Default-Material" } };
         public Material material { get => materialList[0]; set => materialList = new[] { value }; }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => (Material[])materialList.Clone(); set => materialList = (Material[])value.Clone(); }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
@@ -35,44 +31,33 @@ namespace UnityEngine
         readonly List<Vector3> points = new List<Vector3> { Vector3.zero, Vector3.zero };
         public int positionCount { get => points.Count; set { while (points.Count < value) points.Add(Vector3.zero); while (points.Count > value) points.RemoveAt(points.Count - 1); } }
         public void SetPosition(int index, Vector3 position) { positionCount = System.Math.Max(positionCount, index + 1); points[index] = position; }
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture;
-        public float fieldOfView = 60f;
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        public bool loop;
         public bool isPlaying { get; private set; }
-        /// <summary>How many times a clip was started on this source.</summary>
-        public int playCount;
-        public AudioClip lastPlayed;
-        public void Play() { isPlaying = true; playCount++; lastPlayed = clip; }
+        public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
-        public void PlayOneShot(AudioClip c, float volumeScale) { playCount++; lastPlayed = c; }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class Animator : Behaviour
     {
         /// <summary>The state a scene's controller plays when it opens (set by the host).</summary>
         public string defaultState;
-        public float speed = 1f;
         /// <summary>The last state played or started by a parameter.</summary>
         public string state;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void Play(string stateName) { state = stateName; Engine.AnimationStarted(this, stateName); }
-        public void Play(string stateName, int layer) => Play(stateName);
-        public void SetTrigger(string name) { parameters[name] = true; Play(name); }
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool value)
         {
             bool was = GetBool(name);
@@ -80,19 +65,9 @@ namespace UnityEngine
             if (value && !was) Play(name);
         }
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
     }
 
     public class Collider : Component { public bool enabled = true, isTrigger; }
     public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-    public class Rigidbody : Component { public Vector3 velocity; public bool isKinematic, useGravity = true; }
-    public class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; } = true;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-    }
+    public class Rigidbody : Component { }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
         public bool isDone => Time.frameCount != frame;
         public override bool keepWaiting => !isDone;
 
-        public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
             this.url = url;
@@ -57,7 +56,6 @@ namespace UnityEngine
     {
         public Ping(string address) { }
         public bool isDone => true;
-        public int time => 0;
     }
 
     public struct NetworkPlayer

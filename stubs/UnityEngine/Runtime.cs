@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
@@ -41,17 +40,13 @@ namespace UnityEngine
         public static void Log(object message) => Console.Out.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Engine.Report(e);
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         /// <summary>The last address that the game asked the system to open.</summary>
         public static string openedURL;
         public static void OpenURL(string url)
@@ -59,7 +54,6 @@ namespace UnityEngine
             openedURL = url;
             Console.Out.WriteLine("[opens " + url + "]");
         }
-        public static void Quit() => Console.Out.WriteLine("[quit]");
     }
 
     public static class PlayerPrefs
@@ -99,8 +93,6 @@ namespace UnityEngine
             Values().TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) =>
             Values().TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        public static bool HasKey(string key) => Values().ContainsKey(key);
-        public static void Save() { }
     }
 
     public enum KeyCode { None, Tab, Return, Escape, Space, LeftShift, W, A, S, D, Mouse0, Q, C, Mouse1 }

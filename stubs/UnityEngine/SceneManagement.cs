@@ -9,6 +9,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
-        public static Scene GetActiveScene() => new Scene { name = Engine.activeScene };
     }
 }

@@ -15,17 +15,13 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (UnityAction l in listeners.ToList()) l(); }
-        /// <summary>The handlers wired to this event, for the host to find a button by its handler.</summary>
-        public IEnumerable<Delegate> Listeners => listeners;
     }
 
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg) { foreach (UnityAction<T0> l in listeners.ToList()) l(arg); }
     }
 }
@@ -55,13 +51,11 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        public Color color = Color.white;
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -125,7 +119,6 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         string value = "";
         public string text { get => value; set { string v = value ?? ""; if (this.value == v) return; this.value = v; onValueChanged.Invoke(v); } }
         public void OnPointerClick(PointerEventData eventData) => Select();
