@@ -1,4 +1,4 @@
-// Stand-in for the game's PHP server: starts it on 127.0.0.1 and serves until the input ends.
+// Stand-in for the game's PHP server: starts it on 127.0.0.1 and serves until the process is stopped.
 using System;
 using System.Threading;
 
