@@ -3,8 +3,8 @@ using System.Linq;
 
 public partial class GameServer
 {
-    // the race's crystal in the inventory's crystals (run, swim, fly) and its name in a notification
-    static readonly int[] RaceCrystal = { 6, 9, 0 };
+    // the small crystal of a race (run 0, swim 1, fly 2, as a notification names it too; power 3) in the 12 crystals
+    static readonly int[] RaceCrystal = { 6, 9, 0, 3 };
     static readonly string[] RaceName = { "run", "swim", "fly" };
 
     // per lane: the dragon's owner (user id), race, place, coins and crystals; the owner of another player's dragon

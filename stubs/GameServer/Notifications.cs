@@ -1,6 +1,5 @@
 // Stand-in for the game's PHP server: the minigame rewards left to a player (by the races and the duels) and their
 // collection, and the daily tasks' statuses.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -28,7 +27,7 @@ public partial class GameServer
         if (n == null) return "error";
         n.collected = true;
         r.account.coins += n.coins;
-        r.account.crystals[Array.IndexOf(DuelCrystalNotificationIds, n.crystalId) * 3] += n.crystalAmount;
+        r.account.crystals[RaceCrystal[n.crystalId]] += n.crystalAmount;
         return Join(new[] { r.account.coins }.Concat(r.account.crystals));
     }
 
