@@ -244,8 +244,11 @@ public static partial class Scenes
         Wire(ui, "DisablePurchaseEmeraldsPanel", parent: ui.purchaseEmeraldsPanel.transform);
 
         // the player's profile (its daily tasks are UserProfile's) and logging out
-        Add<UserProfile>("UserProfile");
+        UserProfile profile = Add<UserProfile>("UserProfile");
         ui.userProfilePanel = Panel("UserProfilePanel", canvas);
+        // the day's crate, and each complete task's take button
+        profile.dailyCrateButton = Wire(profile, "ClickGetDailyCrate", parent: ui.userProfilePanel.transform);
+        profile.dailyTaskCompleted = Objects(Wires(profile, "ClickTakeDailyTask", 15, ui.userProfilePanel.transform));
         Wire(ui, "ClickCloseUserProfilePanel", parent: ui.userProfilePanel.transform);
         Wire(ui, "ClickOnForceLogOut", parent: ui.userProfilePanel.transform);
         return ui;

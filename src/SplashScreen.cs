@@ -348,6 +348,8 @@ public class SplashScreen : MonoBehaviour
         if (days > 0)
         {
             DataStorage.getDailyFoodCrate = true;
+            DataStorage.dailyTasksStatus.Clear();
+            DataStorage.dailyTasksProgress.Clear();
 
             for (int i = 1; i < 16; i++)
             {

@@ -15,6 +15,14 @@ public partial class GameServer
         return "success";
     }
 
+    // the day's crate taken: the next crate comes with the next day's first login
+    string UpdateDaileCrateDate(Request r)
+    {
+        if (r.account == null) return "error";
+        r.account.crateDate = Now;
+        return "success";
+    }
+
     // one more minigame (0) or duel (1) played, and won
     string IncrementUserProfileAmount(Request r)
     {

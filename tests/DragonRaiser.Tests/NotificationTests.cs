@@ -70,12 +70,31 @@ public class NotificationTests
         Assert.Equal("1", game.Do("UserProfile.completeTasksAmountTxt"));
         Assert.Equal("500", UnityEngine.Object.FindObjectOfType<UserProfile>().dailyTaskProgress[11].text);
 
-        // the statuses saved (taking a task: nothing in the game raises it yet)
-        DataStorage.dailyTasksStatus[11] = 2;
-        DatabaseManager.updateDailyTaskStatus = true;
+        // the complete task taken: the badge goes out, the status is kept for the next login
+        game.Do("UserProfile.ClickTakeDailyTask 11");
         game.Wait(0.1f);
+        Assert.Equal(("0", "False"), (game.Do("UserProfile.completeTasksAmountTxt"), game.Do("Notifications.dailyNotificationIcon")));
         Assert.Equal(2, me.dailyTasksStatus[11]);
+        game.Restart();
+        game.server.Advance(TimeSpan.FromMinutes(2));
+        game.LogInAndLoad("ember");
+        Assert.Equal(2, DataStorage.dailyTasksStatus[11]);
+        Assert.Equal("False", game.Do("Notifications.dailyNotificationIcon"));
         Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void AnotherAccountOfTheSameRunStartsItsNewDayWithItsOwnTasks()
+    {
+        using var game = new Game();
+        game.SeedAccount("ember").dailyTasksProgress[11] = 450;   // a day already started
+        game.SeedAccount("ashen").crateDate = game.server.Now.AddDays(-2);
+        game.LogInAndLoad("ember");
+        game.Do("MainSceneUI.ClickUserProfilePanel");
+        game.Do("MainSceneUI.ClickOnForceLogOut");
+        game.LogInAndLoad("ashen");
+        Assert.Equal(new int[15], DataStorage.dailyTasksProgress);
+        Assert.Equal(new int[15], DataStorage.dailyTasksStatus);
     }
 
     [Fact]
@@ -97,21 +116,28 @@ public class NotificationTests
     }
 
     [Fact]
-    public void ANewDayStartsTheDailyTasksFromZeroAndTheNextLoginOfThatDayLoadsThemBack()
+    public void ANewDayGivesOneCrateOnTheProfileAndStartsTheDailyTasksFromZeroAndTheNextLoginOfThatDayLoadsThemBack()
     {
         using var game = new Game();
         Account a = game.SeedAccount("ember");
         a.crateDate = game.server.Now.AddDays(-2);
         a.dailyTasksStatus[8] = 1;
         game.LogInAndLoad("ember");
-        Assert.True(DataStorage.getDailyFoodCrate);
+        Assert.Equal("True", game.Do("Notifications.dailyNotificationIcon"));
         Assert.Equal(new int[15], a.dailyTasksStatus);
+        game.Do("MainSceneUI.ClickUserProfilePanel");
+        game.Do("UserProfile.ClickGetDailyCrate");
+        game.Wait(0.1f);
+        Assert.Equal((14, 1), (a.inventoryIds[0], a.inventoryAmounts[0]));
+        Assert.Equal("You received <color=#ffff00ff>1</color> Random Crate", game.Do("MainSceneUI.receivedItemDescription"));
+        Assert.Equal("False", game.Do("Notifications.dailyNotificationIcon"));
 
         a.dailyTasksProgress[9] = 3;
         game.Restart();
         game.server.Advance(TimeSpan.FromMinutes(2));
         game.LogInAndLoad("ember");
-        Assert.False(DataStorage.getDailyFoodCrate);
+        game.Do("MainSceneUI.ClickUserProfilePanel");
+        Assert.Equal("False", game.Do("UserProfile.dailyCrateButton"));
         Assert.Equal(3, DataStorage.dailyTasksProgress[9]);
         Assert.Equal(15, DataStorage.dailyTasksStatus.Count);
     }
