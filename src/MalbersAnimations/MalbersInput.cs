@@ -1,8 +1,8 @@
-// Stand-in for the Malbers Animations input component (MalbersInput) and free-look camera (MFreeLookCamera).
 using UnityEngine;
 
 namespace MalbersAnimations
 {
+    //the project's copy of the Malbers input component, for the player's dragon and a race's other dragons
     public class MalbersInput : MonoBehaviour
     {
         public bool cameraBaseInput;
@@ -22,8 +22,8 @@ namespace MalbersAnimations
                 if (startMinigameDragonMovement) animal.MovementAxis = Vector3.forward;
                 return;
             }
-            bool still = Game<bool>("freezeDragonMovement");
-            if (!Game<bool>("mobileVersion"))
+            bool still = DataStorage.freezeDragonMovement;
+            if (!DataStorage.mobileVersion)
             {
                 animal.MovementAxis = new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
                 animal.Jump = animal.Up = Input.GetKey(KeyCode.Space);
@@ -33,25 +33,15 @@ namespace MalbersAnimations
                 if (Input.GetKeyDown(KeyCode.Mouse0)) animal.SetSecondaryAttack();
                 if (Input.GetKeyDown(KeyCode.Q)) animal.Fly = !animal.Fly;
             }
-            else animal.MovementAxis = new Vector3(Game<float>("horizontalJoystickValue"), 0f, Game<float>("verticalJoysticValue"));
+            else animal.MovementAxis = new Vector3(DataStorage.horizontalJoystickValue, 0f, DataStorage.verticalJoysticValue);
             if (still) animal.MovementAxis = Vector3.zero;
-            if (still || Game<bool>("freezeDragonJump")) animal.Jump = animal.Up = false;
-            if ((still || Game<bool>("freezeDragonFly")) && !flying) animal.Fly = false;
-            if (Game<bool>("freezeDragonUnderwater")) animal.Down = false;
-            if (Game<bool>("freezeDragonAttacks")) animal.Attack2 = false;
+            if (still || DataStorage.freezeDragonJump) animal.Jump = animal.Up = false;
+            if ((still || DataStorage.freezeDragonFly) && !flying) animal.Fly = false;
+            if (DataStorage.freezeDragonUnderwater) animal.Down = false;
+            if (DataStorage.freezeDragonAttacks) animal.Attack2 = false;
             flying = animal.Fly;
         }
 
         void OnDisable() => GetComponent<Animal>()?.StopMoving();
-
-        // The game's DataStorage statics: the project's copy of this component reads them; the stand-in, built apart
-        // from the game's scripts, reads them by name.
-        static readonly System.Type game = System.Type.GetType("DataStorage, DragonRaiser");
-        static T Game<T>(string field) => game == null ? default : (T)game.GetField(field).GetValue(null);
-    }
-
-    public class MFreeLookCamera : MonoBehaviour
-    {
-        public static Transform m_Target;
     }
 }
