@@ -609,6 +609,8 @@ public static partial class Scenes
         tut.selectedCrystalReduceAmountButton = Wire(tut, "ChangeAmountOnCrystalToUseButton", -1, tut.crystalTutorial_5.transform);
         tut.selectedCrystalIncreaseAmountButton = Wire(tut, "ChangeAmountOnCrystalToUseButton", 1, tut.crystalTutorial_5.transform);
         tut.selectedCrystalAmountSlider = Range("AmountSlider", tut.crystalTutorial_5.transform, 1, 3);
+        tut.selectedCrystalAmountSlider.wholeNumbers = true;
+        tut.selectedCrystalAmountSlider.onValueChanged.AddListener(v => tut.ChangeAmountOnCrystalToUseSlider());
         tut.crystalTutorial_6 = Step("CrystalTutorial_6");
         tut.closeCrystalPanelButton = Wire(tut, "ClickFinishCrystalTutorial", parent: tut.crystalTutorial_6.transform);
         tut.flyingSlider = Slider("FlyingSlider", tut.crystalTutorial_6.transform, 100);
