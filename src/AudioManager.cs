@@ -6,8 +6,7 @@ public class AudioManager : MonoBehaviour
     public static bool skillUpEnableAudio, itemBoughtAudioEnableAudio, itemUsedFromInventoryEnableAudio, dragonLevelUpAudioEnableAudio, dragonEatingEnableAudio, dragonHeartBeatEnableAudio;
 
     public AudioSource sfxAudioSource;
-    public AudioSource heartBeatAudioSource;
-    public AudioClip skillUpClip, itemBoughtClip, itemUsedFromInventoryClip, dragonLevelUpClip, dragonEatingClip, dragonHeartBeatClip;
+    public AudioClip skillUpClip, itemBoughtClip, itemUsedFromInventoryClip, dragonLevelUpClip, dragonEatingClip;
 
     void Update()
     {
@@ -16,19 +15,6 @@ public class AudioManager : MonoBehaviour
         PlayIfRaised(ref itemUsedFromInventoryEnableAudio, itemUsedFromInventoryClip);
         PlayIfRaised(ref dragonLevelUpAudioEnableAudio, dragonLevelUpClip);
         PlayIfRaised(ref dragonEatingEnableAudio, dragonEatingClip);
-
-        //the heart beat sounds while its flag is raised
-        if (dragonHeartBeatEnableAudio && !heartBeatAudioSource.isPlaying)
-        {
-            heartBeatAudioSource.clip = dragonHeartBeatClip;
-            heartBeatAudioSource.loop = true;
-            heartBeatAudioSource.volume = DataStorage.sfxAudioSlider / 100f;
-            heartBeatAudioSource.Play();
-        }
-        else if (!dragonHeartBeatEnableAudio && heartBeatAudioSource.isPlaying)
-        {
-            heartBeatAudioSource.Stop();
-        }
     }
 
     //play the clip of a raised flag once and clear it
