@@ -40,12 +40,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
@@ -60,11 +55,10 @@ namespace UnityEngine
         public void Play(string stateName) { state = stateName; Engine.AnimationStarted(this, stateName); }
         public void SetBool(string name, bool value)
         {
-            bool was = GetBool(name);
+            bool was = parameters.TryGetValue(name, out object v) && v is bool b && b;
             parameters[name] = value;
             if (value && !was) Play(name);
         }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
     }
 
     public class Collider : Component { public bool enabled = true, isTrigger; }

@@ -240,7 +240,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            GameObject go = new GameObject(src.name) { tag = src.tag };
             go.activeSelfValue = src.activeSelfValue;
             map[src] = go;
             Transform st = src.transform, t = go.transform;
@@ -429,9 +429,6 @@ namespace UnityEngine
                 if (i.owner == (object)owner && (method == null || i.method == method)) i.cancelled = true;
             invokes.RemoveAll(i => i.cancelled);
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => !i.cancelled && i.owner == (object)owner && (method == null || i.method == method));
 
         static void RunInvokes()
         {

@@ -17,11 +17,10 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 
-        public string url { get; }
         public string text { get; } = "";
         public string error { get; }
         readonly int frame = Time.frameCount;
@@ -30,7 +29,6 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             try
             {
                 var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
@@ -49,7 +47,6 @@ namespace UnityEngine
                 error = e.InnerException?.Message ?? e.Message;
             }
         }
-        public void Dispose() { }
     }
 
     public sealed class Ping

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
@@ -25,14 +24,13 @@ namespace UnityEngine
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
             deltaTime = step * timeScale;
             unscaled += step;
             scaled += deltaTime;
             unscaledTime = (float)unscaled;
             time = (float)scaled;
         }
-        internal static void Reset() { started = DateTime.Now; scaled = unscaled = 0; time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { started = DateTime.Now; scaled = unscaled = 0; time = deltaTime = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
     }
 
     public static class Debug
@@ -42,7 +40,7 @@ namespace UnityEngine
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -95,7 +93,7 @@ namespace UnityEngine
             Values().TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
     }
 
-    public enum KeyCode { None, Tab, Return, Escape, Space, LeftShift, W, A, S, D, Mouse0, Q, C, Mouse1 }
+    public enum KeyCode { Tab, Space, LeftShift, W, S, Mouse0, Q, C, Mouse1 }
 
     public static class Input
     {

@@ -117,7 +117,6 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         string value = "";
         public string text { get => value; set { string v = value ?? ""; if (this.value == v) return; this.value = v; onValueChanged.Invoke(v); } }
