@@ -41,7 +41,7 @@ public class AccountLoadTests
     }
 
     [Fact]
-    public void HungerRunningOutOfflineCostsAHeartAndTheLastHeartSendsTheDragonToTheGraveyard()
+    public void HungerRunningOutOfflineCostsAHeart()
     {
         using var game = new Game();
         Account a = game.SeedAccount("ember");
@@ -53,14 +53,6 @@ public class AccountLoadTests
         Assert.Equal("True", game.Do("MainSceneUI.dragonLoseHeartPanel"));
         Assert.Equal(1, a.dragon.lives);
         Assert.Equal("MainScene_1", Engine.activeScene);
-
-        game.Restart();
-        a.lastActivity = game.server.Now.AddMinutes(-300);
-        a.dragon.hunger = 10f;
-        game.LogInAndLoad("ember");
-        Assert.Equal("EggScene", Engine.activeScene);
-        Assert.Null(a.dragon);
-        Assert.Equal("Ember", a.graveyard.name);
     }
 
     [Fact]

@@ -7,6 +7,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Test helper: the game as the start joins it (Program.Boot, the typed input), against the server stand-in on
 // loopback. The scripts keep their state in statics: each game starts from their initial values.

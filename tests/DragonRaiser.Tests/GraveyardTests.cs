@@ -17,8 +17,7 @@ public class GraveyardTests
         a.lastActivity = game.server.Now;
         game.server.Advance(TimeSpan.FromHours(1)); // hunger runs out while away: the last heart goes
         game.LogInAndLoad("ember");
-        Assert.Equal("Ember", a.graveyard.name);
-        game.Do("MainSceneUI.ClickContinueOnDragonLoseHeartButton");
+        Assert.Equal(("Ember", "EggScene"), (a.graveyard.name, Engine.activeScene)); // straight to a new egg
         game.Wait(1);
         game.Do("EggSelector.ClickConfirmEggSelected");
         game.Wait(3);

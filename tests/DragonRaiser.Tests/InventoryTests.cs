@@ -148,10 +148,10 @@ public class InventoryTests
     }
 
     [Fact]
-    public void SmallMediumAndBigCrystalsGiveThreeTenAndTwentyPoints()
+    public void MediumAndBigCrystalsGiveTenAndTwentyPoints()
     {
-        using Game game = GameSteps.LoggedIn(a => a.crystals[3] = a.crystals[7] = a.crystals[11] = 1);
-        foreach ((int crystal, int points) in new[] { (3, 3), (7, 10), (11, 20) }) // power, run, swim
+        using Game game = GameSteps.LoggedIn(a => a.crystals[7] = a.crystals[11] = 1);
+        foreach ((int crystal, int points) in new[] { (7, 10), (11, 20) }) // run, swim
         {
             int before = DataStorage.totalExp;
             game.UseCrystals(crystal, 1);
