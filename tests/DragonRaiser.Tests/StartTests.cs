@@ -64,7 +64,9 @@ public class StartTests
         Assert.Equal("ember", DataStorage.username);
         Assert.Equal(0, DataStorage.tutorialStep);
         Assert.True(DateTime.Parse(DataStorage.loginDate) > DateTime.Now.AddMinutes(-1));
-        Assert.True(DatabaseManager.createRandomKey || DataStorage.randomKey != null);
+        game.Wait(0.1f); // the session key made after the login reply
+        Assert.NotNull(game.server.accounts[0].sessionKey);
+        Assert.Equal(game.server.accounts[0].sessionKey, DataStorage.randomKey);
 
         game.Restart();
         game.ToSplashScreen();
