@@ -597,6 +597,7 @@ public partial class DatabaseManager : MonoBehaviour
         {
             int moodLost = DataStorage.minutesFromLastLogin / 100;
             DataStorage.dragonMood -= moodLost;
+            updateDragonVariables = true;
             DataStorage.dragonHunger -= 0.05f * DataStorage.minutesFromLastLogin;
 
             if (0.05f * DataStorage.minutesFromLastLogin >= 1f)

@@ -300,6 +300,7 @@ public class DragonMood : MonoBehaviour
 
             CureInjuriesWithMoodPoints();
         }
+        DatabaseManager.updateDragonVariables = true;
     }
 
     void VerifyDragonStates()
@@ -388,6 +389,7 @@ public class DragonMood : MonoBehaviour
             return;
 
         DataStorage.dragonMood -= 1;
+        DatabaseManager.updateDragonVariables = true;
     }
 
     void ChangeToNewMoodDisplay()

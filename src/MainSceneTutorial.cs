@@ -231,6 +231,7 @@ public class MainSceneTutorial : MonoBehaviour
     private void FinishTutorialEating()
     {
         DataStorage.dragonHunger = 100;
+        DatabaseManager.updateDragonVariables = true;
         foodTutorial_5.SetActive(true);
     }
 

@@ -3,7 +3,7 @@ using System.Globalization;
 
 public partial class GameServer
 {
-    // energy, hunger and mood after food, a minigame or an emerald purchase
+    // energy, hunger and mood as they change: each minute of play, food, a minigame or an emerald purchase
     string UpdateDragonVariables(Request r)
     {
         Dragon d = r.account?.dragon;

@@ -50,6 +50,20 @@ public class DragonLifeTests
     }
 
     [Fact]
+    public void TheMoodAtLogoutComesBackAtTheNextLogin()
+    {
+        using Game game = LoggedIn(a => a.dragon.hunger = 20f);
+        game.Wait(600);
+        game.Do("MainSceneUI.ClickUserProfilePanel");
+        game.Do("MainSceneUI.ClickOnForceLogOut");
+        game.Wait(61);
+        game.LogIn("ember", "secret");
+        game.Wait(2);
+        // 30 less ten hungry minutes and two five-minute points
+        Assert.Equal(18, DataStorage.dragonMood);
+    }
+
+    [Fact]
     public void AHeartLostToSicknessIsSavedAndThePanelSaysWhy()
     {
         using Game game = LoggedIn(a => a.dragon.sick = true);
