@@ -65,8 +65,12 @@ public class TreePlantedInfo : MonoBehaviour
             {
                 TreePlantManager.treeSelectedFruitsReadyToPick = DataStorage.plantFruitsReady[plantPlaceIndex];
             }
+        }
+        DataStorage.plantTimeToProduceFruit[plantPlaceIndex] = secondsLeftToProduceNextFruit;
 
-            //a save asked for and not sent yet keeps its trees
+        //a new fruit, and each minute the timers, saved: a save asked for and not sent yet keeps its trees
+        if (secondsLeftToProduceNextFruit == secondsToProduceFruit || secondsOfTreeAlive % 60 == 0)
+        {
             if (!DatabaseManager.updateTreeInfo)
             {
                 DatabaseManager.treeIDsToSave.Clear();
@@ -74,7 +78,6 @@ public class TreePlantedInfo : MonoBehaviour
             DatabaseManager.treeIDsToSave.Add(plantPlaceIndex);
             DatabaseManager.updateTreeInfo = true;
         }
-        DataStorage.plantTimeToProduceFruit[plantPlaceIndex] = secondsLeftToProduceNextFruit;
     }
 
     //the dead tree is removed and its place is free again

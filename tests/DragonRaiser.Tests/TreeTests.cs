@@ -110,6 +110,22 @@ public class TreeTests
         game.LogInAndLoad("grove");
         Assert.Equal(online, (a.trees[0].secondsToFruit, a.trees[0].fruits, a.trees[0].secondsAlive));
     }
+
+    [Fact]
+    public void ATreesAgeAtLogoutPlusTheTimeAwayComesBackAtTheNextLogin()
+    {
+        using var game = new Game();
+        game.SeedAccount("grove").trees[0] = new TreeSlot { type = 1, secondsToFruit = 4000, secondsAlive = 100, dead = false };
+        game.LogInAndLoad("grove");
+        game.RunClock(25 * 60);
+        int alive = DataStorage.treeSecondsAlive[0];
+
+        game.Restart();
+        game.server.Advance(TimeSpan.FromMinutes(10));
+        game.LogInAndLoad("grove");
+        // saved each minute, away for whole minutes
+        Assert.InRange(DataStorage.treeSecondsAlive[0], alive + 600 - 120, alive + 600);
+    }
 }
 
 public static partial class GameSteps
