@@ -234,7 +234,7 @@ public class MinigamesPanel : MonoBehaviour
         duelMinigameInfoPanel.SetActive(true);
         duelMinigameSelectedPanel.SetActive(false);
 
-        if (DataStorage.dragonsSimilarStageDatabaseID.Count <3)
+        if (DataStorage.dragonLevel >= 5 && DataStorage.dragonsSimilarStageDatabaseID.Count <5)
         {
             MinigameOpponentManager.generateTemporalFakeOpponents = true;
             MinigameOpponentManager.generateInfoForDuelOpponent = true;
