@@ -3,64 +3,45 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public static partial class GameSteps
-{
-    /// <summary>From a loaded account into a duel against another account's dragon, as the minigames panel leaves
-    /// things: the opponent chosen and loaded, the player's moves loaded, the duel confirmed.</summary>
-    public static void ToDuel(this Game game, Account opponent)
-    {
-        // MinigameOpponentManager.GetRandomDragonForDuel: the opponent (by its owner's user id) in slot 0, the player in 2
-        Dragon d = opponent.dragon;
-        DataStorage.dragonsForMinigamesDatabaseID[0] = opponent.id;
-        DataStorage.dragonsForMinigamesNames[0] = d.name;
-        DataStorage.dragonsForMinigamesLevel[0] = d.level;
-        DataStorage.dragonsForMinigamesStamina[0] = d.stamina;
-        DataStorage.dragonsForMinigamesRunLevel[0] = d.runLevel;
-        DataStorage.dragonsForMinigamesFlyLevel[0] = d.flyLevel;
-        DataStorage.dragonsForMinigamesSwimLevel[0] = d.swimLevel;
-        DataStorage.firstsMatColorForMinigames[0] = d.colors[0];
-        DataStorage.secondsMatColorForMinigames[0] = d.colors[1];
-        DataStorage.thirdsMatColorForMinigames[0] = d.colors[2];
-        DataStorage.fourthsMatColorForMinigames[0] = d.colors[3];
-        DataStorage.eyesMaterialIndexForMinigames[0] = d.eyeIndex;
-        DataStorage.dragonsForMinigamesDragonType[0] = d.type;
-        DataStorage.dragonsForMinigamesTotalExp[0] = d.totalExp;
-        DataStorage.dragonsForMinigamesDatabaseID[2] = DataStorage.userID;
-        new MinigameOpponentManager().SetPlayerDragonInfoForMinigames();
-        // its health, power, run and moves (LoadOpponentHealthPointsForDuel); the player's moves (InstantiateDragon)
-        DatabaseManager.loadDragonForDuelMinigame = true;
-        DatabaseManager.loadDragonDuelMoves = true;
-        game.Wait(0.2f);
-        DatabaseManager.dragonForDuelsuccessfulyLoaded = false;
-        // MinigamesPanel.ClickConfirmMinigame
-        ScenesLoader.loadDuelMinigame = true;
-        DragonMood.isMinigame = true;
-        DataStorage.dragonEnergy -= 5;
-        DatabaseManager.updateDragonVariables = true;
-        game.Wait(0.1f);
-    }
-}
-
 public class DuelTests
 {
-    // Ember (the player: level 12, Fireball and Thunder) against Spark, a slower dragon with Fireball only
-    static Game Seed(out Account me, out Account rival)
+    // Ember (the player: level 12, Fireball and Thunder) against Spark, a slower dragon with Fireball only: each of the
+    // dragons at Ember's rank (five unless told otherwise) is such a Spark, with the test's changes, whichever is drawn
+    static Game Seed(out Account me, out Account[] rivals, System.Action<Dragon> spark = null, int count = 5)
     {
         var game = new Game();
         me = game.SeedAccount("ember");
-        rival = game.SeedAccount("rival");
         me.dragon.level = 12; me.dragon.health = 300; me.dragon.stamina = 500; me.dragon.powerExp = 100; me.dragon.runExp = 50;
-        me.dragon.duelMoves = "0,8,";
-        Dragon d = rival.dragon;
-        d.name = "Spark"; d.type = 2; d.level = 12; d.health = 250; d.stamina = 600; d.powerExp = 80; d.runExp = 40; d.duelMoves = "0,";
+        me.dragon.duelMoves = "0,8,"; me.dragon.miniGameStage = 3;
+        rivals = game.SeedRivals(new int[count]);
+        foreach (Account a in rivals)
+        {
+            Dragon d = a.dragon;
+            d.name = "Spark"; d.type = 2; d.level = 12; d.health = 250; d.stamina = 600; d.powerExp = 80; d.runExp = 40; d.duelMoves = "0,"; d.miniGameStage = 3;
+            spark?.Invoke(d);
+        }
         return game;
     }
 
-    static void Enter(Game game, Account rival)
+    // the minigames panel, the duel picked
+    static void PickDuel(Game game)
     {
         game.LogInAndLoad("ember");
-        game.ToDuel(rival);
+        game.Do("MainSceneUI.ClickMinigamesPanelButton");
+        game.Do("MinigamesPanel.ClickSelectMinigame -1");
     }
+
+    // then Continue to its moves, and Play once the opponent is loaded
+    static void Enter(Game game)
+    {
+        PickDuel(game);
+        game.Do("MinigamesPanel.ClickContinueToDuelInfoPanel");
+        game.Wait(0.1f);
+        game.Do("MinigamesPanel.ClickConfirmMinigame");
+        game.Wait(0.1f);
+    }
+
+    static string Shown(Game game, string field, int count) => string.Join(" ", game.Do("MinigamesPanel." + field).Split(System.Environment.NewLine).Take(count));
 
     static void UntilPlayersTurn(Game game)
     {
@@ -68,10 +49,23 @@ public class DuelTests
     }
 
     [Fact]
-    public void AWonDuelShowsItsRewardPaysItOnceAndContinueReturnsToTheMainScene()
+    public void ADuelAgainstADragonDrawnFromFiveAtTheRankIsWonItsRewardPaidOnceAndContinueReturnsToTheMainScene()
     {
-        using Game game = Seed(out Account me, out Account rival);
-        Enter(game, rival);
+        using Game game = Seed(out Account me, out Account[] rivals);
+        PickDuel(game);
+        Assert.Equal("False", game.Do("MinigamesPanel.playDuelButton"));
+        game.Do("MinigamesPanel.ClickContinueToDuelInfoPanel");
+        Assert.Equal("[0] Fireball [1] Thunder [2] (empty)", Shown(game, "duelMoveName", 3));
+        game.Wait(0.1f);
+        Assert.Equal("(empty)", game.Do("MinigamesPanel.loadingDuelOpponentStatusTxt"));
+        Assert.Contains(DataStorage.dragonsForMinigamesDatabaseID[0], rivals.Select(a => a.id));
+        Assert.Equal(("Spark", 250), (DataStorage.dragonsForMinigamesNames[0], DataStorage.opponentDragonHealthPoints));
+        Assert.Equal(new[] { 0 }, DataStorage.opponentDragonForDuelAvailableDuelMoves);
+        game.Do("MinigamesPanel.ClickConfirmMinigame");
+        game.Wait(0.1f);
+        Assert.Equal("DuelMinigame", Engine.activeScene);
+        Assert.Equal(85, me.dragon.energy);
+
         game.Wait(1);
         Assert.Equal("3", game.Do("MinigameDuelScript.gameStageDisplay"));
         game.Wait(3);
@@ -100,12 +94,53 @@ public class DuelTests
     }
 
     [Fact]
+    public void WithThreeOrFourDragonsAtTheRankContinueGivesAMadeUpOpponentAndPlayEntersTheDuel()
+    {
+        using Game game = Seed(out Account me, out _, count: 3);
+        PickDuel(game);
+        game.Wait(0.1f);
+        Assert.Equal("<color=#FF0000FF>Loading opponent, please wait.</color>", game.Do("MinigamesPanel.loadingDuelOpponentStatusTxt"));
+        Assert.Equal("False", game.Do("MinigamesPanel.playDuelButton"));
+        game.Do("MinigamesPanel.ClickContinueToDuelInfoPanel");
+        game.Wait(0.1f);
+        Assert.Equal("True", game.Do("MinigamesPanel.playDuelButton"));
+        Assert.Equal((-150, me.id), (DataStorage.dragonsForMinigamesDatabaseID[0], DataStorage.dragonsForMinigamesDatabaseID[2]));
+        Assert.DoesNotContain(DataStorage.dragonsForMinigamesNames[0], new[] { "", "Spark", "Ember" });
+        Assert.InRange(DataStorage.opponentDragonHealthPoints, 270, 304);
+        Assert.NotEmpty(DataStorage.opponentDragonForDuelAvailableDuelMoves);
+
+        game.Do("MinigamesPanel.ClickConfirmMinigame");
+        game.Wait(4.1f);
+        Assert.Equal("<color=#ffff00ff>DUEL</color>", game.Do("MinigameDuelScript.gameStageDisplay"));
+        Assert.Equal(DataStorage.dragonsForMinigamesNames[0], game.Do("MinigameDuelScript.opponentDragonNameDisplay"));
+        Assert.Equal(DataStorage.opponentDragonHealthPoints + " / " + DataStorage.opponentDragonHealthPoints, game.Do("MinigameDuelScript.opponentDragonHealthDisplay"));
+        Assert.Equal(85, me.dragon.energy);
+    }
+
+    [Fact]
+    public void ADragonUnderLevelFiveIsRefusedAndContinueShowsItsMovesWithoutPlay()
+    {
+        using var game = new Game();
+        Account me = game.SeedAccount("ember");
+        me.dragon.duelMoves = "0,8,";
+        game.SeedRivals(3, 4);
+        PickDuel(game);
+        Assert.Equal("<color=#F95C5CFF>Duels are only available for dragons with Lv. higher than 4.</color>", game.Do("MinigamesPanel.loadingDuelOpponentStatusTxt"));
+        game.Do("MinigamesPanel.ClickContinueToDuelInfoPanel");
+        Assert.Equal("[0] False [1] True", Shown(game, "duelMoveLockedPanel", 2));
+        game.Wait(1);
+        Assert.Equal("False", game.Do("MinigamesPanel.playDuelButton"));
+        Assert.Equal("(the ClickConfirmMinigame button can't be clicked: disabled)", game.Do("MinigamesPanel.ClickConfirmMinigame"));
+        game.Wait(0.1f);
+        Assert.Equal(("MainScene_1", 90), (Engine.activeScene, me.dragon.energy));
+    }
+
+    [Fact]
     public void AHeilenshroomHealsForOneMushroomAndTheTurnAndALostDuelLeavesTheRewardToTheOpponentsOwner()
     {
-        using Game game = Seed(out Account me, out Account rival);
+        using Game game = Seed(out Account me, out Account[] rivals, d => { d.runExp = 50; d.stamina = 1000; d.duelMoves = "8,"; });
         me.inventoryIds[0] = 33; me.inventoryAmounts[0] = 2;
-        rival.dragon.runExp = 50; rival.dragon.stamina = 1000; rival.dragon.duelMoves = "8,";
-        Enter(game, rival);
+        Enter(game);
         game.Wait(4);
         Assert.Equal("Waiting for Spark's move.", game.Do("MinigameDuelScript.duelInstructionsText"));
         UntilPlayersTurn(game);
@@ -131,6 +166,7 @@ public class DuelTests
         Assert.Equal("Spark Won the duel.", game.Do("MinigameDuelScript.wonPanelStatusText"));
         Assert.Equal(" Your Dragon fainted.", game.Do("MinigameDuelScript.wonPanelCauseDesc"));
         MinigameNotification n = Assert.Single(game.server.minigameNotifications);
+        Account rival = rivals.Single(a => a.id == DataStorage.dragonsForMinigamesDatabaseID[0]);
         Assert.Equal((rival.id, 200, 40, "Spark won a duel against Ember."), (n.userId, n.coins, n.crystalAmount, n.description));
         Assert.Equal(new[] { 2, 3, 0, 1 }[DataStorage.crystalWonOnDuelRewardType], n.crystalId);
         Assert.Equal((500, 500), (me.coins, rival.coins));
@@ -154,9 +190,9 @@ public class DuelTests
     [Fact]
     public void AMoveHitsWhenItsAccuracyReachesTheRollAndTheOpponentsHealthFallsByItsDamage()
     {
-        using Game game = Seed(out Account me, out Account rival);
+        using Game game = Seed(out Account me, out _);
         me.dragon.duelMoves = "0,1,";
-        Enter(game, rival);
+        Enter(game);
         UntilPlayersTurn(game);
         Assert.Contains("[1] <color=#DA7817FF>Dmg : 80</color>", game.Do("MinigameDuelScript.duelMovePowerText"));
         Assert.Contains("[1] <color=#DA7817FF>Acc : 80</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
@@ -179,10 +215,8 @@ public class DuelTests
     [Fact]
     public void TheOpponentsSandStormHurtsThePlayerOnEachOfItsThreeTurnsAndLowersItsAccuracy()
     {
-        using Game game = Seed(out Account me, out Account rival);
-        Dragon d = rival.dragon;
-        d.runExp = 50; d.powerExp = 5; d.duelMoves = "0,7,";
-        Enter(game, rival);
+        using Game game = Seed(out Account me, out _, d => { d.runExp = 50; d.powerExp = 5; d.duelMoves = "0,7,"; });
+        Enter(game);
         var shown = new List<string>();
         for (int turn = 0; turn < 4; turn++)
         {

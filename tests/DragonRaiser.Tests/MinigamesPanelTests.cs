@@ -36,17 +36,13 @@ public class MinigamesPanelTests
     }
 
     [Fact]
-    public void WithFewerOtherDragonsFakeOpponentsFillTheLanesAndADragonUnderLevelFiveCantDuel()
+    public void WithFewerOtherDragonsFakeOpponentsFillTheLanes()
     {
         using var game = new Game();
         Account me = game.SeedAccount("ember");
         game.SeedRivals(3, 4);
         game.LogInAndLoad("ember");
         game.Do("MainSceneUI.ClickMinigamesPanelButton");
-        game.Do("MinigamesPanel.ClickSelectMinigame -1");
-        Assert.Equal("<color=#F95C5CFF>Duels are only available for dragons with Lv. higher than 4.</color>", game.Do("MinigamesPanel.loadingDuelOpponentStatusTxt"));
-        Assert.Equal("False", game.Do("MinigamesPanel.playDuelButton"));
-
         game.Do("MinigamesPanel.ClickSelectMinigame 1");
         game.Wait(1.1f);
         Assert.Equal("True", game.Do("MinigamesPanel.playMinigameButton"));
@@ -55,39 +51,5 @@ public class MinigamesPanelTests
         game.Do("MinigamesPanel.ClickConfirmMinigame");
         game.Wait(0.1f);
         Assert.Equal("SwimBeginnerMinigame", Engine.activeScene);
-    }
-
-    [Fact]
-    public void ADuelPickedAtLevelFiveLoadsAnOpponentDrawnFromTheRankAndShowsThePlayersMoves()
-    {
-        using var game = new Game();
-        Account me = game.SeedAccount("ember");
-        Account[] rivals = game.SeedRivals(3, 4, 5, 6, 7);
-        foreach (Account a in rivals.Append(me))
-        {
-            a.dragon.level = 5;
-            a.dragon.miniGameStage = 2;
-            a.dragon.health = 100 + a.id;
-        }
-        me.dragon.duelMoves = "0,8,";
-        game.LogInAndLoad("ember");
-        game.Do("MainSceneUI.ClickMinigamesPanelButton");
-        game.Do("MinigamesPanel.ClickSelectMinigame -1");
-        Assert.Equal("False", game.Do("MinigamesPanel.playDuelButton"));
-        game.Wait(0.1f);
-        Assert.Equal("(empty)", game.Do("MinigamesPanel.loadingDuelOpponentStatusTxt"));
-        Assert.Equal("True", game.Do("MinigamesPanel.playDuelButton"));
-        Dragon opponent = rivals.Single(a => a.id == DataStorage.dragonsForMinigamesDatabaseID[0]).dragon;
-        Assert.Equal((opponent.name, opponent.health), (DataStorage.dragonsForMinigamesNames[0], DataStorage.opponentDragonHealthPoints));
-        Assert.Equal(new[] { 0, 1 }, DataStorage.opponentDragonForDuelAvailableDuelMoves);
-
-        game.Do("MinigamesPanel.ClickContinueToDuelInfoPanel");
-        string Shown(string field, int count) => string.Join(" ", game.Do("MinigamesPanel." + field).Split(System.Environment.NewLine).Take(count));
-        Assert.Equal("[0] Fireball [1] Thunder [2] (empty)", Shown("duelMoveName", 3));
-        Assert.Equal("[0] False [1] True", Shown("duelMoveLockedPanel", 2));
-        game.Do("MinigamesPanel.ClickConfirmMinigame");
-        game.Wait(0.1f);
-        Assert.Equal("DuelMinigame", Engine.activeScene);
-        Assert.Equal(85, me.dragon.energy);
     }
 }
