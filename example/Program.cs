@@ -2,6 +2,10 @@
 // contents, loads the loader scene, then runs a frame after each typed line (see TypedInput).
 using System;
 using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 
 public static class Program
@@ -27,6 +31,12 @@ public static class Program
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         DataStorage.server = server;
         Scenes.mailPort = mailPort;
+        // the device trusts its mail server's certificate: here, the one that the mail stand-in left in the temp folder
+        string mailCertificate = Path.Combine(Path.GetTempPath(), "DragonRaiser-mail-" + mailPort + ".cer");
+#pragma warning disable SYSLIB0014
+        ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => errors == SslPolicyErrors.None
+            || File.Exists(mailCertificate) && certificate.GetCertHashString() == X509CertificateLoader.LoadCertificateFromFile(mailCertificate).GetCertHashString();
+#pragma warning restore SYSLIB0014
         Scenes.Register();
         Engine.LoadScene("Loader");
     }

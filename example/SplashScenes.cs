@@ -72,7 +72,7 @@ public static partial class Scenes
             s.errorOnLoginTextPanel = Add<Text>("ErrorOnLoginText", s.errorOnLoginPanel.transform);
             s.loadingPanel = Obj("LoadingPanel", t, false);
 
-            s.forgotPasswordPanel = Obj("ForgotPasswordPanel", t);
+            s.forgotPasswordPanel = Obj("ForgotPasswordPanel", t, false);
             s.forgotPasswordInstructions = Add<Text>("Instructions", s.forgotPasswordPanel.transform);
             s.emailToSendPasswordInput = Add<InputField>("EmailInput", s.forgotPasswordPanel.transform);
             Wire(s, "VerifyExistingEmailOnAccount", parent: s.forgotPasswordPanel.transform);

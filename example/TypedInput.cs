@@ -31,17 +31,20 @@ public class TypedInput
         string[] words = line.Split(' ', 2);
         if (words[0] == "wait" && words.Length > 1)
         {
-            Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+            if (!float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return "?? " + line;
+            Engine.Run(seconds);
             return "";
         }
         if (words[0] == "key" && words.Length > 1)
         {
-            Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+            if (!Enum.TryParse(words[1], true, out KeyCode key)) return "?? " + line;
+            Input.PressKey(key);
             return "";
         }
         if ((words[0] == "hold" || words[0] == "release") && words.Length > 1)
         {
-            Input.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words[0] == "hold");
+            if (!Enum.TryParse(words[1], true, out KeyCode key)) return "?? " + line;
+            Input.HoldKey(key, words[0] == "hold");
             return "";
         }
         Match m = Line.Match(line);

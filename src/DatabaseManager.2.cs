@@ -518,7 +518,7 @@ public partial class DatabaseManager : MonoBehaviour
 
         string res = w.text.Trim();
 
-        if (res != null && res != "error")
+        if (res != string.Empty && res != "error")
         {
             playerRankOnLeaderboard = res;
         }
@@ -547,7 +547,7 @@ public partial class DatabaseManager : MonoBehaviour
 
         string res = w.text.Trim();
 
-        if (res != null && res != "error")
+        if (res != string.Empty && res != "error")
         {
             playerRankOnLeaderboard = res;
         }

@@ -66,6 +66,7 @@ public partial class DatabaseManager : MonoBehaviour
         }
         else
         {
+            yield return new WaitForSeconds(1f);
             StartCoroutine(ReloadInventory());
         }
     }
@@ -115,6 +116,7 @@ public partial class DatabaseManager : MonoBehaviour
 
         if (response != "success")
         {
+            yield return new WaitForSeconds(1f);
             StartCoroutine(SaveDragonVitalAfterOfflineTimesData());
         }
     }
@@ -176,6 +178,7 @@ public partial class DatabaseManager : MonoBehaviour
         Debug.Log("SAVING VITALS " + response);
         if (response != "success")
         {
+            yield return new WaitForSeconds(1f);
             StartCoroutine(SaveDragonStatsProgress());
         }
     }
@@ -436,7 +439,7 @@ public partial class DatabaseManager : MonoBehaviour
         string response = www.text.Trim();
         
         Debug.Log("HP Loaded for dragon " + DataStorage.dragonsForMinigamesDatabaseID[id] + " : "+ response);
-        if (response != string.Empty)
+        if (response != "error" && response != string.Empty)
         {
             string[] hpResponses = response.Split(new[] { "/" }, StringSplitOptions.None);
             DataStorage.opponentDragonHealthPoints = int.Parse(hpResponses[0]);
@@ -453,6 +456,7 @@ public partial class DatabaseManager : MonoBehaviour
         else
         {
             Debug.Log("RELOAD ID "+ id + " DATA FROM DRAGONS");
+            yield return new WaitForSeconds(1f);
             StartCoroutine(LoadOpponentHealthPointsForDuel(id));
         }
 

@@ -945,6 +945,7 @@ public partial class DatabaseManager : MonoBehaviour
     public IEnumerator UpdateLastLogin()
     {
         updateLastLogin = false;
+        CreateRandomKeyBasedOnTime();
         WWWForm newForm = new WWWForm();
         newForm.AddField("randomKey", codedHour + codedMinute + DataStorage.randomKey);
         WWW w = new WWW(DataStorage.server + "/UpdateLastLogin.php", newForm);
@@ -1194,7 +1195,7 @@ public partial class DatabaseManager : MonoBehaviour
         CancelInvoke("DisplayErrorOnLoading");
         errorLoadingAccount = true;
         DataStorage.dataSuccessfullyLoaded[0] = false;
-        StartCoroutine(LoadDragonData());
+        LoadInitialData();
     }
 
     public IEnumerator ReloadCrystalsData()

@@ -1707,7 +1707,7 @@ public class MainSceneUI : MonoBehaviour
         if (DataStorage.internetConnectionStatus == false && DataStorage.isLogged == true)
         {
             timerToLogOut--;
-            DataStorage.internetConnectionStatus = true;
+            DataStorage.verifyInternetConnection = true;
             noInternetConnectionDescription.text = "Please verify your connection to internet \n <color=#FF1A1AFF>Auto Log Out in " + timerToLogOut +" seconds.</color>";
             Invoke("TimerToLogOut", 1);
             if (timerToLogOut == 0)

@@ -28,6 +28,7 @@ public class RecoveryKeyEmail : MonoBehaviour
 
         using (SmtpClient smtpServer = new SmtpClient(smtpHost, smtpPort))
         {
+            smtpServer.EnableSsl = true;
             smtpServer.Send(mail);
         }
         Debug.Log("RECOVERY EMAIL SENT TO " + DataStorage.userEmail);

@@ -310,7 +310,7 @@ public class SplashScreen : MonoBehaviour
         {
             PlayerPrefs.SetString("RememberData", "yes");
             PlayerPrefs.SetString("SavedUsername", this.usernameLoginText.text);
-            PlayerPrefs.SetString("SavedPassword", this.passwordLoginText.text);
+            PlayerPrefs.SetString("SavedPassword", string.Empty);
         }
         else
         {
@@ -470,6 +470,11 @@ public class SplashScreen : MonoBehaviour
                 break;
             case "email with another account":
                 errorOnRegisteredOnDatabase.text = "This email is registered with another account";
+                registerAccountSuccess.SetActive(false);
+                break;
+            case "":
+            case "error":
+                errorOnRegisteredOnDatabase.text = "An error occurred, please try again";
                 registerAccountSuccess.SetActive(false);
                 break;
             default:

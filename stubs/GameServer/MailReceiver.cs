@@ -1,10 +1,14 @@
 // Stand-in for the mail server that the game's recovery e-mail goes through: a tiny SMTP receiver on 127.0.0.1
-// that keeps each message it gets (and tells whoever listens), so the player can read the code.
+// that keeps each message it gets (and tells whoever listens), so the player can read the code. It takes mail only
+// after STARTTLS, with a certificate of its own made at its start and left in the temp folder for the game's start.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 
@@ -16,12 +20,16 @@ public class MailReceiver
     public readonly List<string> messages = new List<string>();
     public event Action<string> received;
     TcpListener listener;
+    X509Certificate2 certificate;
 
     public void Start()
     {
         listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        var request = new CertificateRequest("CN=127.0.0.1", ECDsa.Create(), HashAlgorithmName.SHA256);
+        certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+        File.WriteAllBytes(Path.Combine(Path.GetTempPath(), "DragonRaiser-mail-" + port + ".cer"), certificate.Export(X509ContentType.Cert));
         new Thread(Serve) { IsBackground = true }.Start();
     }
 
@@ -39,17 +47,32 @@ public class MailReceiver
         }
     }
 
-    // 220 hello; 250 to each command; DATA: 354, the message up to a lone ".", 250; QUIT: 221
+    // 220 hello; EHLO: 250 STARTTLS; STARTTLS: 220, then TLS; MAIL before it: 530; 250 to each other command;
+    // DATA: 354, the message up to a lone ".", 250; QUIT: 221
     void Talk(Stream stream)
     {
-        var reader = new StreamReader(stream, Encoding.ASCII);
-        var writer = new StreamWriter(stream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
+        StreamReader reader = null;
+        StreamWriter writer = null;
+        void Over(Stream s) { reader = new StreamReader(s, Encoding.ASCII); writer = new StreamWriter(s, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true }; }
+        Over(stream);
         writer.WriteLine("220 localhost Dragon Raiser mail stand-in");
+        bool secured = false;
         string line;
         while ((line = reader.ReadLine()) != null)
         {
             string command = line.Split(' ')[0].ToUpperInvariant();
             if (command == "QUIT") { writer.WriteLine("221 bye"); return; }
+            if (command == "EHLO") { writer.WriteLine("250-localhost"); writer.WriteLine("250 STARTTLS"); continue; }
+            if (command == "STARTTLS")
+            {
+                writer.WriteLine("220 go ahead");
+                var tls = new SslStream(stream);
+                tls.AuthenticateAsServer(certificate);
+                Over(tls);
+                secured = true;
+                continue;
+            }
+            if (command == "MAIL" && !secured) { writer.WriteLine("530 STARTTLS first"); continue; }
             if (command != "DATA") { writer.WriteLine("250 OK"); continue; }
             writer.WriteLine("354 end with .");
             var message = new List<string>();

@@ -56,7 +56,7 @@ public class AccountLoadTests
     }
 
     [Fact]
-    public void AnErrorReplyWhileLoadingShowsTheLoadingError()
+    public void AnErrorReplyWhileLoadingShowsTheLoadingErrorThenLoadsEveryPartAgain()
     {
         using var game = new Game();
         game.SeedAccount("ember");
@@ -69,5 +69,9 @@ public class AccountLoadTests
         Assert.Equal("SplashScreen", Engine.activeScene);
         Assert.Equal("True", game.Do("SplashScreen.errorOnLoginPanel"));
         Assert.Equal("An error occured, please try again.", game.Do("SplashScreen.errorOnLoginTextPanel"));
+
+        game.server.accounts[0].sessionKey = DataStorage.randomKey;
+        game.Wait(2);
+        Assert.Equal("MainScene_1", Engine.activeScene);
     }
 }

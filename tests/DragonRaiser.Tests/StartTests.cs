@@ -26,7 +26,7 @@ public class StartTests
     }
 
     [Fact]
-    public void SignUpCreatesTheAccountAndRefusesTakenNamesAndEmails()
+    public void SignUpCreatesTheAccountAndRefusesTakenNamesAndEmailsAndAnUnreachableServer()
     {
         using var game = new Game();
         game.ToSplashScreen();
@@ -36,6 +36,10 @@ public class StartTests
         Assert.Equal("Username already exists", game.SignUp("ember", "secret", "other@example.com"));
         Assert.Equal("This email is registered with another account", game.SignUp("other", "secret", "ember@example.com"));
         Assert.Single(game.server.accounts);
+
+        game.server.Stop();
+        Assert.Equal("An error occurred, please try again", game.SignUp("other", "secret", "other@example.com"));
+        Assert.Equal("other", game.Do("SplashScreen.usernameSignUpText"));
     }
 
     [Fact]
@@ -51,7 +55,7 @@ public class StartTests
     }
 
     [Fact]
-    public void LoginLoadsTheAccountAndRemembersItForTheNextStart()
+    public void LoginLoadsTheAccountAndRemembersItsNameButNotItsPasswordForTheNextStart()
     {
         using var game = new Game();
         game.ToSplashScreen();
@@ -71,7 +75,8 @@ public class StartTests
         game.Restart();
         game.ToSplashScreen();
         Assert.Equal("ember", game.Do("SplashScreen.usernameLoginText"));
-        Assert.Equal("secret", game.Do("SplashScreen.passwordLoginText"));
+        Assert.Equal("(empty)", game.Do("SplashScreen.passwordLoginText"));
+        Assert.DoesNotContain("secret", System.IO.File.ReadAllText(PlayerPrefs.path));
     }
 
     [Fact]
