@@ -431,6 +431,12 @@ public class DragonMood : MonoBehaviour
 
     void DisplayInjuredImage()
     {
+        if (!dragonIsInjured)
+        {
+            CancelInvoke(nameof(DisplayInjuredImage));
+            return;
+        }
+
         displayPanel.SetActive(true);
 
         thoughtImage.sprite = Resources.Load<Sprite>(DataStorage.specialItemImagePath + "Bandage");
@@ -453,7 +459,7 @@ public class DragonMood : MonoBehaviour
 
     void CureInjuriesWithMoodPoints()
     {
-        if(UnityEngine.Random.Range(0, 101) >= 10 && DataStorage.dragonMood < 60 && dragonIsInjured)
+        if(UnityEngine.Random.Range(0, 101) >= 10 && DataStorage.dragonMood >= 60 && dragonIsInjured)
         {
             dragonIsInjured = false;
           

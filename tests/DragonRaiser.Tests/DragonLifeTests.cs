@@ -116,6 +116,18 @@ public class DragonLifeTests
         Assert.True(game.server.accounts[0].dragon.injured);
         game.Do("MainSceneUI.ClickDragonPanelButton");
         Assert.Equal("Mood : Happy /Injured", game.Do("MainSceneUI.dragonInfoPanelState"));
+
+        // an ordinary mood does not cure the injury, a high one does, and the bandage no longer shows
+        UnityEngine.Random.InitState(LuckySeed);
+        game.Wait(61);
+        Assert.True(DragonMood.dragonIsInjured);
+        DataStorage.dragonMood = 100;
+        game.Wait(60);
+        Assert.False(DragonMood.dragonIsInjured);
+        var thought = UnityEngine.Object.FindObjectOfType<DragonMood>().displayPanel.GetComponentInChildren<UnityEngine.UI.Image>(true);
+        thought.sprite = null;
+        game.Wait(46);
+        Assert.Null(thought.sprite);
     }
 
     [Fact]
