@@ -507,6 +507,7 @@ public class DragonMood : MonoBehaviour
 
     void CureSicknessWithMoodPoints()
     {
+        tryToCureWithPoints = false;
         int getSickValue = UnityEngine.Random.Range(0, 101) + (int)(DataStorage.dragonMood * 0.3);
         if(getSickValue >= 50)
         {

@@ -104,6 +104,16 @@ public class DragonLifeTests
         game.Wait(61);
         Assert.False(DragonMood.dragonIsSick);
         Assert.False(account.dragon.sick);
+
+        // sick once more: a high mood can cure it again
+        DataStorage.dragonMood = -100;
+        UnityEngine.Random.InitState(LuckySeed);
+        game.Wait(121);
+        Assert.True(DragonMood.dragonIsSick);
+        DataStorage.dragonMood = 100;
+        UnityEngine.Random.InitState(LuckySeed);
+        game.Wait(61);
+        Assert.False(DragonMood.dragonIsSick);
     }
 
     [Fact]
