@@ -331,7 +331,7 @@ public class DragonMood : MonoBehaviour
             displayFatigueImage = true;
             DataStorage.dragonMoodDesc_3 = " /Exhausted";
         }
-        else
+        else if (DataStorage.dragonEnergy > 30 || DataStorage.dragonHunger < 30f)
         {
             fatigueAlreadyDisplayed = false;
             DataStorage.dragonMoodDesc_3 = string.Empty;
