@@ -220,7 +220,7 @@ public class RecoverDragonFromGraveyard : MonoBehaviour {
 
 		if(DataStorage.graveyardSecondMatColor.Substring(0,1) == "#"){
 			ColorUtility.TryParseHtmlString(DataStorage.graveyardSecondMatColor, out tempColor);
-			tempMat = (Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameSecondMat_0", typeof(Material));
+			tempMat = new Material((Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameSecondMat_0", typeof(Material)));
 			tempMat.color = tempColor;
 			tempDragonMaterial[secondMatIndex] = tempMat;
 		}else{
@@ -229,7 +229,7 @@ public class RecoverDragonFromGraveyard : MonoBehaviour {
 
 		if(DataStorage.graveyardThirdMatColor.Substring(0,1) == "#"){
 			ColorUtility.TryParseHtmlString(DataStorage.graveyardThirdMatColor, out tempColor);
-			tempMat = (Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameThirdMat_0", typeof(Material));
+			tempMat = new Material((Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameThirdMat_0", typeof(Material)));
 			tempMat.color = tempColor;
 			tempDragonMaterial[thirdMatIndex] = tempMat;
 		}else{
@@ -238,7 +238,7 @@ public class RecoverDragonFromGraveyard : MonoBehaviour {
 
 		if(DataStorage.graveyardFourthMatColor.Substring(0,1) == "#"){
 			ColorUtility.TryParseHtmlString(DataStorage.graveyardFourthMatColor, out tempColor);
-			tempMat = (Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameFourthMat_0", typeof(Material));
+			tempMat = new Material((Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameFourthMat_0", typeof(Material)));
 			tempMat.color = tempColor;
 			tempDragonMaterial[fourthMatIndex] = tempMat;
 		}else{

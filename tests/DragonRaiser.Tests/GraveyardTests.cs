@@ -60,6 +60,20 @@ public class GraveyardTests
         Assert.Equal(1, a.inventoryAmounts[0]);
     }
 
+    [Fact]
+    public void TheDeadAndTheLivingDragonShowTheirOwnCustomColors()
+    {
+        using var game = new Game();
+        Account a = game.SeedAccountWithItem(DragonReborn);
+        a.graveyard = new Dragon { id = game.server.NextId(), name = "Ash", stage = 1, level = 2, colors = new[] { "3_5", "2_4", "1_1", "#3366CC" } };
+        a.dragon.colors[3] = "#CC3333";
+        game.LogInAndLoad("ember");
+        game.UseItemFromSlot(0);
+        Color Fourth(string model) => GameObject.Find(model).GetComponent<SkinnedMeshRenderer>().materials[DataStorage.tigerDragonMatID[2]].color;
+        Assert.Equal(new Color(0.2f, 0.4f, 0.8f), Fourth("DragonGraveyardModel"));
+        Assert.Equal(new Color(0.8f, 0.2f, 0.2f), Fourth("AliveModel"));
+    }
+
     public static SkinnedMeshRenderer DragonSkin() => GameObject.Find("PlayerDragonSkinnedMesh").GetComponent<SkinnedMeshRenderer>();
 }
 
