@@ -147,6 +147,10 @@ public class PlantATree : MonoBehaviour {
             DatabaseManager.dailyTaskToUpdateID = 8;
             DatabaseManager.updateDailyTaskProgress = true;
         }
+        else if (DatabaseManager.inventoryRequestIsTree)
+        {
+            Invoke("InstantiateTreeToPlant", 0.5f);
+        }
         
         
     }
