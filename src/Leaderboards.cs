@@ -91,6 +91,7 @@ public class Leaderboards : MonoBehaviour
         userLeaderBoardPanel.SetActive(false);
         loadingPanel.SetActive(true);
         waitingForNewData = true;
+        waitingForUserNewData = false;
         //Update Buttons
         for (int x = 0; x < categoriesButtons.Length; x++)
         {
@@ -158,6 +159,7 @@ public class Leaderboards : MonoBehaviour
         userLeaderBoardPanel.SetActive(true);
         loadingPanel.SetActive(true);
         waitingForUserNewData = true;
+        waitingForNewData = false;
         //Update Buttons
         for (int x = 0; x < categoriesButtons.Length; x++)
         {
