@@ -1264,7 +1264,7 @@ public class StoresPanel : MonoBehaviour {
 
 	public void ChangePricePerUnitOnCreateMarketOffer() {
 		if (selectedItemToCreateMarketOfferPrice.text.Length > 0) {
-			selectedItemToCreateMarketOfferPricePerUnit = int.Parse (selectedItemToCreateMarketOfferPrice.text);
+			int.TryParse (selectedItemToCreateMarketOfferPrice.text, out selectedItemToCreateMarketOfferPricePerUnit);
 			selectedItemToCreateMarketOfferTotal = selectedItemToCreateMarketOfferPricePerUnit * selectedItemToCreateMarketOfferAmount;
 			selectedItemToCreateMarketOfferDisplay.text = selectedItemToCreateMarketOfferTotal.ToString ();
 			if (selectedItemToCreateMarketOfferTotal > 0) {
