@@ -155,7 +155,7 @@ public class DragonGrowth : MonoBehaviour
 
     void SetDragonSize()
     {
-        if (autoGrowth)
+        if (autoGrowth && dragonLevel < 50)
             dragonLevel++;
 
         for (int i = 0; i < wingsMinSizeValues.Length; i++)
