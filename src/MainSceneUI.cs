@@ -1248,7 +1248,7 @@ public class MainSceneUI : MonoBehaviour
         }
         else if (DataStorage.usedItemFromInventoryID == 5)
         {
-            timerToAddExp = 0.0222f / DataStorage.usedItemFromInventoryAmount;
+            timerToAddExp = 0.0222f;
             skillPointsToAdd = DataStorage.bigCrystalPointsToAdd * DataStorage.usedItemFromInventoryAmount;
             crystalUsedPowerPointsToAdd.text = "+" + skillPointsToAdd;
             DataStorage.crystalKindUsed[3] = true;
