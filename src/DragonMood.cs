@@ -331,7 +331,7 @@ public class DragonMood : MonoBehaviour
             displayFatigueImage = true;
             DataStorage.dragonMoodDesc_3 = " /Exhausted";
         }
-        else
+        else if (DataStorage.dragonEnergy > 30 || DataStorage.dragonHunger < 30f)
         {
             fatigueAlreadyDisplayed = false;
             DataStorage.dragonMoodDesc_3 = string.Empty;
@@ -431,6 +431,12 @@ public class DragonMood : MonoBehaviour
 
     void DisplayInjuredImage()
     {
+        if (!dragonIsInjured)
+        {
+            CancelInvoke(nameof(DisplayInjuredImage));
+            return;
+        }
+
         displayPanel.SetActive(true);
 
         thoughtImage.sprite = Resources.Load<Sprite>(DataStorage.specialItemImagePath + "Bandage");
@@ -453,7 +459,7 @@ public class DragonMood : MonoBehaviour
 
     void CureInjuriesWithMoodPoints()
     {
-        if(UnityEngine.Random.Range(0, 101) >= 10 && DataStorage.dragonMood < 60 && dragonIsInjured)
+        if(UnityEngine.Random.Range(0, 101) >= 10 && DataStorage.dragonMood >= 60 && dragonIsInjured)
         {
             dragonIsInjured = false;
           
@@ -501,6 +507,7 @@ public class DragonMood : MonoBehaviour
 
     void CureSicknessWithMoodPoints()
     {
+        tryToCureWithPoints = false;
         int getSickValue = UnityEngine.Random.Range(0, 101) + (int)(DataStorage.dragonMood * 0.3);
         if(getSickValue >= 50)
         {
