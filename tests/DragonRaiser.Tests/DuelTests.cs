@@ -173,6 +173,21 @@ public class DuelTests
         Assert.Equal(new[] { 0, 0, 1, 0, 0, 0 }, me.profile);
     }
 
+    [Fact]
+    public void WhenTheOpponentsTimerRunsOutThePlayerWinsOnceAndTheDuelStops()
+    {
+        using Game game = Seed(out Account me, out _, d => { d.powerExp = 10; d.health = 100; });
+        me.dragon.powerExp = 10;   // Fireballs of 5 each way: no dragon faints before the opponent's 90 seconds run out
+        Enter(game);
+        for (int turn = 0; turn < 40; turn++)
+        {
+            UntilPlayersTurn(game);
+            if (game.Do("MinigameDuelScript.actionPanel") == "True") game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
+        }
+        Assert.Equal("Your opponent timer has finished.", game.Do("MinigameDuelScript.wonPanelCauseDesc"));
+        Assert.Equal((1, 1, 600), (DataStorage.duelsPlayedAmount, DataStorage.duelsWonAmount, me.coins));
+    }
+
     static int Health(Game game) => int.Parse(game.Do("MinigameDuelScript.playerDragonHealthDisplay").Split(' ')[0]);
 
     // the next accuracy roll of a move (Random.Range(0, 101)) within these bounds

@@ -2513,6 +2513,10 @@ public class MinigameDuelScript : MonoBehaviour
         DataStorage.duelsPlayedAmount++;
         Debug.Log("DUEL FINISHED ");
         CancelInvoke("SecondsCounter");
+        //STOP ALL PENDING TURNS AND MOVES
+        CancelInvoke();
+        forceToHideActionPanel = true;
+        actionPanel.SetActive(false);
         duelStarted = false;
 
         if (ambientEffect != null)
