@@ -239,6 +239,7 @@ public class DuelTests
             if (turn == 0) Assert.Contains("[0] <color=#FF0000FF>Acc : 65</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
             string effect = game.Do("MinigameDuelScript.ambientEffectDuration");
             int before = Health(game);
+            if (turn == 0) Assert.Equal(300, before);   // the storm itself does no damage
             game.Wait(3.2f);
             shown.Add(effect + " " + (before - Health(game)));
             game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");

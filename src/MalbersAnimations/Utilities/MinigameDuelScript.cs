@@ -1829,6 +1829,9 @@ public class MinigameDuelScript : MonoBehaviour
 
         if (ambientAttackUsed)
         {
+            //A FIELD MOVE DOES NO DAMAGE ITSELF
+            damageToTake = 0;
+            duelInstructionsText.text += "\nIt will last " + ambientEffectTurnDurationLeft + " turns.";
             ambientAttackUsedName = DataStorage.dragonDuelMoves[duelMoveUsedID].Name;
             ambientEffectDuration.text = ambientAttackUsedName + "\n" + ambientEffectTurnDurationLeft + " Turns Left";
 
