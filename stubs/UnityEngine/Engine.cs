@@ -430,6 +430,9 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.cancelled);
         }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
+            invokes.Exists(i => !i.cancelled && i.owner == (object)owner && i.method == method);
+
         static void RunInvokes()
         {
             foreach (Invocation i in invokes.OrderBy(i => i.next).ToList())

@@ -240,9 +240,9 @@ public class DuelTests
             string effect = game.Do("MinigameDuelScript.ambientEffectDuration");
             int before = Health(game);
             if (turn == 0) Assert.Equal(300, before);   // the storm itself does no damage
+            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");   // at once, before the storm's damage is drained
             game.Wait(3.2f);
             shown.Add(effect + " " + (before - Health(game)));
-            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
         }
         int hurt = (int)(DataStorage.opponentDragonPowerPoints / 10f * DataStorage.dragonDuelMoves[7].BaseDamage);
         Assert.Equal(new[] { "Sand Storm\n3 Turns Left " + hurt, "Sand Storm\n2 Turns Left " + hurt, "Sand Storm\n1 Turns Left " + hurt, "(empty) 0" }, shown);

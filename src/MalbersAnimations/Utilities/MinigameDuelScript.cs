@@ -805,6 +805,9 @@ public class MinigameDuelScript : MonoBehaviour
 
     void ManageTurn()
     {
+        //DAMAGE STILL DRAINING IS TAKEN AT ONCE BEFORE THE DAMAGE TO TAKE CHANGES
+        while (IsInvoking("DecreasePlayerHealth")) { DecreasePlayerHealth(); }
+        while (IsInvoking("DecreaseOpponentHealth")) { DecreaseOpponentHealth(); }
         if (!forceToHideActionPanel)
         {
             if (playerDuelTurn)
@@ -1212,6 +1215,9 @@ public class MinigameDuelScript : MonoBehaviour
     //SET MOVEMENT THAT IS SOMETHING TO DO 
     void StartDuelMoveAttack()
     {
+        //DAMAGE STILL DRAINING IS TAKEN AT ONCE BEFORE THE DAMAGE TO TAKE CHANGES
+        while (IsInvoking("DecreasePlayerHealth")) { DecreasePlayerHealth(); }
+        while (IsInvoking("DecreaseOpponentHealth")) { DecreaseOpponentHealth(); }
         ambientAttackUsed = false;
         attackFailed = false;
         Invoke("HideInstructionsPanel", 2f);
