@@ -248,4 +248,19 @@ public class DuelTests
         Assert.Equal(new[] { "Sand Storm\n3 Turns Left " + hurt, "Sand Storm\n2 Turns Left " + hurt, "Sand Storm\n1 Turns Left " + hurt, "(empty) 0" }, shown);
         Assert.Contains("[0] <color=#DA7817FF>Acc : 85</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
     }
+
+    [Fact]
+    public void ThePlayersSnowStormHurtsTheOpponentOnItsOneTurnAndThenEnds()
+    {
+        using Game game = Seed(out Account me, out _);
+        me.dragon.level = 23; me.dragon.stamina = 1500; me.dragon.powerExp = 10; me.dragon.duelMoves = "0,14,";
+        Enter(game);
+        UntilPlayersTurn(game);
+        game.Do("MinigameDuelScript.ClickOnDuelMoveItem 1");
+        Assert.Equal("Your move \nSnow Storm\nIt will last 1 turns.", game.Do("MinigameDuelScript.duelInstructionsText"));
+        game.Wait(1);
+        UntilPlayersTurn(game);
+        Assert.Equal("(empty)", game.Do("MinigameDuelScript.ambientEffectDuration"));
+        Assert.Equal("206 / 250", game.Do("MinigameDuelScript.opponentDragonHealthDisplay"));
+    }
 }

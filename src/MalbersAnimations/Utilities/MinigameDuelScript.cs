@@ -838,6 +838,7 @@ public class MinigameDuelScript : MonoBehaviour
                 if((isRainStormEnabled && playerActivateRainStorm ) ||
                     (isFogEnabled && playerActivateFog) ||
                     (isSandStormEnabled && playerActivateSandStorm) ||
+                    (isSnowStormEnabled && playerActivateSnowStorm) ||
                     (isPoisonMistEnabled && playerActivatePoisonMist) ||
                     (isAcidRainEnabled && playerActivateAcidRain) ||
                     (isHailstormEnabled && playerActivateHailstorm && ambientEffectTurnDurationLeft > 0))
