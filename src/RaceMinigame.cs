@@ -1042,7 +1042,12 @@ public class RaceMinigame : MonoBehaviour
         Invoke("DisplayFinishButton", 3f);
         rewardPanel.SetActive(false);
 
-        if (int.Parse(DataStorage.userMinigamesRecordTimes[minigameID].Substring(0, 2)) == 30)
+        //A PLAYER WHO DIDN'T REACH THE GOAL HAS NO TIME TO SAVE
+        if (string.IsNullOrEmpty(dragonFinishTime[2]))
+        {
+            newPersonalRecordPanel.SetActive(false);
+        }
+        else if (int.Parse(DataStorage.userMinigamesRecordTimes[minigameID].Substring(0, 2)) == 30)
         {
             SetInfoNewPersonalRecord();
         }
@@ -1065,7 +1070,11 @@ public class RaceMinigame : MonoBehaviour
             newPersonalRecordPanel.SetActive(false);
         }
 
-        if (int.Parse(DataStorage.globalMinigamesRecordTimes[minigameID].Substring(0, 2)) == 30)
+        if (string.IsNullOrEmpty(dragonFinishTime[2]))
+        {
+            newGlobalRecordPanel.SetActive(false);
+        }
+        else if (int.Parse(DataStorage.globalMinigamesRecordTimes[minigameID].Substring(0, 2)) == 30)
         {
             SetPrizeForNewGlobalRecord();
         }

@@ -50,12 +50,11 @@ public class RaceTests
     }
 
     [Fact]
-    public void AtTheTimeOutDragonsArePlacedByDistanceAndPaidByPlaceAndBetterRecordsAreKept()
+    public void AtTheTimeOutDragonsArePlacedByDistanceAndPaidByPlaceAndAnUnfinishedRunSetsNoRecord()
     {
         using var game = new Game();
         Account me = game.SeedAccount("ember");
-        me.recordTimes[2] = "00:05:00";
-        game.server.globalRecordTimes[2] = "00:04:00";
+        me.recordTimes[2] = "00:05:00";   // a better record; no global one: the player's unfinished time is none
         Account[] rivals = game.SeedRivals(3, 4, 5, 6, 7);
         UnityEngine.Random.InitState(2);   // the coins left on the path
         game.LogInAndLoad("ember");
@@ -69,7 +68,7 @@ public class RaceTests
         Assert.Equal("False", game.Do("RaceMinigame.newPersonalRecordPanel"));
         Assert.Equal("False", game.Do("RaceMinigame.newGlobalRecordPanel"));
         Assert.Equal("00:05:00", me.recordTimes[2]);
-        Assert.Equal("00:04:00", game.server.globalRecordTimes[2]);
+        Assert.Equal("30:00:00", game.server.globalRecordTimes[2]);
         Assert.Equal(500, me.coins);
         int[] coins = { 100, 60, 30 }, crystals = { 3, 2, 1 };
         for (int place = 1; place <= 3; place++)
