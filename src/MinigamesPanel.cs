@@ -43,7 +43,7 @@ public class MinigamesPanel : MonoBehaviour
         if (DatabaseManager.dragonForDuelsuccessfulyLoaded)
         {
             DatabaseManager.dragonForDuelsuccessfulyLoaded = false;
-            playDuelButton.interactable = true;
+            playDuelButton.interactable = DataStorage.dragonEnergy >= 5;
             loadingDuelOpponentStatusTxt.text = string.Empty;
         }
     }
@@ -183,7 +183,7 @@ public class MinigamesPanel : MonoBehaviour
 		Debug.Log("GAME READY");
 		errorLoadingOpponentsPanel.SetActive(false);
 		loadingOpponentsTextDescription.text = string.Empty;
-		playMinigameButton.interactable = true;
+		playMinigameButton.interactable = DataStorage.dragonEnergy >= 5;
 		DatabaseManager.isReloadingData = false;
     }
 

@@ -52,4 +52,29 @@ public class MinigamesPanelTests
         game.Wait(0.1f);
         Assert.Equal("SwimBeginnerMinigame", Engine.activeScene);
     }
+
+    [Fact]
+    public void UnderFiveEnergyPlayStaysDisabledAndNoEnergyIsSpent()
+    {
+        using var game = new Game();
+        Account me = game.SeedAccount("ember");
+        me.dragon.energy = 3;
+        me.dragon.level = 12;
+        game.LogInAndLoad("ember");
+        game.Do("MainSceneUI.ClickMinigamesPanelButton");
+        game.Do("MinigamesPanel.ClickSelectMinigame 0");
+        Assert.Equal("Energy cost 5 / 3", game.Do("MinigamesPanel.specificMinigameEnergy"));
+        game.Wait(1.1f);
+        Assert.Equal("(empty)", game.Do("MinigamesPanel.loadingOpponentsTextDescription"));
+        Assert.Equal("(the ClickConfirmMinigame button can't be clicked: disabled)", game.Do("MinigamesPanel.ClickConfirmMinigame"));
+        game.Wait(0.1f);
+        Assert.Equal(("MainScene_1", 3), (Engine.activeScene, me.dragon.energy));
+
+        game.Do("MainSceneUI.ClickMinigamesPanelButton");
+        game.Do("MinigamesPanel.ClickSelectMinigame -1");
+        game.Do("MinigamesPanel.ClickContinueToDuelInfoPanel");   // a made-up opponent, loaded at once
+        game.Wait(0.1f);
+        Assert.Equal("(empty)", game.Do("MinigamesPanel.loadingDuelOpponentStatusTxt"));
+        Assert.Equal("False", game.Do("MinigamesPanel.playDuelButton"));
+    }
 }
