@@ -72,7 +72,8 @@ public class MinigameOpponentManager : MonoBehaviour
 		   }
 	    }
 
-		if(DataStorage.dragonsSimilarStageDatabaseID.Count < 5)
+		//FIVE OTHER DRAGONS ARE DRAWN, THE PLAYER'S OWN NOT AMONG THEM
+		if(DataStorage.dragonsSimilarStageDatabaseID.FindAll(id => id != DataStorage.userID).Count < 5)
 		{
 			GenerateTemporalFakeOpponents();
 			Debug.LogError ("Not enought dragons to play. GENERATE FAKES");
