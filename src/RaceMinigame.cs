@@ -793,7 +793,7 @@ public class RaceMinigame : MonoBehaviour
                         aIStaminaPoints[index]--;
                     }
 
-                    if (backUpStaminaAmount[index] >= aIStaminaPoints[index] && dragonsDistanceToGoal[index] > backUpDistanceForStamina)
+                    if (backUpStaminaAmount[index] >= aIStaminaPoints[index] && dragonGoalsGO[index].transform.position.z - minigameInstantiatedDragons[index].transform.position.z > backUpDistanceForStamina)
                     {
                         aIDragonBoosted[index] = false;
                         ChangeSpeed(index, 2);
