@@ -166,7 +166,8 @@ public class MiniGameDatabaseManager : MonoBehaviour {
 		int minute = System.DateTime.Now.Minute;
 		int hour = System.DateTime.Now.Hour;
 		
-		var timeNow = System.DateTime.Parse(System.DateTime.Now.Hour.ToString("00") + ":" + System.DateTime.Now.Minute.ToString("00"));
+		System.DateTime now = System.DateTime.Now;
+		var timeNow = System.DateTime.Parse(now.Hour.ToString("00") + ":" + now.Minute.ToString("00"));
 		timeNow = timeNow.AddMinutes(DataStorage.clientServerDiffMinutes);
 
 		minute = timeNow.Minute;
