@@ -520,7 +520,7 @@ public class MinigameDuelScript : MonoBehaviour
         {
             //GET HEX COLOR FOR SECOND MAT
             ColorUtility.TryParseHtmlString(DataStorage.secondsMatColorForMinigames[id], out hexColor);
-            extraColorMaterial = (Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameSecondMat_" + 0, typeof(Material));
+            extraColorMaterial = (Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameSecondMat_" + id, typeof(Material));
 
             //CHANGING MATERIAL COLOR
             extraColorMaterial.color = hexColor;
