@@ -2012,7 +2012,7 @@ public class MinigameDuelScript : MonoBehaviour
 
             tempEffect = Instantiate(Resources.Load("Particles/Fire Tornado")) as GameObject;
             tempEffect.transform.position = instantiatePlace.transform.position;
-            tornadoCreated = true;
+            tornadoCreated = false;
 
             Invoke("EnableTornadoMovement", 1f);
 
@@ -2032,7 +2032,7 @@ public class MinigameDuelScript : MonoBehaviour
 
             tempEffect = Instantiate(Resources.Load("Particles/Whirlwind")) as GameObject;
             tempEffect.transform.position = instantiatePlace.transform.position;
-            tornadoCreated = true;
+            tornadoCreated = false;
 
             Invoke("EnableTornadoMovement", 1f);
 
