@@ -2830,7 +2830,7 @@ public class MinigameDuelScript : MonoBehaviour
     {
         playerMaxStamina = DataStorage.dragonStamina;
 
-        if (playerCurrentStamina > playerMaxStamina)
+        if (playerCurrentStamina > playerMaxStamina && !DataStorage.staminaSpecialBoost)
         {
             playerCurrentStamina = playerMaxStamina;
         }
@@ -2898,7 +2898,11 @@ public class MinigameDuelScript : MonoBehaviour
             specialBoostTitle.text = "STAMINA BOOST";
 
             playerMaxStamina += Mathf.RoundToInt((DataStorage.dragonStamina * 0.1f));
-            playerCurrentStamina = playerMaxStamina;
+            //FULL ONLY AT THE START OF THE DUEL
+            if (!duelStarted)
+            {
+                playerCurrentStamina = playerMaxStamina;
+            }
             EnableStaminaBoostEffect();
 
             playerDragonStaminaSlider.value = playerCurrentStamina * 100f / playerMaxStamina;
