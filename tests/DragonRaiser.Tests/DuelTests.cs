@@ -182,7 +182,8 @@ public class DuelTests
         for (int turn = 0; turn < 40; turn++)
         {
             UntilPlayersTurn(game);
-            if (game.Do("MinigameDuelScript.actionPanel") == "True") game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
+            if (game.Do("MinigameDuelScript.actionPanel") != "True") break;
+            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
         }
         Assert.Equal("Your opponent timer has finished.", game.Do("MinigameDuelScript.wonPanelCauseDesc"));
         Assert.Equal((1, 1, 600), (DataStorage.duelsPlayedAmount, DataStorage.duelsWonAmount, me.coins));
