@@ -173,6 +173,22 @@ public class DuelTests
         Assert.Equal(new[] { 0, 0, 1, 0, 0, 0 }, me.profile);
     }
 
+    [Fact]
+    public void WhenTheOpponentsTimerRunsOutThePlayerWinsOnceAndTheDuelStops()
+    {
+        using Game game = Seed(out Account me, out _, d => { d.powerExp = 10; d.health = 100; });
+        me.dragon.powerExp = 10;   // Fireballs of 5 each way: no dragon faints before the opponent's 90 seconds run out
+        Enter(game);
+        for (int turn = 0; turn < 40; turn++)
+        {
+            UntilPlayersTurn(game);
+            if (game.Do("MinigameDuelScript.actionPanel") != "True") break;
+            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
+        }
+        Assert.Equal("Your opponent timer has finished.", game.Do("MinigameDuelScript.wonPanelCauseDesc"));
+        Assert.Equal((1, 1, 600), (DataStorage.duelsPlayedAmount, DataStorage.duelsWonAmount, me.coins));
+    }
+
     static int Health(Game game) => int.Parse(game.Do("MinigameDuelScript.playerDragonHealthDisplay").Split(' ')[0]);
 
     // the next accuracy roll of a move (Random.Range(0, 101)) within these bounds
@@ -224,12 +240,28 @@ public class DuelTests
             if (turn == 0) Assert.Contains("[0] <color=#FF0000FF>Acc : 65</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
             string effect = game.Do("MinigameDuelScript.ambientEffectDuration");
             int before = Health(game);
+            if (turn == 0) Assert.Equal(300, before);   // the storm itself does no damage
+            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");   // at once, before the storm's damage is drained
             game.Wait(3.2f);
             shown.Add(effect + " " + (before - Health(game)));
-            game.Do("MinigameDuelScript.ClickOnDuelMoveItem 0");
         }
         int hurt = (int)(DataStorage.opponentDragonPowerPoints / 10f * DataStorage.dragonDuelMoves[7].BaseDamage);
         Assert.Equal(new[] { "Sand Storm\n3 Turns Left " + hurt, "Sand Storm\n2 Turns Left " + hurt, "Sand Storm\n1 Turns Left " + hurt, "(empty) 0" }, shown);
         Assert.Contains("[0] <color=#DA7817FF>Acc : 85</color>", game.Do("MinigameDuelScript.duelMoveAccuracyText"));
+    }
+
+    [Fact]
+    public void ThePlayersSnowStormHurtsTheOpponentOnItsOneTurnAndThenEnds()
+    {
+        using Game game = Seed(out Account me, out _);
+        me.dragon.level = 23; me.dragon.stamina = 1500; me.dragon.powerExp = 10; me.dragon.duelMoves = "0,14,";
+        Enter(game);
+        UntilPlayersTurn(game);
+        game.Do("MinigameDuelScript.ClickOnDuelMoveItem 1");
+        Assert.Equal("Your move \nSnow Storm\nIt will last 1 turns.", game.Do("MinigameDuelScript.duelInstructionsText"));
+        game.Wait(1);
+        UntilPlayersTurn(game);
+        Assert.Equal("(empty)", game.Do("MinigameDuelScript.ambientEffectDuration"));
+        Assert.Equal("206 / 250", game.Do("MinigameDuelScript.opponentDragonHealthDisplay"));
     }
 }

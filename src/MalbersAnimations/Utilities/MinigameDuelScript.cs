@@ -520,7 +520,7 @@ public class MinigameDuelScript : MonoBehaviour
         {
             //GET HEX COLOR FOR SECOND MAT
             ColorUtility.TryParseHtmlString(DataStorage.secondsMatColorForMinigames[id], out hexColor);
-            extraColorMaterial = (Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameSecondMat_" + 0, typeof(Material));
+            extraColorMaterial = (Material)Resources.Load("Materials/DragonCustomSkinsOnMinigames/MinigameSecondMat_" + id, typeof(Material));
 
             //CHANGING MATERIAL COLOR
             extraColorMaterial.color = hexColor;
@@ -805,6 +805,9 @@ public class MinigameDuelScript : MonoBehaviour
 
     void ManageTurn()
     {
+        //DAMAGE STILL DRAINING IS TAKEN AT ONCE BEFORE THE DAMAGE TO TAKE CHANGES
+        while (IsInvoking("DecreasePlayerHealth")) { DecreasePlayerHealth(); }
+        while (IsInvoking("DecreaseOpponentHealth")) { DecreaseOpponentHealth(); }
         if (!forceToHideActionPanel)
         {
             if (playerDuelTurn)
@@ -835,6 +838,7 @@ public class MinigameDuelScript : MonoBehaviour
                 if((isRainStormEnabled && playerActivateRainStorm ) ||
                     (isFogEnabled && playerActivateFog) ||
                     (isSandStormEnabled && playerActivateSandStorm) ||
+                    (isSnowStormEnabled && playerActivateSnowStorm) ||
                     (isPoisonMistEnabled && playerActivatePoisonMist) ||
                     (isAcidRainEnabled && playerActivateAcidRain) ||
                     (isHailstormEnabled && playerActivateHailstorm && ambientEffectTurnDurationLeft > 0))
@@ -1212,6 +1216,9 @@ public class MinigameDuelScript : MonoBehaviour
     //SET MOVEMENT THAT IS SOMETHING TO DO 
     void StartDuelMoveAttack()
     {
+        //DAMAGE STILL DRAINING IS TAKEN AT ONCE BEFORE THE DAMAGE TO TAKE CHANGES
+        while (IsInvoking("DecreasePlayerHealth")) { DecreasePlayerHealth(); }
+        while (IsInvoking("DecreaseOpponentHealth")) { DecreaseOpponentHealth(); }
         ambientAttackUsed = false;
         attackFailed = false;
         Invoke("HideInstructionsPanel", 2f);
@@ -1829,6 +1836,9 @@ public class MinigameDuelScript : MonoBehaviour
 
         if (ambientAttackUsed)
         {
+            //A FIELD MOVE DOES NO DAMAGE ITSELF
+            damageToTake = 0;
+            duelInstructionsText.text += "\nIt will last " + ambientEffectTurnDurationLeft + " turns.";
             ambientAttackUsedName = DataStorage.dragonDuelMoves[duelMoveUsedID].Name;
             ambientEffectDuration.text = ambientAttackUsedName + "\n" + ambientEffectTurnDurationLeft + " Turns Left";
 
@@ -2002,7 +2012,7 @@ public class MinigameDuelScript : MonoBehaviour
 
             tempEffect = Instantiate(Resources.Load("Particles/Fire Tornado")) as GameObject;
             tempEffect.transform.position = instantiatePlace.transform.position;
-            tornadoCreated = true;
+            tornadoCreated = false;
 
             Invoke("EnableTornadoMovement", 1f);
 
@@ -2022,7 +2032,7 @@ public class MinigameDuelScript : MonoBehaviour
 
             tempEffect = Instantiate(Resources.Load("Particles/Whirlwind")) as GameObject;
             tempEffect.transform.position = instantiatePlace.transform.position;
-            tornadoCreated = true;
+            tornadoCreated = false;
 
             Invoke("EnableTornadoMovement", 1f);
 
@@ -2513,6 +2523,10 @@ public class MinigameDuelScript : MonoBehaviour
         DataStorage.duelsPlayedAmount++;
         Debug.Log("DUEL FINISHED ");
         CancelInvoke("SecondsCounter");
+        //STOP ALL PENDING TURNS AND MOVES
+        CancelInvoke();
+        forceToHideActionPanel = true;
+        actionPanel.SetActive(false);
         duelStarted = false;
 
         if (ambientEffect != null)
@@ -2816,7 +2830,7 @@ public class MinigameDuelScript : MonoBehaviour
     {
         playerMaxStamina = DataStorage.dragonStamina;
 
-        if (playerCurrentStamina > playerMaxStamina)
+        if (playerCurrentStamina > playerMaxStamina && !DataStorage.staminaSpecialBoost)
         {
             playerCurrentStamina = playerMaxStamina;
         }
@@ -2884,7 +2898,11 @@ public class MinigameDuelScript : MonoBehaviour
             specialBoostTitle.text = "STAMINA BOOST";
 
             playerMaxStamina += Mathf.RoundToInt((DataStorage.dragonStamina * 0.1f));
-            playerCurrentStamina = playerMaxStamina;
+            //FULL ONLY AT THE START OF THE DUEL
+            if (!duelStarted)
+            {
+                playerCurrentStamina = playerMaxStamina;
+            }
             EnableStaminaBoostEffect();
 
             playerDragonStaminaSlider.value = playerCurrentStamina * 100f / playerMaxStamina;
