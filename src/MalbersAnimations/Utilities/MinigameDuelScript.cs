@@ -803,11 +803,16 @@ public class MinigameDuelScript : MonoBehaviour
         ManageTurn();
     }
 
-    void ManageTurn()
+    //DAMAGE STILL DRAINING IS TAKEN AT ONCE BEFORE THE DAMAGE TO TAKE CHANGES
+    void TakeDamageStillDraining()
     {
-        //DAMAGE STILL DRAINING IS TAKEN AT ONCE BEFORE THE DAMAGE TO TAKE CHANGES
         while (IsInvoking("DecreasePlayerHealth")) { DecreasePlayerHealth(); }
         while (IsInvoking("DecreaseOpponentHealth")) { DecreaseOpponentHealth(); }
+    }
+
+    void ManageTurn()
+    {
+        TakeDamageStillDraining();
         if (!forceToHideActionPanel)
         {
             if (playerDuelTurn)
@@ -1216,9 +1221,7 @@ public class MinigameDuelScript : MonoBehaviour
     //SET MOVEMENT THAT IS SOMETHING TO DO 
     void StartDuelMoveAttack()
     {
-        //DAMAGE STILL DRAINING IS TAKEN AT ONCE BEFORE THE DAMAGE TO TAKE CHANGES
-        while (IsInvoking("DecreasePlayerHealth")) { DecreasePlayerHealth(); }
-        while (IsInvoking("DecreaseOpponentHealth")) { DecreaseOpponentHealth(); }
+        TakeDamageStillDraining();
         ambientAttackUsed = false;
         attackFailed = false;
         Invoke("HideInstructionsPanel", 2f);
