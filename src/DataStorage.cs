@@ -657,7 +657,7 @@ public class DataStorage : MonoBehaviour
         for (int i = 0; i < moves.Length; i++)
         {
             dragonAvailableDuelMoves.Add(moves[i]);
-            dragonAvailableDuelMovesDamage.Add((int)(dragonDuelMoves[moves[i]].BaseDamage + ((float)powerExp / 10.0f)));
+            dragonAvailableDuelMovesDamage.Add((int)(dragonDuelMoves[moves[i]].BaseDamage + powerExp / 10.0f));
             dragonAvailableDuelMovesSTR += moves[i].ToString() + ",";
         }
     }

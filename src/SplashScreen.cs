@@ -278,7 +278,7 @@ public class SplashScreen : MonoBehaviour
                     DateTime sessionState = DateTime.Parse(_loginData[5]);
                     x = (int)((actualDate - sessionState).TotalSeconds);
 
-                    UnityEngine.Debug.Log("LAST CHECK WAS " + x + " SECONDS AGO");
+                    Debug.Log("LAST CHECK WAS " + x + " SECONDS AGO");
 
                     if (x < 60)
                     {
@@ -365,7 +365,7 @@ public class SplashScreen : MonoBehaviour
         }
 
         DataStorage.dailyRandomCrateNextDate = loginDate.AddDays(1).ToString();
-        string[] a = DataStorage.dailyRandomCrateNextDate.ToString().Split(char.Parse(" "));
+        string[] a = DataStorage.dailyRandomCrateNextDate.Split(char.Parse(" "));
         DataStorage.dailyRandomCrateNextDate = a[0];
     }
 
