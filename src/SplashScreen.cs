@@ -216,7 +216,7 @@ public class SplashScreen : MonoBehaviour
     public IEnumerator LoginAccount()
     {
 
-        int x = 100;
+        int secondsSinceLastCheck = 100;
 
         string hostName = Dns.GetHostName();
         string myIP = Network.player.ipAddress;
@@ -275,16 +275,16 @@ public class SplashScreen : MonoBehaviour
                 else
                 {
                     DateTime actualDate = DateTime.Parse(_loginData[1]);
-                    DateTime sessionState = DateTime.Parse(_loginData[5]);
-                    x = (int)((actualDate - sessionState).TotalSeconds);
+                    DateTime lastSessionCheck = DateTime.Parse(_loginData[5]);
+                    secondsSinceLastCheck = (int)((actualDate - lastSessionCheck).TotalSeconds);
 
-                    Debug.Log("LAST CHECK WAS " + x + " SECONDS AGO");
+                    Debug.Log("LAST CHECK WAS " + secondsSinceLastCheck + " SECONDS AGO");
 
-                    if (x < 60)
+                    if (secondsSinceLastCheck < 60)
                     {
                         loadingPanel.SetActive(false);
                         this.errorOnLoginPanel.SetActive(true);
-                        this.errorOnLoginTextPanel.text = "There is already an active session with this account, please try again in " + (60 - x) + " seconds.";
+                        this.errorOnLoginTextPanel.text = "There is already an active session with this account, please try again in " + (60 - secondsSinceLastCheck) + " seconds.";
                         this.Invoke("HideLoginErrors", 4f);
                     }
                     else
@@ -365,8 +365,8 @@ public class SplashScreen : MonoBehaviour
         }
 
         DataStorage.dailyRandomCrateNextDate = loginDate.AddDays(1).ToString();
-        string[] a = DataStorage.dailyRandomCrateNextDate.Split(char.Parse(" "));
-        DataStorage.dailyRandomCrateNextDate = a[0];
+        string[] nextDateAndTime = DataStorage.dailyRandomCrateNextDate.Split(char.Parse(" "));
+        DataStorage.dailyRandomCrateNextDate = nextDateAndTime[0];
     }
 
     private void LoadDailyTasks()
