@@ -726,11 +726,11 @@ public partial class DatabaseManager : MonoBehaviour
         int min = DateTime.Now.Minute;
         int hour = DateTime.Now.Hour;
 
-        DateTime dateTime2 = DateTime.Parse(DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00"));
-        dateTime2 = dateTime2.AddMinutes(DataStorage.clientServerDiffMinutes);
+        DateTime serverTime = DateTime.Parse(DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00"));
+        serverTime = serverTime.AddMinutes(DataStorage.clientServerDiffMinutes);
 
-        min = dateTime2.Minute;
-        hour = dateTime2.Hour;
+        min = serverTime.Minute;
+        hour = serverTime.Hour;
 
         if (hour == 24)
             hour = 0;

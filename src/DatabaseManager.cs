@@ -791,13 +791,13 @@ public partial class DatabaseManager : MonoBehaviour
             yield break;
         }
         string[] moves = res.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-        int[] intToSend = new int[moves.Length];
+        int[] moveIDs = new int[moves.Length];
         for (int i = 0; i < moves.Length; i++)
         {
-            intToSend[i] = int.Parse(moves[i]);
+            moveIDs[i] = int.Parse(moves[i]);
         }
 
-        DataStorage.SetDuelMoves(intToSend);
+        DataStorage.SetDuelMoves(moveIDs);
         CancelInvoke("VerifyServerConnexion");
         yield return new WaitForEndOfFrame();
     }
