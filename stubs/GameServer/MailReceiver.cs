@@ -53,8 +53,8 @@ public class MailReceiver
     {
         StreamReader reader = null;
         StreamWriter writer = null;
-        void Over(Stream s) { reader = new StreamReader(s, Encoding.ASCII); writer = new StreamWriter(s, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true }; }
-        Over(stream);
+        void TalkOver(Stream s) { reader = new StreamReader(s, Encoding.ASCII); writer = new StreamWriter(s, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true }; }
+        TalkOver(stream);
         writer.WriteLine("220 localhost Dragon Raiser mail stand-in");
         bool secured = false;
         string line;
@@ -68,7 +68,7 @@ public class MailReceiver
                 writer.WriteLine("220 go ahead");
                 var tls = new SslStream(stream);
                 tls.AuthenticateAsServer(certificate);
-                Over(tls);
+                TalkOver(tls);
                 secured = true;
                 continue;
             }

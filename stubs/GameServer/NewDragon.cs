@@ -5,14 +5,14 @@ public partial class GameServer
     string SaveDragonEggInitialData(Request r)
     {
         if (r.account == null) return "error";
-        int[] v(int field) => System.Array.ConvertAll(Decode(r["sendData_" + field], 2), int.Parse);
+        int[] Pair(int field) => System.Array.ConvertAll(Decode(r["sendData_" + field], 2), int.Parse);
         string[] colors = Decode(r["sendData_9"], 2), details = Decode(r["sendData_10"], 2);
         r.account.dragon = new Dragon
         {
-            id = NextId(), nature = v(0)[0], gender = v(0)[1], type = v(1)[0], level = v(1)[1], totalExp = v(2)[0], stamina = v(2)[1],
-            health = v(3)[0], favoriteFood = v(3)[1], flyLevel = v(4)[0], flyExp = v(4)[1], powerLevel = v(5)[0], powerExp = v(5)[1],
-            runLevel = v(6)[0], runExp = v(6)[1], swimLevel = v(7)[0], swimExp = v(7)[1], eggIndex = v(8)[0], eyeIndex = v(8)[1],
-            colors = new[] { colors[0], colors[1], details[0], details[1] }, miniGameStage = v(11)[0], stage = v(11)[1],
+            id = NextId(), nature = Pair(0)[0], gender = Pair(0)[1], type = Pair(1)[0], level = Pair(1)[1], totalExp = Pair(2)[0], stamina = Pair(2)[1],
+            health = Pair(3)[0], favoriteFood = Pair(3)[1], flyLevel = Pair(4)[0], flyExp = Pair(4)[1], powerLevel = Pair(5)[0], powerExp = Pair(5)[1],
+            runLevel = Pair(6)[0], runExp = Pair(6)[1], swimLevel = Pair(7)[0], swimExp = Pair(7)[1], eggIndex = Pair(8)[0], eyeIndex = Pair(8)[1],
+            colors = new[] { colors[0], colors[1], details[0], details[1] }, miniGameStage = Pair(11)[0], stage = Pair(11)[1],
             duelMoves = Decode(r["sendData_12"], 1)[0]
         };
         return "success";

@@ -91,15 +91,15 @@ public partial class GameServer
     {
         Dragon d = r.account?.dragon;
         if (d == null) return "error";
-        int[] v(int field) => Array.ConvertAll(Decode(r["sendData_" + field], 2), int.Parse);
-        (d.skillsLevelUpAmount, d.totalExp) = (v(0)[0], v(0)[1]);
-        (d.flyLevel, d.flyExp) = (v(1)[0], v(1)[1]);
-        (d.powerLevel, d.powerExp) = (v(2)[0], v(2)[1]);
-        (d.runLevel, d.runExp) = (v(3)[0], v(3)[1]);
-        (d.swimLevel, d.swimExp) = (v(4)[0], v(4)[1]);
-        (d.health, d.stamina) = (v(5)[0], v(5)[1]);
-        (d.forceSkillsLevelUpAmount, d.speedSkillsLevelUpAmount) = (v(6)[0], v(6)[1]);
-        (d.level, d.miniGameStage) = (v(7)[0], v(7)[1]);
+        int[] Pair(int field) => Array.ConvertAll(Decode(r["sendData_" + field], 2), int.Parse);
+        (d.skillsLevelUpAmount, d.totalExp) = (Pair(0)[0], Pair(0)[1]);
+        (d.flyLevel, d.flyExp) = (Pair(1)[0], Pair(1)[1]);
+        (d.powerLevel, d.powerExp) = (Pair(2)[0], Pair(2)[1]);
+        (d.runLevel, d.runExp) = (Pair(3)[0], Pair(3)[1]);
+        (d.swimLevel, d.swimExp) = (Pair(4)[0], Pair(4)[1]);
+        (d.health, d.stamina) = (Pair(5)[0], Pair(5)[1]);
+        (d.forceSkillsLevelUpAmount, d.speedSkillsLevelUpAmount) = (Pair(6)[0], Pair(6)[1]);
+        (d.level, d.miniGameStage) = (Pair(7)[0], Pair(7)[1]);
         return "success";
     }
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class Animator : Behaviour
