@@ -255,27 +255,27 @@ public class DragonReskin : MonoBehaviour {
 		Debug.Log("EYES ID " + randomValue);
 		ClickOnEyesColorButton(randomValue);
 
-		string momo1 = GetRandomColor();
-		string momo2 = GetRandomColor();
-		string momo3 = GetRandomColor();
+		string detailColor1 = GetRandomColor();
+		string detailColor2 = GetRandomColor();
+		string detailColor3 = GetRandomColor();
 
 		if(DataStorage.dragonType == 0){
 			selectedMaterials[1] = (Material)Resources.Load("Materials/" + colorSelectedOnBody, typeof(Material));
-			selectedMaterials[2] = (Material)Resources.Load("Materials/" + momo1, typeof(Material));
-			selectedMaterials[0] = (Material)Resources.Load("Materials/" + momo2, typeof(Material));
-			selectedMaterials[3] = (Material)Resources.Load("Materials/" + momo3, typeof(Material));
+			selectedMaterials[2] = (Material)Resources.Load("Materials/" + detailColor1, typeof(Material));
+			selectedMaterials[0] = (Material)Resources.Load("Materials/" + detailColor2, typeof(Material));
+			selectedMaterials[3] = (Material)Resources.Load("Materials/" + detailColor3, typeof(Material));
 		}
 		else if(DataStorage.dragonType == 1){
 			selectedMaterials[0] = (Material)Resources.Load("Materials/" + colorSelectedOnBody, typeof(Material));
-			selectedMaterials[2] = (Material)Resources.Load("Materials/" + momo1, typeof(Material));
-			selectedMaterials[1] = (Material)Resources.Load("Materials/" + momo2, typeof(Material));
-			selectedMaterials[3] = (Material)Resources.Load("Materials/" + momo3, typeof(Material));
+			selectedMaterials[2] = (Material)Resources.Load("Materials/" + detailColor1, typeof(Material));
+			selectedMaterials[1] = (Material)Resources.Load("Materials/" + detailColor2, typeof(Material));
+			selectedMaterials[3] = (Material)Resources.Load("Materials/" + detailColor3, typeof(Material));
 		}
 		else if(DataStorage.dragonType == 2){
 			selectedMaterials[1] = (Material)Resources.Load("Materials/" + colorSelectedOnBody, typeof(Material));
-			selectedMaterials[2] = (Material)Resources.Load("Materials/" + momo1, typeof(Material));
-			selectedMaterials[0] = (Material)Resources.Load("Materials/" + momo2, typeof(Material));
-			selectedMaterials[3] = (Material)Resources.Load("Materials/" + momo3, typeof(Material));
+			selectedMaterials[2] = (Material)Resources.Load("Materials/" + detailColor1, typeof(Material));
+			selectedMaterials[0] = (Material)Resources.Load("Materials/" + detailColor2, typeof(Material));
+			selectedMaterials[3] = (Material)Resources.Load("Materials/" + detailColor3, typeof(Material));
 		}
 
 		newSkins[DataStorage.dragonType].materials = selectedMaterials;
@@ -288,17 +288,17 @@ public class DragonReskin : MonoBehaviour {
 	private string GetRandomColor(){
 		int randomValue = 0;
 
-		int randomMomo = Random.Range(0,11);
-		if(randomMomo == 0 || randomMomo == 8){ //standard and white
+		int randomColorID = Random.Range(0,11);
+		if(randomColorID == 0 || randomColorID == 8){ //standard and white
 			randomValue = 0;
 		}
-		else if(randomMomo == 10){ // yellow
+		else if(randomColorID == 10){ // yellow
 			randomValue = Random.Range(0,2);
 		}
 		else{
 			randomValue = Random.Range(0,10);
 		}
-		string _combinedValue = randomMomo.ToString() + "_" + randomValue.ToString();
+		string _combinedValue = randomColorID.ToString() + "_" + randomValue.ToString();
 
 		return _combinedValue;
 	}
