@@ -298,9 +298,7 @@ public class DragonReskin : MonoBehaviour {
 		else{
 			randomValue = Random.Range(0,10);
 		}
-		string _combinedValue = randomColorID.ToString() + "_" + randomValue.ToString();
-
-		return _combinedValue;
+		return randomColorID.ToString() + "_" + randomValue.ToString();
 	}
 
 	public void ConfirmDragonReskin(){
