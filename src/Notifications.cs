@@ -27,7 +27,7 @@ public class Notifications : MonoBehaviour
 	public GameObject receivedItemFromNotificationPanel;
 	public Image receivedItemFromNotificationCrystalImage;
 	public Text receivedItemFromNotificationDescription;
-	private string tempString;
+	private string crystalName;
 
 	[Space(5f)]
 	[Header ("Minigame Notifications")]
@@ -71,19 +71,19 @@ public class Notifications : MonoBehaviour
 				receivedItemFromNotificationPanel.SetActive (true);
 
 				if (DataStorage.minigameNotificationCrystalID [DataStorage.selectedMinigameNotificationId] == 0) {
-					tempString = "Run Crystal";
+					crystalName = "Run Crystal";
 				} else if (DataStorage.minigameNotificationCrystalID [DataStorage.selectedMinigameNotificationId] == 1) {
-					tempString = "Swim Crystal";
+					crystalName = "Swim Crystal";
 				}else if (DataStorage.minigameNotificationCrystalID [DataStorage.selectedMinigameNotificationId] == 2) {
-					tempString = "Fly Crystal";
+					crystalName = "Fly Crystal";
 				}else if (DataStorage.minigameNotificationCrystalID [DataStorage.selectedMinigameNotificationId] == 3) {
-					tempString = "Power Crystal";
+					crystalName = "Power Crystal";
 				}
 
-				receivedItemFromNotificationCrystalImage.sprite = Resources.Load<Sprite> (DataStorage.crystalsImagePath + tempString);
+				receivedItemFromNotificationCrystalImage.sprite = Resources.Load<Sprite> (DataStorage.crystalsImagePath + crystalName);
 				receivedItemFromNotificationDescription.text = "You received " + 
 					DataStorage.minigameNotificationCoinsAmount [DataStorage.selectedMinigameNotificationId].ToString () + " coins and " + 
-					DataStorage.minigameNotificationCrystalAmout [DataStorage.selectedMinigameNotificationId].ToString () + " " + tempString;
+					DataStorage.minigameNotificationCrystalAmout [DataStorage.selectedMinigameNotificationId].ToString () + " " + crystalName;
 
 				DatabaseManager.loadAllMinigamesNotificationsInfo = true;
 			}
