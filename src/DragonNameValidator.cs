@@ -7,7 +7,7 @@ public class DragonNameValidator : MonoBehaviour
     public static bool validateStatus;
     public static bool validateDragonName;
 
-    string name;
+    string dragonName;
 
     List<string> nameRestrictions = new List<string>();
 
@@ -31,10 +31,10 @@ public class DragonNameValidator : MonoBehaviour
     {
         validateDragonName = false;
         validateNameResponse = true;
-        name = DataStorage.dragonName.ToLower();
+        dragonName = DataStorage.dragonName.ToLower();
         for (int x = 0; x < nameRestrictions.Count; x++)
         {
-            if (name.Contains(nameRestrictions[x]))
+            if (dragonName.Contains(nameRestrictions[x]))
             {
                 validateNameResponse = false;
             }
