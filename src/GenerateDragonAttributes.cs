@@ -12,7 +12,7 @@ public class GenerateDragonAttributes : MonoBehaviour {
 
 	private int skillPointsLeft = 12;
 	private List<int> skillsIds = new List<int>{0, 1, 2, 3};
-	private List<int> skills2Ids = new List<int>{0, 1, 2, 3};
+	private List<int> maxSkillCandidateIds = new List<int>{0, 1, 2, 3};
 
 	public void GenerateAttributes(){
 		int _value;
@@ -77,10 +77,10 @@ public class GenerateDragonAttributes : MonoBehaviour {
 	}
 
 	private void GetMaxSkillValue(){
-		randomID = Random.Range(0, skills2Ids.Count);
+		randomID = Random.Range(0, maxSkillCandidateIds.Count);
 
-		if(skillsValues[skills2Ids[randomID]] == max){
-			randomID = skills2Ids[randomID];
+		if(skillsValues[maxSkillCandidateIds[randomID]] == max){
+			randomID = maxSkillCandidateIds[randomID];
 			skillsValues[randomID] = skillsValues[randomID] + 1;
 
 			if(randomID == 0){
@@ -167,7 +167,7 @@ public class GenerateDragonAttributes : MonoBehaviour {
 			dragonColorGenerator.GenerateRandomCombination();
 		}
 		else{
-			skills2Ids.RemoveAt(randomID);
+			maxSkillCandidateIds.RemoveAt(randomID);
 			GetMaxSkillValue();
 		}
 	}
