@@ -508,8 +508,8 @@ public class DragonMood : MonoBehaviour
     void CureSicknessWithMoodPoints()
     {
         tryToCureWithPoints = false;
-        int getSickValue = UnityEngine.Random.Range(0, 101) + (int)(DataStorage.dragonMood * 0.3);
-        if(getSickValue >= 50)
+        int cureValue = UnityEngine.Random.Range(0, 101) + (int)(DataStorage.dragonMood * 0.3);
+        if(cureValue >= 50)
         {
             dragonIsSick = false;
             DataStorage.dragonIsSick = false;
