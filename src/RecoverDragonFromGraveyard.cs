@@ -388,7 +388,7 @@ public class RecoverDragonFromGraveyard : MonoBehaviour {
 		warningRecoverDragonPanel.SetActive(false);
 	}
 
-	public void ConfirmRecoverDragonOnGraveyard(){;
+	public void ConfirmRecoverDragonOnGraveyard(){
 		DataStorage.usedItemFromInventoryAmount = 1;
 		DatabaseManager.inventoryItemRequest = true;
 	}
