@@ -250,7 +250,7 @@ public class MinigamesPanel : MonoBehaviour
         {
             duelMovesGO[i].SetActive(true);
             duelMoveName[i].text = DataStorage.dragonDuelMoves[DataStorage.dragonAvailableDuelMoves[i]].Name;
-            DataStorage.dragonAvailableDuelMovesDamage.Add((int)(DataStorage.dragonDuelMoves[DataStorage.dragonAvailableDuelMoves[i]].BaseDamage + ((float)DataStorage.powerExp/10.0f)));
+            DataStorage.dragonAvailableDuelMovesDamage.Add((int)(DataStorage.dragonDuelMoves[DataStorage.dragonAvailableDuelMoves[i]].BaseDamage + (DataStorage.powerExp/10.0f)));
             if (DataStorage.dragonDuelMoves[DataStorage.dragonAvailableDuelMoves[i]].Level <= DataStorage.dragonLevel)
             {
                 duelMoveDamage[i].text = "dmg : " + DataStorage.dragonAvailableDuelMovesDamage[i].ToString();
