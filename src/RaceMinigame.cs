@@ -335,7 +335,7 @@ public class RaceMinigame : MonoBehaviour
         {
             //INSTANTIATING AI MINIGAME DRAGONS
 
-            minigameInstantiatedDragons[x] = Instantiate(minigameDragonsPrefab[aIDragonType[x]], dragonInstantiatePlace[x].transform.position, dragonInstantiatePlace[x].transform.rotation) as GameObject;//AI
+            minigameInstantiatedDragons[x] = Instantiate(minigameDragonsPrefab[aIDragonType[x]], dragonInstantiatePlace[x].transform.position, dragonInstantiatePlace[x].transform.rotation);//AI
 
             dragonsDistanceToGoal.Add(dragonGoalsGO[x].transform.position.z - minigameInstantiatedDragons[x].transform.position.z);
 
