@@ -782,12 +782,12 @@ public class MinigameDuelScript : MonoBehaviour
         {
             if (!playerDuelTurn)
             {
-                InvokeRepeating("DecreasePlayerHealth", 0.3f, 2f / (damageToTake * 1f));
+                InvokeRepeating("DecreasePlayerHealth", 0.3f, 2f / damageToTake);
                 Debug.Log("PLAYER DAMAGE TO TAKE " + damageToTake);
             }
             else
             {
-                InvokeRepeating("DecreaseOpponentHealth", 0.3f, 2f / (damageToTake * 1f));
+                InvokeRepeating("DecreaseOpponentHealth", 0.3f, 2f / damageToTake);
                 Debug.Log("OPPONENT DAMAGE TO TAKE " + damageToTake);
             }
         }
@@ -1153,7 +1153,7 @@ public class MinigameDuelScript : MonoBehaviour
             }
 
             playerDragonController.Damaged = true;
-            InvokeRepeating("DecreasePlayerHealth", 1, 2f / (damageToTake * 1f));
+            InvokeRepeating("DecreasePlayerHealth", 1, 2f / damageToTake);
             Debug.Log("PLAYER GET " + damageToTake + " DAMAGE");
         }
         else
@@ -1164,7 +1164,7 @@ public class MinigameDuelScript : MonoBehaviour
             }
 
             opponentDragonController.Damaged = true;
-            InvokeRepeating("DecreaseOpponentHealth", 1, 2f / (damageToTake * 1f));
+            InvokeRepeating("DecreaseOpponentHealth", 1, 2f / damageToTake);
             Debug.Log("OPPONENT GET " + damageToTake + " DAMAGE");
         }
 
