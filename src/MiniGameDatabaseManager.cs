@@ -106,12 +106,12 @@ public class MiniGameDatabaseManager : MonoBehaviour {
 		savePersonalGameTime = false;
 		
 		string sendData = minigameScript.minigameID.ToString().Length.ToString() + 
-			DataStorage.userMinigamesRecordTimes[minigameScript.minigameID].ToString().Length.ToString();
+			DataStorage.userMinigamesRecordTimes[minigameScript.minigameID].Length.ToString();
 		
 		for(int i = 0; i < 9; i++){
 			if(i == 4){
 				sendData += minigameScript.minigameID.ToString() +
-					DataStorage.userMinigamesRecordTimes[minigameScript.minigameID].ToString();
+					DataStorage.userMinigamesRecordTimes[minigameScript.minigameID];
 			}
 			else{
 				sendData += "abcdef0123456789"[Random.Range(0, "abcdef0123456789".Length)];
@@ -133,12 +133,12 @@ public class MiniGameDatabaseManager : MonoBehaviour {
 		saveGlobalGameTime = false;
 		
 		string sendData = minigameScript.minigameID.ToString().Length.ToString() + 
-			DataStorage.globalMinigamesRecordTimes[minigameScript.minigameID].ToString().Length.ToString();
+			DataStorage.globalMinigamesRecordTimes[minigameScript.minigameID].Length.ToString();
 		
 		for(int i = 0; i < 9; i++){
 			if(i == 4){
 				sendData += minigameScript.minigameID.ToString() +
-					DataStorage.globalMinigamesRecordTimes[minigameScript.minigameID].ToString();
+					DataStorage.globalMinigamesRecordTimes[minigameScript.minigameID];
 			}
 			else{
 				sendData += "abcdef0123456789"[Random.Range(0, "abcdef0123456789".Length)];
