@@ -92,14 +92,14 @@ public class MinigameOpponentManager : MonoBehaviour
 
 		}
 
-        int quant;
+        int randomIndex;
 		for(int i =0; i< 6; i++)
 		{
             if (i != 2)
             {
-                quant = UnityEngine.Random.Range(0, availableDragonsForDuelID.Count);
-                DataStorage.dragonsForMinigamesDatabaseID[i] = availableDragonsForDuelID[quant];
-                availableDragonsForDuelID.RemoveAt(quant);
+                randomIndex = UnityEngine.Random.Range(0, availableDragonsForDuelID.Count);
+                DataStorage.dragonsForMinigamesDatabaseID[i] = availableDragonsForDuelID[randomIndex];
+                availableDragonsForDuelID.RemoveAt(randomIndex);
             }		
 		}
 
@@ -126,9 +126,9 @@ public class MinigameOpponentManager : MonoBehaviour
 		   }
 		}
 
-        int quant;
-		quant = UnityEngine.Random.Range(0,availableDragonsForDuelID.Count);
-		DataStorage.dragonsForMinigamesDatabaseID[0] = availableDragonsForDuelID[quant];
+        int randomIndex;
+		randomIndex = UnityEngine.Random.Range(0,availableDragonsForDuelID.Count);
+		DataStorage.dragonsForMinigamesDatabaseID[0] = availableDragonsForDuelID[randomIndex];
 
 		DataStorage.dragonsForMinigamesDatabaseID[2] = DataStorage.userID;
 		SetPlayerDragonInfoForMinigames();
