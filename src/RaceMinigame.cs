@@ -379,7 +379,7 @@ public class RaceMinigame : MonoBehaviour
             minigameInstantiatedDragons[x].GetComponent<DragonGrowth>().minigameDragonLevel = aIDragonLevel[x];
             minigameInstantiatedDragons[x].GetComponent<DragonGrowth>().setMinigameDragonInfo = true;
 
-            SetMinigameDragonsColors.dragonMinigamePrefabs[x] = minigameInstantiatedDragons[x];
+            SetMinigameDragonsColors.instantiatedMinigameDragons[x] = minigameInstantiatedDragons[x];
             SetMinigameDragonsColors.assignDragonColors = true;
 
             aIDragonNameDisplay[x] = GameObject.Find(minigameInstantiatedDragons[x].name + "/DragonCanvas/DragonName").GetComponent<Text>();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SetMinigameDragonsColors : MonoBehaviour {
 
-    public static GameObject[] dragonMinigamePrefabs = new GameObject[6];
+    public static GameObject[] instantiatedMinigameDragons = new GameObject[6];
     public static bool assignDragonColors;
 	public static bool assigRenderDragonColors;
     public static GameObject[] instantiatedRenderedDragon = new GameObject[6];
@@ -125,7 +125,7 @@ public class SetMinigameDragonsColors : MonoBehaviour {
             dragonMesh = tempDragonModel.GetComponent<SkinnedMeshRenderer>();
             dragonMesh.materials = tempDragonMaterial;
 
-			dragonEyes = dragonMinigamePrefabs[i].GetComponent<DragonGrowth>().dragonEyes;
+			dragonEyes = instantiatedMinigameDragons[i].GetComponent<DragonGrowth>().dragonEyes;
             dragonEyes.GetComponent<MeshRenderer>().material = Resources.Load("Materials/DragonEyes/DragonEyes_" + DataStorage.eyesMaterialIndexForMinigames[i], typeof(Material)) as Material;
         }
     }
