@@ -335,7 +335,7 @@ public class RaceMinigame : MonoBehaviour
         {
             //INSTANTIATING AI MINIGAME DRAGONS
 
-            minigameInstantiatedDragons[x] = Instantiate(minigameDragonsPrefab[aIDragonType[x]], dragonInstantiatePlace[x].transform.position, dragonInstantiatePlace[x].transform.rotation) as GameObject;//AI
+            minigameInstantiatedDragons[x] = Instantiate(minigameDragonsPrefab[aIDragonType[x]], dragonInstantiatePlace[x].transform.position, dragonInstantiatePlace[x].transform.rotation);//AI
 
             dragonsDistanceToGoal.Add(dragonGoalsGO[x].transform.position.z - minigameInstantiatedDragons[x].transform.position.z);
 
@@ -379,7 +379,7 @@ public class RaceMinigame : MonoBehaviour
             minigameInstantiatedDragons[x].GetComponent<DragonGrowth>().minigameDragonLevel = aIDragonLevel[x];
             minigameInstantiatedDragons[x].GetComponent<DragonGrowth>().setMinigameDragonInfo = true;
 
-            SetMinigameDragonsColors.dragonMinigamePrefabs[x] = minigameInstantiatedDragons[x];
+            SetMinigameDragonsColors.instantiatedMinigameDragons[x] = minigameInstantiatedDragons[x];
             SetMinigameDragonsColors.assignDragonColors = true;
 
             aIDragonNameDisplay[x] = GameObject.Find(minigameInstantiatedDragons[x].name + "/DragonCanvas/DragonName").GetComponent<Text>();
