@@ -118,7 +118,7 @@ public class StoresPanel : MonoBehaviour {
 	public Text itemSelectedOnGlobalOffersTotalDisplay;
 	int itemSelectedOnGlobalOffersTotal;
 	public Button buyGlobalOfferOnMarketButton;
-	int marketOfferSelectedIndex;
+	int selectedOfferSellerID;
 	public GameObject ownMarketOfferPanel;
 	public GameObject confirmPurchaseOnMarketPanel;
 	public Text confirmPurchaseOnMarketDescription;
@@ -977,7 +977,7 @@ public class StoresPanel : MonoBehaviour {
 		itemSelectedOfferGO [id].GetComponent<Button> ().interactable = false;
 		itemSelectedOnGlobalMarketID = id;
 		maxAmountToPurchaseOnGlobalMarket = DataStorage.userCoins / marketOffersPricePerUnit [id];
-		marketOfferSelectedIndex = marketOffersUserID [id];
+		selectedOfferSellerID = marketOffersUserID [id];
 		if (maxAmountToPurchaseOnGlobalMarket > marketOffersItemAmount [id]) {
 			maxAmountToPurchaseOnGlobalMarket = marketOffersItemAmount [id];
 		}
@@ -1068,8 +1068,8 @@ public class StoresPanel : MonoBehaviour {
 	}
 
 	public void ClickOnBuyitemFromGlobalMarket() {
-		Debug.Log ("SELLER " + marketOfferSelectedIndex + " "+ DataStorage.userID);
-		if (marketOfferSelectedIndex != DataStorage.userID) {
+		Debug.Log ("SELLER " + selectedOfferSellerID + " "+ DataStorage.userID);
+		if (selectedOfferSellerID != DataStorage.userID) {
 			receivedItemAmount = itemSelectedOnGlobalOffersAmount.ToString ();
 			receivedItemCost = itemSelectedOnGlobalOffersTotal.ToString ();
 			storeParentPanel.SetActive (false);
