@@ -7,7 +7,7 @@ using UnityEngine;
 public partial class DatabaseManager : MonoBehaviour
 {
     public static bool createRandomKey, dragonDataLoaded, errorLoadingAccount;
-    const string glyphs = "abcdef0123456789"; //possible chracters
+    public const string glyphs = "abcdef0123456789"; //possible chracters
     public static bool updateLastAccountSessionActivity, saveDragonEggInitialData, updateDragonInitialInfo, loadDragonDuelMoves, loadGameVersion;
     public static bool signOut, updateLastLogin, updateUserInventory;
     string codedHour = string.Empty;

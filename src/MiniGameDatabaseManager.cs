@@ -55,7 +55,7 @@ public class MiniGameDatabaseManager : MonoBehaviour {
 			}
 			else{
 				for(int j = 0; j < 6; j++){
-					sendData[j] += "abcdef0123456789"[Random.Range(0, "abcdef0123456789".Length)];
+					sendData[j] += DatabaseManager.glyphs[Random.Range(0, DatabaseManager.glyphs.Length)];
 				}
 			}
 		}
@@ -87,7 +87,7 @@ public class MiniGameDatabaseManager : MonoBehaviour {
 					minigameScript.crystalsCollectedByDragon[2].ToString();
 			}
 			else{
-				sendData += "abcdef0123456789"[Random.Range(0, "abcdef0123456789".Length)];
+				sendData += DatabaseManager.glyphs[Random.Range(0, DatabaseManager.glyphs.Length)];
 			}
 		}
 
@@ -114,7 +114,7 @@ public class MiniGameDatabaseManager : MonoBehaviour {
 					DataStorage.userMinigamesRecordTimes[minigameScript.minigameID];
 			}
 			else{
-				sendData += "abcdef0123456789"[Random.Range(0, "abcdef0123456789".Length)];
+				sendData += DatabaseManager.glyphs[Random.Range(0, DatabaseManager.glyphs.Length)];
 			}
 		}
 		
@@ -141,7 +141,7 @@ public class MiniGameDatabaseManager : MonoBehaviour {
 					DataStorage.globalMinigamesRecordTimes[minigameScript.minigameID];
 			}
 			else{
-				sendData += "abcdef0123456789"[Random.Range(0, "abcdef0123456789".Length)];
+				sendData += DatabaseManager.glyphs[Random.Range(0, DatabaseManager.glyphs.Length)];
 			}
 		}
 
